@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class OutOfMoveUI : MonoBehaviour {
+
+	
+	void OnEnable(){
+		
+		int number = FieldData.main.getBooster(ConstantObj.ExtraMove);
+		
+		// A result of -1 leaves the label's current text as it is.
+		if(number != -1){
+			GetComponent<UnityEngine.UI.Text>().text = number.ToString();
+		}
+		
+	}
+	
+}

@@ -1,0 +1,88 @@
+using UnityEngine;
+using System.Collections;
+
+public class ParticleSeek : MonoBehaviour
+{
+
+    public Transform target;
+    public float force = 10.0f;
+
+    private Slot slot;
+    private Powerup p;
+
+    private ParticleSystem ps;
+
+    // Use this for initialization
+    void Start()
+    {
+        ps = GetComponent<ParticleSystem>();
+    }
+
+    void LateUpdate()
+    {
+        if (target == null)
+            return;
+
+        // The buffer is sized to the current live count, so GetParticles fills it exactly for this
+        // frame.
+        ParticleSystem.Particle[] p = new ParticleSystem.Particle[ps.particleCount];
+
+        int l = p.Length;
+
+        ps.GetParticles(p);
+
+        for (int i = 0; i < l; i++)
+        {
+            ParticleSystem.Particle _p = p[i];
+
+            Vector3 particlePosition;
+
+            // Particle positions are stored in the system's simulation space and must be turned
+            // into world space before being compared with target.position.
+            if (ps.main.simulationSpace == ParticleSystemSimulationSpace.Local)
+            {
+                particlePosition = transform.TransformPoint(_p.position);
+            }
+            else if (ps.main.simulationSpace == ParticleSystemSimulationSpace.Custom)
+            {
+                particlePosition = ps.main.customSimulationSpace.TransformPoint(_p.position);
+            }
+            else
+            {
+                particlePosition = _p.position;
+            }
+
+            // Only the direction is used, so the pull has the same strength at any distance; it
+            // adds to velocity every frame.
+            Vector3 dist = (target.position - particlePosition).normalized;
+
+            Vector3 seek = dist * force * Time.deltaTime;
+
+            _p.velocity += seek;
+
+            p[i] = _p;
+        }
+
+        ps.SetParticles(p, p.Length);
+    }
+
+    public void ShotObject(Hashtable hash)
+    {
+        slot = hash["slot"] as Slot;
+        p = (Powerup)hash["powerup"];
+    }
+
+    /// <summary>
+    /// Any collision grants the power-up to the slot stored by ShotObject, if one was set, and then
+    /// stops emission.
+    /// </summary>
+    void OnParticleCollision(GameObject other)
+    {
+        if (slot)
+        {
+            FieldAssistant.main.AddPowerup(slot.x, slot.y, p);
+        }
+        ps.Stop();
+    }
+    
+}

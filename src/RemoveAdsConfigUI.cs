@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class RemoveAdsConfigUI : MonoBehaviour {
+
+	void Start () {
+
+	}
+}

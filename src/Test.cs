@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class Test : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+      
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Turns 1 degree per frame, so the spin speed follows the frame rate.
+        transform.Rotate(new Vector3(0, 0, -1));
+    }
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+#if UNITY_PURCHASING || UNITY_ADS
+
+[RequireComponent(typeof(Button))]
+public abstract class UnityAdsButton : MonoBehaviour {
+    [SerializeField]
+    public string zoneId = "video";
+    [HideInInspector]
+    public string text;
+
+    protected Button m_Button;
+    public virtual void Start() {
+
+        m_Button = GetComponent<Button>();
+    }
+    protected void UpdateUnityAds(){
+        if (m_Button && string.IsNullOrEmpty(zoneId))
+        {
+            zoneId = null;
+        }
+        
+
+    }
+    void ShowAdPlacement()
+    {
+        
+    }
+
+    public abstract void ShowVideoEffect();
+    public abstract void ShowVideoSkip();
+    public abstract void ShowVideoFailed();
+
+    void VideoComplete() {
+        ShowVideoEffect ();
+    }
+    void VideoSkip () {
+        ShowVideoSkip ();
+    }
+    void VideoFailed () {
+        ShowVideoFailed ();
+    }
+}
+
+#endif

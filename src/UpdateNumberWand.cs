@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.UI;
+
+public class UpdateNumberWand : NumberBoosterUI {
+
+    public override void Awake()
+    {
+        base.Awake();
+        NotificationCenter.DefaultCenter.AddObserver(this, "updateWand");
+    }
+
+    public void updateWand(Notification receivedData)
+    {
+        // Wand only refreshes its count, with no add-slot.
+        updateNumber(receivedData);
+    }
+}
