@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
-using UI.Helpers;
 using System.Collections;
 using UnityEngine.UI;
-using SwipeControls;
-using Framework.UI;
 
 public class DailyGiftUtil : MonoBehaviour 
 {

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using System.Collections;
-using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using OnePF;
-using GameSparks.Api.Messages;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
 

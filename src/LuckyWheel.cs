@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using Facebook.Unity;
 using System.Collections.Generic;
 using System;
-using giftcode;
 using UnityEngine.SceneManagement;
 
 /// <summary>

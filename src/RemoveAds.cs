@@ -1,5 +1,4 @@
 using UnityEngine;
-using Firebase.Analytics;
 using System.Collections;
 using System;
 

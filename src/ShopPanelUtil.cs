@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Purchasing;
 
 public class ShopPanelUtil : MonoBehaviour {
 	public GameObject coinTog;

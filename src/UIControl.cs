@@ -5,7 +5,6 @@ using System.IO;
 using System.IO.Compression;
 using OnePF;
 using System;
-using UnityEngine.Purchasing;
 
 public class UIControl : MonoBehaviour 
 {

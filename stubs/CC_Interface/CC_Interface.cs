@@ -1,0 +1,126 @@
+// Stand-in for CC_Interface (the publisher's billing, video-ad, remote-config, analytics, push, achievement and more-games services), written from the game's calls.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Advertisements;
+
+public class CC_Interface : MonoBehaviour
+{
+	public static CC_Interface Current;
+
+	const int RemoteLoseTimesToWatchVideo = 1;
+
+	public bool cheatIAP;
+	public string moreGamesUrl = "https://play.google.com/store/apps/developer?id=Publisher";
+
+	// Remote config: fixed values that let every feature show (the service cannot be reached).
+	public bool SaleState = false;
+	public float propo_sale = 20f;               // percent added to pack amounts during a sale
+	public int LuckyWheel_CoinAmount = 100;
+	public int LevelToBeginJuniorPack = 5;
+	public int LevelToBeginSeniorPack = 10;
+	public int LevelToBeginMasterPack = 15;
+	public int AppearPackTimes = 2;
+	public int LoseTimesToWatchVideo = RemoteLoseTimesToWatchVideo;
+	public int DefaultUser_WatchVidWhenLose_Limit = 2;
+	public int DefaultUser_WatchVidWhenLose_Limit_Move = 5;
+	public int DefaultUser_WatchVidWhenLose_Limit_Time = 15;
+	public int FreeUser_WatchVidWhenLose_Limit = 3;
+	public int FreeUser_WatchVidWhenLose_Limit_Move = 5;
+	public int FreeUser_WatchVidWhenLose_Limit_Time = 15;
+	public int PaidUser_WatchVidWhenLose_Limit = 5;
+	public int PaidUser_WatchVidWhenLose_Limit_Move = 5;
+	public int PaidUser_WatchVidWhenLose_Limit_Time = 20;
+	public int timeToWatchFree = 1440;           // minutes
+	public int timeToWatchSpin = 480;
+	public int freeuser_timeToWatchFree = 720;
+	public int freeuser_timeToWatchSpin = 240;
+	public int paiduser_timeToWatchFree = 360;
+	public int paiduser_timeToWatchSpin = 120;
+
+	// What the game asked of the services, in order, e.g. "PurchaseItem 3 unpaid", "unlock_achievement kingspin".
+	[NonSerialized] public readonly List<string> requests = new List<string>();
+	[NonSerialized] public readonly List<int> purchaseRequests = new List<int>();
+	[NonSerialized] public readonly List<int> paidPurchases = new List<int>();
+	readonly HashSet<int> paidForTest = new HashSet<int>();
+
+	void Awake()
+	{
+		if (Current != null && Current != this)
+		{
+			Destroy(gameObject);
+			return;
+		}
+		Current = this;
+		DontDestroyOnLoad(gameObject);
+	}
+
+	// Test hook: the next PurchaseItem(id) is answered paid (recorded in paidPurchases). Nothing else can pay.
+	public void MarkPaidForTest(int id)
+	{
+		paidForTest.Add(id);
+	}
+
+	// Billing: the request is recorded and answered unpaid; nothing in the game is granted.
+	public void PurchaseItem(int id)
+	{
+		purchaseRequests.Add(id);
+		bool paid = paidForTest.Remove(id);
+		if (paid) paidPurchases.Add(id);
+		requests.Add("PurchaseItem " + id + (paid ? " paid" : " unpaid"));
+	}
+
+	public void RestorePurchase()
+	{
+		requests.Add("RestorePurchase none");
+	}
+
+	// Plays the rewarded video through the ads service and sends its outcome (VideoComplete, VideoSkip or
+	// VideoFailed) by name to the ad buttons on screen, i.e. every active script that has that method.
+	public void ShowVideoAd(int id)
+	{
+		requests.Add("ShowVideoAd " + id);
+		Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = ReportVideo });
+	}
+
+	void ReportVideo(ShowResult result)
+	{
+		string message = result == ShowResult.Finished ? "VideoComplete" : result == ShowResult.Skipped ? "VideoSkip" : "VideoFailed";
+		requests.Add("Video " + result);
+		List<GameObject> receivers = new List<GameObject>();
+		foreach (MonoBehaviour b in FindObjectsOfType<MonoBehaviour>())
+			if (b != null && b.enabled && !receivers.Contains(b.gameObject) && HasMethod(b.GetType(), message)) receivers.Add(b.gameObject);
+		foreach (GameObject go in receivers) go.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+	}
+
+	static bool HasMethod(Type t, string name)
+	{
+		for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			if (t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null) return true;
+		return false;
+	}
+
+	// The remote values are fixed, so an update brings back the same ones.
+	public void HandleRemoteUpdate()
+	{
+		requests.Add("HandleRemoteUpdate");
+		LoseTimesToWatchVideo = RemoteLoseTimesToWatchVideo;
+	}
+
+	public void SpendVirtualCurrency(string itemId) { requests.Add("SpendVirtualCurrency " + itemId); }
+
+	public void unlock_achievement(string id) { requests.Add("unlock_achievement " + id); }
+
+	public void InitializeNotification() { requests.Add("InitializeNotification"); }
+
+	public void RandomIconMoregame() { requests.Add("RandomIconMoregame"); }
+
+	public void StopInvokeMoreGame() { requests.Add("StopInvokeMoreGame"); }
+
+	public void clickMoreGame()
+	{
+		requests.Add("clickMoreGame");
+		Application.OpenURL(moreGamesUrl);
+	}
+}

@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine.AudioSource (Unity engine API): playback state only, no sound.
+namespace UnityEngine
+{
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+		public bool isPlaying { get; private set; }
+		internal AudioClip lastOneShot;
+
+		public void Play() { isPlaying = clip != null; }
+		public void Stop() { isPlaying = false; }
+		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
+	}
+}
