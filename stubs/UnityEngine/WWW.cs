@@ -41,7 +41,6 @@ namespace UnityEngine
 			if (uri.IsFile) { bytes = File.ReadAllBytes(uri.LocalPath); return; }
 			if (!Hosts().TryGetValue(uri.Host, out string address)) { error = "no network"; return; }
 			var request = new HttpRequestMessage(HttpMethod.Get, "http://" + address + uri.PathAndQuery);
-			request.Headers.Host = uri.Authority;
 			using var response = client.Send(request);
 			bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
 			if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
