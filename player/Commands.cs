@@ -105,6 +105,7 @@ public static class Commands
 			Toggle toggle = go.GetComponent<Toggle>();
 			if (toggle != null) s.Append("  [" + Path(go) + "] " + (toggle.isOn ? "on" : "off") + "\n");
 		}
+		if (SceneName() == "Game") s.Append(BoardView.Show());
 		if (GUILayout.lastPass.Count > 0) s.Append("  gui: " + string.Join(" | ", GUILayout.lastPass) + "\n");
 		return s.ToString();
 	}

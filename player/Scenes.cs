@@ -9,6 +9,9 @@ public static class Scenes
 	public static void Register()
 	{
 		Host.RegisterScene("Main", MainScene.Build);
+		Host.RegisterScene("Menu", MenuScene.Build);
+		Host.RegisterScene("LoadingScene", LoadingSceneBuilder.Build);
+		Host.RegisterScene("Game", GameScene.Build);
 	}
 
 	/// <summary>A new root or child object with the named components, as the scene file holds it.</summary>
