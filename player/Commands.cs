@@ -12,12 +12,19 @@ using UnityEngine.UI;
 /// </summary>
 public static class Commands
 {
-	/// <summary>A fresh engine over persistentDataPath, with every scene registered and Main loaded.</summary>
-	public static void Start(string persistentDataPath)
+	/// <summary>The UI text field last clicked: `type` fills it while no OnGUI text field has focus.</summary>
+	static InputField input;
+
+	/// <summary>
+	/// A fresh engine over persistentDataPath (and dataPath, default the program's folder, which holds
+	/// Resources), with every scene registered and the scene loaded.
+	/// </summary>
+	public static void Start(string persistentDataPath, string scene = "Main", string dataPath = null)
 	{
-		Host.Reset(AppContext.BaseDirectory, persistentDataPath);
+		Host.Reset(dataPath ?? AppContext.BaseDirectory, persistentDataPath);
+		input = null;
 		Scenes.Register();
-		Host.LoadSceneNow("Main");
+		Host.LoadSceneNow(scene);
 		Host.Frame();
 	}
 
@@ -38,7 +45,11 @@ public static class Commands
 		case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); Host.Frame(); break;
 		case "level": LevelsMap._instance.SelectLevel(Int(w[1])); Host.Frame(); break;
 		case "gui": Host.GuiPress(rest); Host.Frame(); break;
-		case "type": Host.GuiType(rest); Host.Frame(); break;
+		case "field": Host.GuiFocus(rest); Host.Frame(); break;
+		case "type":
+			if (input != null && input.gameObject.activeInHierarchy && !GUILayout.lastPass.Any(p => p.StartsWith("field *"))) input.text = rest;
+			else Host.GuiType(rest);
+			Host.Frame(); break;
 		case "wait": Host.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
 		case "show": return Show();
 		case "quit": Host.Quit(); Host.quitRequested = true; break;
@@ -49,25 +60,25 @@ public static class Commands
 
 	static int Int(string s) { return int.Parse(s, CultureInfo.InvariantCulture); }
 
-	/// <summary>Presses the active button or toggle with that name or path.</summary>
+	/// <summary>Presses the active button or toggle with that name or path, or focuses that text field.</summary>
 	public static void Click(string name)
 	{
 		GameObject go = Host.AllObjects().FirstOrDefault(o => o.activeInHierarchy && (o.name == name || Path(o).EndsWith("/" + name))
-			&& (o.GetComponent<Button>() != null || o.GetComponent<Toggle>() != null));
-		if (go == null) throw new ArgumentException("no active button or toggle named " + name);
+			&& (o.GetComponent<Button>() != null || o.GetComponent<Toggle>() != null || o.GetComponent<InputField>() != null));
+		if (go == null) throw new ArgumentException("no active button, toggle or text field named " + name);
 		Button button = go.GetComponent<Button>();
 		if (button != null) {
 			if (button.interactable) button.onClick.Invoke();
-		} else {
-			Toggle toggle = go.GetComponent<Toggle>();
-			toggle.isOn = !toggle.isOn;
-		}
+		} else if (go.GetComponent<Toggle>() != null) {
+			// As the event system does: the click goes to every click handler on the object in component order (the toggle flips itself).
+			foreach (UnityEngine.EventSystems.IPointerClickHandler h in go.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>()) h.OnPointerClick(null);
+		} else input = go.GetComponent<InputField>();
 		Host.Frame();
 	}
 
 	static Vector3 CellOnScreen(int x, int y)
 	{
-		GameObject slot = GameObject.Find("Slot_" + x + "x" + y);
+		GameObject slot = GameObject.Find("Slot_" + x + "x" + y) ?? EditorScene.Cell(x, y);
 		if (slot == null) throw new ArgumentException("no cell " + x + "," + y);
 		return Camera.main.WorldToScreenPoint(slot.transform.position);
 	}
@@ -83,7 +94,9 @@ public static class Commands
 	{
 		Vector3 a = CellOnScreen(x1, y1), b = CellOnScreen(x2, y2);
 		Host.SetMouse(a, true); Host.Frame();
-		Host.SetMouse(b, true); Host.Frame();
+		// The pointer passes over every cell on the way, one a frame, as a finger does.
+		int n = Math.Max(1, Math.Max(Math.Abs(x2 - x1), Math.Abs(y2 - y1)));
+		for (int i = 1; i <= n; i++) { Host.SetMouse(Vector3.Lerp(a, b, (float)i / n), true); Host.Frame(); }
 		Host.SetMouse(b, false); Host.Frame();
 	}
 
@@ -104,8 +117,10 @@ public static class Commands
 			else if (go.GetComponent<Button>() != null) s.Append("  [" + Path(go) + "]\n");
 			Toggle toggle = go.GetComponent<Toggle>();
 			if (toggle != null) s.Append("  [" + Path(go) + "] " + (toggle.isOn ? "on" : "off") + "\n");
+			if (go.GetComponent<InputField>() != null) s.Append("  [" + Path(go) + "] \"" + go.GetComponent<InputField>().text + "\"\n");
 		}
 		if (SceneName() == "Game") s.Append(BoardView.Show());
+		if (SceneName() == "MapEditor") s.Append(EditorScene.Show());
 		if (GUILayout.lastPass.Count > 0) s.Append("  gui: " + string.Join(" | ", GUILayout.lastPass) + "\n");
 		return s.ToString();
 	}

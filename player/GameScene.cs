@@ -35,7 +35,7 @@ public static class GameScene
 		Button("Skip", tutorial.panel.transform, tutorial.Skip_OnClick);
 		tutorial.panel.SetActive(false);
 		UIServer server = UIServerBuilder.Build(canvas);
-		manager.GetComponent<SessionAssistant>().showReward = server.transform.Find("RewardShow").GetComponent<ShowReward>();
+		manager.GetComponent<SessionAssistant>().showReward = server.transform.Find("RewardPopup").GetComponent<ShowReward>();
 		if (boardEditor) Scenes.Make("UsingBooster", null, typeof(UsingBooster)).GetComponent<UsingBooster>().Canvas = canvas.gameObject;
 	}
 

@@ -10,14 +10,16 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		string script = null;
+		string script = null, scene = "Main";
 		string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".match3-player");
-		for (int i = 0; i + 1 < args.Length; i++) {
+		for (int i = 0; i < args.Length; i++) {
 			if (args[i] == "--script") script = args[++i];
 			else if (args[i] == "--data") data = args[++i];
+			else if (args[i] == "--scene") scene = args[++i];
+			else if (args[i] == "--board-editor") GameScene.boardEditor = true;
 		}
 		Directory.CreateDirectory(data);
-		Commands.Start(data);
+		Commands.Start(data, scene);
 		Console.WriteLine("Scene: " + Commands.SceneName() + " (type a command; 'show' prints the screen, 'quit' ends)");
 		TextReader input = script != null ? new StreamReader(script) : Console.In;
 		string line;

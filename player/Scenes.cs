@@ -12,6 +12,7 @@ public static class Scenes
 		Host.RegisterScene("Menu", MenuScene.Build);
 		Host.RegisterScene("LoadingScene", LoadingSceneBuilder.Build);
 		Host.RegisterScene("Game", GameScene.Build);
+		Host.RegisterScene("MapEditor", EditorScene.Build);
 	}
 
 	/// <summary>A new root or child object with the named components, as the scene file holds it.</summary>

@@ -58,13 +58,8 @@ public static class UIServerBuilder
 		return go;
 	}
 
-	/// <summary>A rewarded-video button: the click asks CC_Interface for the video, whose outcome reaches the button's script.</summary>
-	public static GameObject Ad(Transform parent, string name, Type script, int video)
-	{
-		GameObject go = Btn(parent, name, null, script, typeof(ShowRewardvideos));
-		go.GetComponent<Button>().onClick.AddListener(() => go.GetComponent<ShowRewardvideos>().ShowVideos(video));
-		return go;
-	}
+	/// <summary>A rewarded-video button: its script (a UnityAdsButton) shows the ad on click and takes the outcome.</summary>
+	public static GameObject Ad(Transform parent, string name, Type script) => Btn(parent, name, null, script);
 
 	public static UIServer Build(Transform canvas)
 	{
@@ -106,7 +101,9 @@ public static class UIServerBuilder
 		Transform multi = Off(Obj(r, "RewardMulti", typeof(RewardC), typeof(Animation))).transform;
 		RewardC multiUI = r.GetComponent<RewardUI>().object_reward = multi.GetComponent<RewardC>();
 		multiUI.boosterObjects = Many(multi, Seq(3), (p, n) => { GameObject b = Obj(p, "Booster" + n); Obj(b.transform, "booster", typeof(Image)); Txt(b.transform, "Number"); return b; });
-		multiUI.unlimitLives = Txt(multi, "Unlimited", "Unlimited lives").gameObject;
+		multiUI.unlimitLives = Off(Txt(multi, "Unlimited", "Unlimited lives").gameObject);
+		// Its show clip has a length: the booster icons come in while it plays.
+		multi.GetComponent<Animation>().AddClip(new AnimationClip { length = 0.5f }, "show");
 		Btn(multi, "OK", () => multiUI.SetActive(false));
 		Transform rewardD = Off(Obj(r, "RewardHardPopup", typeof(RewardD), typeof(Animation))).transform;
 		r.GetComponent<RewardHard>().object_rewardD = rewardD.GetComponent<RewardD>();
@@ -129,7 +126,7 @@ public static class UIServerBuilder
 		Transform lives = P("MoreLives", typeof(LivesUI), typeof(UIControl));
 		LivesUI livesUI = lives.GetComponent<LivesUI>();
 		livesUI.lifeText = Txt(lives, "Count"); livesUI.timeText = Txt(lives, "Time"); livesUI.hideText = Txt(lives, "Next");
-		Ad(lives, "WatchLive", typeof(LivesUnityAdsButton), 3);
+		Ad(lives, "WatchLive", typeof(LivesUnityAdsButton));
 		Buy(lives, "Lives");
 		Close(lives, hideCurrent);
 
@@ -186,25 +183,27 @@ public static class UIServerBuilder
 		hard.GetComponent<IAPHardPopup>().timeObject = Txt(hard, "Time").gameObject;
 		Btn(hard, "OK", hard.GetComponent<IAPHardPopup>().OK_Click); Close(hard, hard.GetComponent<IAPHardPopup>().Cancel_Click);
 
-		Transform rewardShow = Off(Obj(r, "RewardShow", typeof(ShowReward), typeof(Image), typeof(Animation))).transform;
+		// A level's reward: Get grants it and shows it in RewardNormal, a sibling whose 2 s wait outlives the popup.
+		Transform rewardShow = Off(Obj(r, "RewardPopup", typeof(ShowReward), typeof(Image), typeof(Animation))).transform;
 		ShowReward reward = rewardShow.GetComponent<ShowReward>();
 		reward.image = rewardShow.GetComponent<Image>();
 		reward.sprites = Arts("Sprite", Seq(13));
 		reward.numberTextObject = Txt(rewardShow, "Number").gameObject;
-		Transform normal = Off(Obj(rewardShow, "RewardNormal", typeof(ShowRewardNormal), typeof(Image), typeof(Animation))).transform;
+		Transform normal = Off(Obj(r, "RewardNormal", typeof(ShowRewardNormal), typeof(Image), typeof(Animation))).transform;
 		reward.showReward = normal.GetComponent<ShowRewardNormal>();
 		reward.showReward.image = normal.GetComponent<Image>(); reward.showReward.sprites = reward.sprites;
 		reward.showReward.numberTextObject = Txt(normal, "Number").gameObject;
-		Ad(rewardShow, "WatchSpecial", typeof(RewardSpecialAdsButton), 6).GetComponent<RewardSpecialAdsButton>().showreward = reward;
+		Ad(rewardShow, "WatchSpecial", typeof(RewardSpecialAdsButton)).GetComponent<RewardSpecialAdsButton>().showreward = reward;
+		Btn(rewardShow, "Get", reward.SetActiveALittleBit);
 
 		Transform videoMove = P("VideoPopupMove");
-		Ad(videoMove, "WatchMove", typeof(RewardMoveAdsButton), 4).GetComponent<RewardMoveAdsButton>().showReward = reward;
+		Ad(videoMove, "WatchMove", typeof(RewardMoveAdsButton)).GetComponent<RewardMoveAdsButton>().showReward = reward;
 		Close(videoMove, ui.Close_OnClickCancelVideo);
 		Transform videoTime = P("VideoPopupTime");
-		Ad(videoTime, "WatchTime", typeof(RewardTimeAdsButton), 5).GetComponent<RewardTimeAdsButton>().showReward = reward;
+		Ad(videoTime, "WatchTime", typeof(RewardTimeAdsButton)).GetComponent<RewardTimeAdsButton>().showReward = reward;
 		Close(videoTime, ui.Close_OnClickCancelVideo);
 		Transform videoBooster = P("VideoPopupBooster");
-		Ad(videoBooster, "WatchBooster", typeof(BoostersUnityAdsButton), 7).GetComponent<BoostersUnityAdsButton>().showReward = reward;
+		Ad(videoBooster, "WatchBooster", typeof(BoostersUnityAdsButton)).GetComponent<BoostersUnityAdsButton>().showReward = reward;
 		Close(videoBooster, hideAll);
 		Txt(P("LoadingIAP"), "Text", "Loading...");
 
@@ -237,7 +236,7 @@ public static class UIServerBuilder
 		Transform world = P("WorldSelect");
 		Btn(world, "World", ui.OnClick_World); Close(world, hideAll);
 
-		Transform gift = P("DailyGift", typeof(DailyGiftUtil));
+		Transform gift = P("DailyGift", typeof(DailyGiftUtil), typeof(UIControl));
 		DailyGiftUtil giftUI = gift.GetComponent<DailyGiftUtil>();
 		DailyGift giftTimer = r.GetComponent<DailyGift>();
 		giftUI.grid = Obj(gift, "Grid");
@@ -251,6 +250,7 @@ public static class UIServerBuilder
 		giftTimer.b23 = Txt(gift, "Wait", "Come back tomorrow").gameObject;
 		giftTimer.timeObject = Txt(gift, "Time").gameObject;
 		Btn(gift, "Storage", giftUI.On_ClickItem); Close(gift, giftUI.Close_DailyGift);
+		Buy(gift, "Gift");
 
 		Transform lucky = P("LuckyWheel", typeof(LuckyWheelUtils));
 		LuckyWheelUtils luckyUI = lucky.GetComponent<LuckyWheelUtils>();
@@ -262,14 +262,14 @@ public static class UIServerBuilder
 		wheel.discScript.parentObject = Obj(lucky, "Cells");
 		wheel.items = Many(disc, Seq(8), (p, n) => Obj(p, "Slice" + n, typeof(Animation)));
 		luckyUI.playObject = wheel.play_Btn = Btn(lucky, "Spin", wheel.Play);
-		luckyUI.watchObject = Ad(lucky, "WatchSpin", typeof(FreeLuckyUnityAdsButton), 2);
+		luckyUI.watchObject = Ad(lucky, "WatchSpin", typeof(FreeLuckyUnityAdsButton));
 		luckyUI.coinObject = Btn(lucky, "CoinSpin", wheel.Play_LuckyWheelByBuyCoin);
 		luckyUI.timeObject = Txt(lucky, "Time", "", typeof(LuckyCountDownTime)).gameObject;
 		Close(lucky, wheel.Close_OnClick);
 
 		Transform free = P("FreeCoinPopup", typeof(FreeCoinUI));
 		FreeCoinUI freeUI = free.GetComponent<FreeCoinUI>();
-		Transform watch = Ad(free, "WatchCoin", typeof(FreeIAPUnityAdsButton), 1).transform;
+		Transform watch = Ad(free, "WatchCoin", typeof(FreeIAPUnityAdsButton)).transform;
 		FreeIAPUnityAdsButton watchAd = watch.GetComponent<FreeIAPUnityAdsButton>();
 		watchAd.timeObject = Txt(watch, "Time").gameObject; watchAd.freeObject = Txt(watch, "Free", "Free").gameObject; watchAd.warningObject = Txt(watch, "Warning", "!").gameObject;
 		freeUI.likeBtn = Btn(free, "Like", freeUI.OnClick_Like);
@@ -318,15 +318,19 @@ public static class UIServerBuilder
 		InviteFriends invite = friends.GetComponent<InviteFriends>();
 		invite.parent = Obj(friends, "List").transform;
 		invite.sprites = Arts("Friend", Seq(2));
-		invite.prefFriends = Obj(prefabs, "FriendEntry", typeof(Image), typeof(Toggle), typeof(FriendUI));
-		Obj(invite.prefFriends.transform, "Avatar", typeof(Image)); Txt(invite.prefFriends.transform, "Name"); Obj(invite.prefFriends.transform, "Background", typeof(Image));
-		Obj(friends, "SelectAll", typeof(Toggle));
+		GameObject entry = invite.prefFriends = Obj(prefabs, "FriendEntry", typeof(Image), typeof(ClickCall), typeof(Toggle), typeof(FriendUI));
+		Obj(entry.transform, "Avatar", typeof(Image)); Txt(entry.transform, "Name"); Obj(entry.transform, "Background", typeof(Image));
+		// A friend's click reaches FriendUI before the check flips (it reads the check as it was); every friend starts checked.
+		entry.GetComponent<ClickCall>().Set(entry.GetComponent<FriendUI>(), "OnClick_Check", entry);
+		GameObject all = Obj(friends, "SelectAll", typeof(Toggle), typeof(ClickCall));
+		all.GetComponent<ClickCall>().Set(invite, "OnClick_SelectAll", all);
+		entry.GetComponent<Toggle>().isOn = all.GetComponent<Toggle>().isOn = true;
 		Btn(friends, "Send", invite.OnClick_Sent); Close(friends, hideAll);
 
 		Transform storage = P("ItemStoragePopup", typeof(StorageItem));
 		StorageItem items = storage.GetComponent<StorageItem>();
 		items.parent = Obj(storage, "Items").transform;
-		Many(items.parent, new object[] { 1, 2, 3, 4, 5, 6, 7, 10, 11 }, (p, id) => { GameObject i = Obj(p, id, typeof(Image)); Txt(i.transform, "Text"); return i; });
+		Many(items.parent, new object[] { 1, 2, 3, 4, 5, 6, 7, 9, 10, 11 }, (p, id) => { GameObject i = Obj(p, id, typeof(Image)); Txt(i.transform, "Text"); return i; });
 		items.text = Txt(storage, "Coins");
 		Close(storage, hideAll);
 
@@ -403,10 +407,11 @@ public static class UIServerBuilder
 			return page;
 		}
 		Transform lose = Results("LosePopup");
+		Txt(Obj(lose, "Title", typeof(TittleUI)).transform, "Text");
 		Btn(lose, "Retry", ui.Retry_OnClick); Close(lose, ui.Close_OnClickWinOrLose);
 		Transform warning = Results("WarningPopup");
 		Txt(warning, "Text", "Leave the level? It costs a life.");
-		Btn(warning, "Quit", ui.QuitOnGame_OnClick); Btn(warning, "Retry", ui.RetryOnGame_OnClick); Close(warning, hideAll);
+		Btn(warning, "Quit", ui.Release_OnPause); Btn(warning, "Retry", ui.RetryOnGame_OnClick); Close(warning, ui.Continue_OnClick);
 		Transform blast = P("BlastPopup", typeof(UIControl));
 		Btn(blast, "Buy", Shop(blast).OnClick_BuyBlast); Close(blast, ui.OnClick_CloseBlast);
 		Transform useMove = P("UseExtraMovePopup");
@@ -422,5 +427,16 @@ public static class UIServerBuilder
 		ui.losePopup = lose.gameObject;
 		ui.pages = pages.ToArray();
 		return ui;
+	}
+
+	/// <summary>A listener the scene sets on a UI object's click (an event trigger): the method of target with an object
+	/// argument; Instantiate points both at the copy.</summary>
+	public class ClickCall : MonoBehaviour, UnityEngine.EventSystems.IPointerClickHandler
+	{
+		public MonoBehaviour target;
+		public string method;
+		public GameObject argument;
+		public void Set(MonoBehaviour t, string m, GameObject a) { target = t; method = m; argument = a; }
+		public void OnPointerClick(UnityEngine.EventSystems.PointerEventData data) { target.SendMessage(method, argument); }
 	}
 }

@@ -167,7 +167,7 @@ public class DailyGift : MonoBehaviour
         float tempTimeVariable2;
         tempTimeVariable2 = float.TryParse(tempTime[2], out tempTimeVariable2) ? tempTimeVariable2 : 0.0f;
 
-        totalDifferenceInSeconds = hourToSeconds + minToSeconds + tempTimeVariable2 + daysAsSeconds;
+        totalDifferenceInSeconds = daysAsSeconds;
 
         differencePlusRemainingTime = PlayerPrefs.GetFloat("GiftTimeToAdd") + totalDifferenceInSeconds;
 

@@ -278,6 +278,7 @@ public class FB_Controller : MonoBehaviour
 			GameSparkslogin ();
 			NotificationCenter.DefaultCenter.PostNotification (this, "SetAvatar", null);
 			QueryScores ();
+			GetFriendsID ();
 		} else {
 			PlayerPrefs.SetInt ("flagFB", 0);
 			PlayerPrefs.SetInt ("flagFB0", 1);

@@ -397,8 +397,7 @@ public class FieldAchievement : MonoBehaviour {
 
 	public void UpdateSpin() {
 		acvSpin += 1;
-		// Uses ">", so the unlock happens on spin 31, when acvSpin first exceeds 30.
-		if (acvSpin > ACV_SPIN && !completes.Contains(ACV_ID_SPIN))
+		if (acvSpin >= ACV_SPIN && !completes.Contains(ACV_ID_SPIN))
 		{
 			CC_Interface.Current.unlock_achievement("kingspin");
 			completes.Add(ACV_ID_SPIN);
@@ -433,8 +432,7 @@ public class FieldAchievement : MonoBehaviour {
 	public void UpdateCreatedBook()
 	{
 		acvCreatedBook += 1;
-		// Uses ">", so the unlock happens on book 101.
-		if (acvCreatedBook > ACV_CREATED_BOOK  && !completes.Contains(ACV_ID_BOOK)) {
+		if (acvCreatedBook >= ACV_CREATED_BOOK  && !completes.Contains(ACV_ID_BOOK)) {
 			CC_Interface.Current.unlock_achievement("createdbook");
 			completes.Add (ACV_ID_BOOK);
 			UIServer.main.ShowAchievement("Magic Book Collector ", "Created "+ACV_CREATED_BOOK+" magic books!");

@@ -165,8 +165,7 @@ public class FreeCoinIAPUtils : MonoBehaviour {
         float tempTimeVariable2;
         tempTimeVariable2 = float.TryParse(tempTime[2], out tempTimeVariable2) ? tempTimeVariable2 : 0.0f;
 
-        // Unlike DailyGift, no separate day component is added here.
-        totalDifferenceInSeconds = minToSeconds + tempTimeVariable2 + hourToSeconds;
+        totalDifferenceInSeconds = (float)Difference.TotalSeconds;
 
         differencePlusRemainingTime = PlayerPrefs.GetFloat("FreeIAPTimeToAdd") + totalDifferenceInSeconds;
 

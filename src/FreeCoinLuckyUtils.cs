@@ -217,8 +217,6 @@ public class FreeCoinLuckyUtils : MonoBehaviour
         TimeSpan difference = currentDate.Subtract(oldDate);
         string diff = difference.ToString();
 
-        // This whole elapsed time is added again below to the hour, minute and second parts of the
-        // same span, so the gap counts twice.
         float totalSeconds = ((float)(currentDate - oldDate).TotalDays) * 24 * 3600;
 
 
@@ -240,7 +238,7 @@ public class FreeCoinLuckyUtils : MonoBehaviour
         float tempDifSecound;
         tempDifSecound = float.TryParse(tempTime[2], out tempDifSecound) ? tempDifSecound : 0f;
 
-        totalDifferenceInSeconds = minToSecond + tempDifSecound + toSecoundsCoverted + totalSeconds;
+        totalDifferenceInSeconds = totalSeconds;
 
         differencePlusRemainingTime = PlayerPrefs.GetFloat("FreeLuckyTimeToAdd") + totalDifferenceInSeconds;
 

@@ -322,7 +322,8 @@ public class GamePlayUI : MonoBehaviour {
 		int type = int.Parse (go.name.Split ('_') [1]);
 		SessionAssistant.main.amountScore = 1;
 
-		this.OnClick_Booster (type);
+		if (Tutorial.main.isActive && Tutorial.main.booster == type) this.OnUseBoosterTutorial (type);
+		else this.OnClick_Booster (type);
 	}
 
 	public void CancelBooster(){

@@ -25,18 +25,16 @@ public class IAPMasterPopup : MonoBehaviour
 	bool hasfocus;
 
 	void OnEnable(){
+		timeText = timeObject.GetComponentInChildren<Text>();
+		LoadData();
 	}
 
 	void Start () {
-		timeText = timeObject.GetComponentInChildren<Text>();
 		// Same sale mark-up as ComboSaleOff, using 2500 as the base.
 		if (CC_Interface.Current.SaleState) {
 			int x = (int)CC_Interface.Current.propo_sale;
 			master_object.GetComponent<Text>().text = (2500*(100+x)/100).ToString("N0");
 		}
-		// The countdown starts in Start, not OnEnable, so re-enabling the object does not restart
-		// it; the timer resumes only through focus handling.
-		LoadData();
 		// In a game, showing this popup records "master" and updates the pack and user
 		// classification.
 		if(LoadingScene.CURRENT_SCENE == "Game"){

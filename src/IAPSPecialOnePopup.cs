@@ -38,9 +38,13 @@ public class IAPSPecialOnePopup : MonoBehaviour
         }
     }
 
-    private void Start()
+    void OnEnable()
     {
         LoadData();
+    }
+
+    private void Start()
+    {
         if (LoadingScene.CURRENT_SCENE == "Game")
         {
             PlayerPrefs.SetInt("junior", 1);

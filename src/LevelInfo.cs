@@ -149,9 +149,6 @@ public class LevelInfo
         );
     }
 
-    /// <summary>
-    /// Hat has no case here, so it always yields false, whatever its count.
-    /// </summary>
     public bool CheckChipById(ItemType ID) {
         switch (ID) {
             case ItemType.Blue:
@@ -169,6 +166,9 @@ public class LevelInfo
             case ItemType.Yellow:
                 if (yellow > 0) return true;
                 break;
+            case ItemType.Hat:
+                if (hat > 0) return true;
+                break;
             case ItemType.Fire:
                 if (fireball > 0) return true;
                 break;
@@ -182,9 +182,6 @@ public class LevelInfo
         return false;
     }
 
-    /// <summary>
-    /// Hat and any other type without a case return 0.
-    /// </summary>
     public int getChip(ItemType ID) {
         switch (ID) {
             case ItemType.Blue:
@@ -197,6 +194,8 @@ public class LevelInfo
                 return gray;
             case ItemType.Yellow:
                 return yellow;
+            case ItemType.Hat:
+                return hat;
             case ItemType.Fire:
                 return fireball;
             case ItemType.Crystal:
@@ -209,7 +208,7 @@ public class LevelInfo
 
 
     /// <summary>
-    /// Only types with a positive count are included. Unlike getChip, this includes Hat.
+    /// Only types with a positive count are included.
     /// </summary>
     public Dictionary<ItemType, int> GetListItemType() {
         Dictionary<ItemType, int> listType = new Dictionary<ItemType, int>();
@@ -225,8 +224,7 @@ public class LevelInfo
         return listType;
     }
     /// <summary>
-    /// Counts never drop below zero, and the remaining count is returned. Types without a case, Hat
-    /// included, return -1 and change nothing.
+    /// Counts never drop below zero, and the remaining count is returned.
     /// </summary>
     public int KillAnItem(ItemType ID) {
         switch (ID) {
@@ -245,6 +243,9 @@ public class LevelInfo
             case ItemType.Yellow:
                 if (yellow > 0) yellow--;
                 return yellow;
+            case ItemType.Hat:
+                if (hat > 0) hat--;
+                return hat;
             case ItemType.Fire:
                 if (fireball > 0) fireball--;
                 return fireball;

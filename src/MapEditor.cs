@@ -181,7 +181,7 @@ public class MapEditor : MonoBehaviour
         // These three toggles act as radio buttons. Each one shows as on only while the other two
         // are off, so turning one on clears the others on the next frame.
         m_normal = GUILayout.Toggle(!(m_block || m_through),  "Normal");
-        m_block = GUILayout.Toggle(!(m_block || m_normal),"Block");
+        m_block = GUILayout.Toggle(!(m_normal || m_through),"Block");
         m_through = GUILayout.Toggle(!(m_block || m_normal), "Through");
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal(GUILayout.Width(Screen.width / 4), GUILayout.Height(20));

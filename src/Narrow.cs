@@ -62,7 +62,7 @@ public class Narrow : MovementEnemy
 
                 movedSlot = FieldAssistant.main.GetSlot(sx, sy);
             }
-            else if (movedSlot.GetChip() == null || movedSlot.GetIce() || movedSlot.GetBlockByItem() || !movedSlot.gravity || slot.GetGhost())
+            else if (movedSlot.GetChip() == null || movedSlot.GetIce() || movedSlot.GetBlockByItem() || !movedSlot.gravity || movedSlot.GetGhost())
             {
                 number = Random.Range(0, 81);
                 sx = number / 9;

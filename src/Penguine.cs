@@ -62,7 +62,7 @@ public class Penguine : MovementEnemy
                 rnd = NextIndex(rnd);
                 side = (Side)rnd;
             }
-            else if (slot[side].GetChip() == null || slot[side].GetIce() || slot[side].GetGhost() || slot.GetBlockByItem() || !slot[side].gravity)
+            else if (slot[side].GetChip() == null || slot[side].GetIce() || slot[side].GetGhost() || slot[side].GetBlockByItem() || !slot[side].gravity)
             {
                 Debug.Log(Mathf.Abs(slot[side].y - slot.y) + ":Jump far");
                 rnd = NextIndex(rnd);

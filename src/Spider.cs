@@ -75,7 +75,7 @@ public class Spider : MovementEnemy
                 rnd = NextIndex(rnd);
                 side = (Side)rnd;
             }
-            else if (slot[side].GetChip() == null || slot[side].GetIce() || slot.GetBlockByItem() || !slot[side].gravity || slot.GetGhost())
+            else if (slot[side].GetChip() == null || slot[side].GetIce() || slot[side].GetBlockByItem() || !slot[side].gravity || slot[side].GetGhost())
             {
                 rnd = NextIndex(rnd);
                 side = (Side)rnd;

@@ -144,9 +144,7 @@ public class SupportDailyPack : MonoBehaviour {
 		else
 			Seconds = 0;
 
-		// TotalDateInSeconds already holds the whole gap, so the parsed hours, minutes and seconds
-		// of the same gap are added on top of it; a 2 hour gap gives 7200 + 7200 = 14400 seconds.
-		totalDifferenceInSeconds = HoursInSeconds + MinutesInSeconds + Seconds + TotalDateInSeconds;
+		totalDifferenceInSeconds = TotalDateInSeconds;
 		differencePlusRemainingTime = PlayerPrefs.GetFloat ("RewardDailyTimeToAdd") + totalDifferenceInSeconds;
 
 		timeToAdd = differencePlusRemainingTime;

@@ -88,7 +88,7 @@ public class UIControl : MonoBehaviour
             FieldData.main.AddBooster(new BoosterObj(ConstantObj.ExtraMove, 3));
             FieldData.main.AddBooster(new BoosterObj(ConstantObj.MagicWizard, 1));
             Hashtable hash = new Hashtable();
-            hash.Add("1", 1);
+            hash.Add("1", FieldData.main.getBooster(ConstantObj.MagicWizard));
             FieldData.main.coin -= 350;
             NotificationCenter.DefaultCenter.PostNotification(new Notification(this, "ChangeCoinValue", null));
             NotificationCenter.DefaultCenter.PostNotification(new Notification(this, "updateWizard", hash));

@@ -917,10 +917,9 @@ public class UIServer : MonoBehaviour
     /// </summary>
     public void ShowBackHelp()
     {
-        // C# % keeps the sign, so going back from 0 gives -1 % 6 = -1 and the page name
-        // "HelpPopup-1".
+        // Moves back through help pages 0..5, wrapping: 0 -> 5.
         helpCount--;
-        helpCount = helpCount % 6;
+        helpCount = (helpCount + 6) % 6;
         ShowPage("HelpPopup" + helpCount);
         AudioAssistant.Shot("open_popup");
     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Advertisements;
 
 #if UNITY_PURCHASING || UNITY_ADS
 
@@ -14,6 +15,7 @@ public abstract class UnityAdsButton : MonoBehaviour {
     public virtual void Start() {
 
         m_Button = GetComponent<Button>();
+        m_Button.onClick.AddListener(ShowAdPlacement);
     }
     protected void UpdateUnityAds(){
         if (m_Button && string.IsNullOrEmpty(zoneId))
@@ -25,7 +27,7 @@ public abstract class UnityAdsButton : MonoBehaviour {
     }
     void ShowAdPlacement()
     {
-        
+        Advertisement.Show(zoneId, new ShowOptions { resultCallback = r => { if (r == ShowResult.Finished) VideoComplete(); else if (r == ShowResult.Skipped) VideoSkip(); else VideoFailed(); } });
     }
 
     public abstract void ShowVideoEffect();

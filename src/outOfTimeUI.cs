@@ -6,7 +6,7 @@ public class OutOfTimeUI : MonoBehaviour {
 	
 	void OnEnable(){
 		
-		int number = FieldData.main.getBooster(ConstantObj.ExtraMove);
+		int number = FieldData.main.getBooster(ConstantObj.Hourglass);
 		
 		// A result of -1 leaves the label's current text as it is.
 		if(number != -1){

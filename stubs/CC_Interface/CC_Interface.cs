@@ -1,7 +1,6 @@
 // Stand-in for CC_Interface (the publisher's billing, video-ad, remote-config, analytics, push, achievement and more-games services), written from the game's calls.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Advertisements;
 
@@ -76,29 +75,12 @@ public class CC_Interface : MonoBehaviour
 		requests.Add("RestorePurchase none");
 	}
 
-	// Plays the rewarded video through the ads service and sends its outcome (VideoComplete, VideoSkip or
-	// VideoFailed) by name to the ad buttons on screen, i.e. every active script that has that method.
+	// Plays the rewarded video through the ads service and records its outcome. The only caller
+	// (ShowRewardvideos) takes no answer: the ad buttons show their own video (UnityAdsButton).
 	public void ShowVideoAd(int id)
 	{
 		requests.Add("ShowVideoAd " + id);
-		Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = ReportVideo });
-	}
-
-	void ReportVideo(ShowResult result)
-	{
-		string message = result == ShowResult.Finished ? "VideoComplete" : result == ShowResult.Skipped ? "VideoSkip" : "VideoFailed";
-		requests.Add("Video " + result);
-		List<GameObject> receivers = new List<GameObject>();
-		foreach (MonoBehaviour b in FindObjectsOfType<MonoBehaviour>())
-			if (b != null && b.enabled && !receivers.Contains(b.gameObject) && HasMethod(b.GetType(), message)) receivers.Add(b.gameObject);
-		foreach (GameObject go in receivers) go.SendMessage(message, SendMessageOptions.DontRequireReceiver);
-	}
-
-	static bool HasMethod(Type t, string name)
-	{
-		for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-			if (t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null) return true;
-		return false;
+		Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = r => requests.Add("Video " + r) });
 	}
 
 	// The remote values are fixed, so an update brings back the same ones.

@@ -163,6 +163,7 @@ namespace Facebook.Unity
 			Result result = new Result();
 			if (!IsLoggedIn) result.Error = "The user is not logged in";
 			else result.RawResult = new JsonObject { ["request"] = Guid.NewGuid().ToString("N"), ["to"] = new JsonArray((to ?? Enumerable.Empty<string>()).Select(t => (JsonNode)t).ToArray()) }.ToJsonString();
+			Debug.Log("FB.AppRequest " + (result.Error ?? result.RawResult) + ": " + message);
 			callback?.Invoke(result);
 		}
 

@@ -15,7 +15,7 @@ namespace UnityEngine
 	public static class GUILayout
 	{
 		internal static string pendingPress, pendingType;
-		static string focusLabel;
+		internal static string focusLabel;
 		static bool armed;
 		public static List<string> lastPass = new List<string>();
 
@@ -31,6 +31,7 @@ namespace UnityEngine
 		public static bool Button(string text, params GUILayoutOption[] options)
 		{
 			lastPass.Add("button " + text);
+			armed = Same(text, focusLabel);
 			return Pressed(text);
 		}
 
@@ -38,6 +39,7 @@ namespace UnityEngine
 		{
 			if (Pressed(text)) value = !value;
 			lastPass.Add("toggle " + text + (value ? " [x]" : " [ ]"));
+			armed = Same(text, focusLabel);
 			return value;
 		}
 
@@ -45,7 +47,7 @@ namespace UnityEngine
 		{
 			lastPass.Add("label " + text);
 			if (Pressed(text)) focusLabel = text;
-			if (Same(text, focusLabel)) armed = true;
+			armed = Same(text, focusLabel);
 		}
 
 		public static string TextField(string text, params GUILayoutOption[] options)

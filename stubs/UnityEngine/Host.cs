@@ -110,9 +110,8 @@ namespace UnityEngine
 				if (m != null) Call(inv.owner, m, null); else Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
 			}
 			Each("LateUpdate");
-			GUILayout.BeginPass();
-			Each("OnGUI");
-			GUILayout.EndPass();
+			// As in Unity, OnGUI runs twice a frame (a layout event, then a repaint); input is seen in the first.
+			for (int pass = 0; pass < 2; pass++) { GUILayout.BeginPass(); Each("OnGUI"); GUILayout.EndPass(); }
 			EndOfFrame();
 		}
 
@@ -145,6 +144,7 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) => Input.PressPending(key);
 		public static void GuiPress(string label) => GUILayout.pendingPress = label;
 		public static void GuiType(string text) => GUILayout.pendingType = text;
+		public static void GuiFocus(string label) => GUILayout.focusLabel = label;
 
 		public static IEnumerable<GameObject> AllObjects() => roots.ToArray().SelectMany(Tree).Where(g => !g.destroyed).ToList();
 		static IEnumerable<GameObject> Tree(GameObject go) => new[] { go }.Concat(go.transform.children.ToArray().SelectMany(c => Tree(c.gameObject)));

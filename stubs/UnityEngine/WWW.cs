@@ -46,12 +46,11 @@ namespace UnityEngine
 			if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
 		}
 
-		// A placeholder named after the url; a PNG body gives its size, anything else 8x8.
+		// A placeholder named after the url; a PNG body gives its size, anything else (no image, as Unity's question mark) 8x8.
 		public Texture2D texture
 		{
 			get
 			{
-				if (bytes.Length == 0) return null;
 				bool png = bytes.Length >= 24 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G';
 				int w = png ? bytes[16] << 24 | bytes[17] << 16 | bytes[18] << 8 | bytes[19] : 8;
 				int h = png ? bytes[20] << 24 | bytes[21] << 16 | bytes[22] << 8 | bytes[23] : 8;

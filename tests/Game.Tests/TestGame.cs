@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -7,12 +8,30 @@ using Xunit;
 /// <summary>Starts the player on a fresh persistentDataPath, as a user starts the game.</summary>
 static class TestGame
 {
-	public static string Start(UnityEngine.SystemLanguage language = UnityEngine.SystemLanguage.English)
+	public static string Start(SystemLanguage language = SystemLanguage.English)
 	{
 		string data = Path.Combine(Path.GetTempPath(), "match3-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
-		UnityEngine.Host.language = language;
+		Host.language = language;
 		Commands.Start(data);
 		return data;
+	}
+
+	/// <summary>Runs frames until the condition holds; fails after that much game time.</summary>
+	public static void RunUntil(Func<bool> condition, float seconds = 30f)
+	{
+		for (float t = 0; !condition(); t += Host.Step) {
+			Assert.True(t < seconds, "timed out");
+			Host.Frame();
+		}
+	}
+
+	/// <summary>Loads level n into the Game scene the way the title's first run does, and waits for the board to settle.</summary>
+	public static void PlayLevel(int n)
+	{
+		RunUntil(() => DataAssistant.main.isLoadDataDone);
+		DataAssistant.main.level = n;
+		DataAssistant.main.LoadLevel();
+		RunUntil(() => Commands.SceneName() == "Game" && SessionAssistant.main != null && SessionAssistant.main.isPlaying && SessionAssistant.main.CanIAnimate());
 	}
 }

@@ -1,0 +1,74 @@
+using UnityEngine;
+using Xunit;
+
+public class BackKeyTests
+{
+	static string Page => UIServer.main.currentPage;
+
+	static void Escape() => Commands.Execute("key escape");
+
+	[Fact]
+	public void BackKeyOnTheTitleOffersToQuitAndQuitEndsThePlayer()
+	{
+		TestGame.Start();
+		Escape();
+		Assert.Equal("QuitPopup", Page);
+		Escape();
+		Assert.Equal("", Page);
+		Escape();
+		Commands.Click("Quit");
+		Assert.True(Host.quitRequested);
+	}
+
+	[Fact]
+	public void BackKeyClosesMenuPagesPopupsAndNoticesAndHelpPagesTurnBothWays()
+	{
+		TestGame.Start();
+		PlayerPrefs.SetInt("begin", 1);
+		Commands.Click("Play");
+		TestGame.RunUntil(() => Commands.SceneName() == "Menu" && !LoadingScene.isLoading);
+		Host.Run(1f);
+
+		Commands.Click("Btn_Setting");
+		Commands.Click("Help");
+		Commands.Click("Back");
+		Assert.Equal("HelpPopup5", Page);
+		Commands.Click("Next");
+		Commands.Click("Next");
+		Assert.Equal("HelpPopup1", Page);
+		Escape();
+		Assert.Equal("", Page);
+
+		Commands.Click("Btn_Shop");
+		Assert.Equal("ShopPanel", Page);
+		Escape();
+		Assert.Equal("", Page);
+
+		// The level popup's notice (ShowNotify) closes on the same key as the popup under it.
+		Commands.Execute("level 1");
+		Commands.Click("Mode");
+		GameObject notice = UIServer.main.notifyPopup.gameObject;
+		Assert.True(notice.activeSelf);
+		Escape();
+		Host.Run(1f);
+		Assert.False(notice.activeSelf);
+		Assert.Equal("", Page);
+
+		Escape();
+		Assert.Equal("QuitPopup", Page);
+		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
+	}
+
+	[Fact]
+	public void BackKeyInALevelAsksToLeaveAndAgainReturnsToPlay()
+	{
+		TestGame.Start();
+		TestGame.PlayLevel(1);
+		Escape();
+		Assert.Equal("WarningPopup", Page);
+		Escape();
+		Assert.Equal("", Page);
+		Assert.False(FieldData.unable);
+		Assert.Equal("Game", Commands.SceneName());
+	}
+}

@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class EditorTests
+{
+	/// <summary>
+	/// Starts the player in that scene over a copy of the program's Resources and StreamingAssets,
+	/// so the levels the editor saves stay out of the build output; returns that dataPath.
+	/// </summary>
+	static string Start(string scene)
+	{
+		string data = Path.Combine(Path.GetTempPath(), "match3-editor-" + Guid.NewGuid().ToString("N"));
+		foreach (string dir in new[] { "Resources", "StreamingAssets" }) {
+			string from = Path.Combine(AppContext.BaseDirectory, dir);
+			foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) {
+				string to = Path.Combine(data, dir, Path.GetRelativePath(from, f));
+				Directory.CreateDirectory(Path.GetDirectoryName(to));
+				File.Copy(f, to);
+			}
+		}
+		Commands.Start(Path.Combine(data, "persistent"), scene, data);
+		return data;
+	}
+
+	static void Run(params string[] lines)
+	{
+		foreach (string line in lines) Commands.Execute(line);
+	}
+
+	[Fact]
+	public void SavedLevelLoadsBackWithItsGoalMovesAndCells()
+	{
+		string data = Start("MapEditor");
+		Run("gui Level:", "type 13", "gui Ice Target", "field Move", "type 25", "gui Ice", "tap 0 0", "tap 4 8", "gui Save");
+
+		Commands.Start(Path.Combine(data, "persistent"), "Main", data);
+		TestGame.RunUntil(() => DataAssistant.main.isLoadDataDone);
+		LevelProfile level = DataAssistant.main.LoadMapAsset(13);
+		Assert.Equal(FieldTarget.Ice, level.target);
+		Assert.Equal(25, level.moveCount);
+		Assert.Equal(GameMode.Move, level.gameMode);
+		// The file's first row is the board's top row: cell 4,8 is index 4, cell 0,0 index 72.
+		Assert.Equal(new[] { 4, 72 }, Enumerable.Range(0, 81).Where(i => level.Ices[i] > 0));
+	}
+
+	[Fact]
+	public void LoadedLevelEditedAndSavedPlaysInTheGameScene()
+	{
+		string data = Start("MapEditor");
+		Run("gui Load All", "wait 1", "gui Level:", "type 1", "gui Load", "type 14");
+		// Block must stay chosen from one OnGUI pass to the next (not flip to Through): both cells are blocked.
+		Run("gui Block", "tap 0 8", "tap 1 8", "gui Normal", "gui Enemy", "tap 4 4", "gui Save");
+		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
+
+		Commands.Start(Path.Combine(data, "persistent"), "Main", data);
+		TestGame.PlayLevel(14);
+		Assert.Equal(new[] { 1, 1 }, DataAssistant.main.levelProfile.slot.Take(2));
+		Assert.Null(FieldAssistant.main.GetSlot(0, 8));
+		Assert.Null(FieldAssistant.main.GetSlot(1, 8));
+		Assert.IsType<Spider>(FieldAssistant.main.GetSlot(4, 4).GetChip().GetComponent<Pet>());
+		Assert.Equal(20, SessionAssistant.main.movesCount);
+	}
+
+	[Fact]
+	public void BoardEditorPutsAFireBombThatExplodesAndAnEnemy()
+	{
+		GameScene.boardEditor = true;
+		try {
+			TestGame.Start();
+			TestGame.PlayLevel(1);
+			Run("gui Edit Booster", "gui Fire Ball", "tap 4 4");
+			Assert.Equal("FireBomb", FieldAssistant.main.GetSlot(4, 4).GetChip().chipType);
+			Run("gui Magic Broom", "tap 4 4", "wait 2");
+			Assert.True(SessionAssistant.main.score >= 200);
+			Run("gui Edit Enemy", "gui Frog", "tap 2 2");
+			Assert.IsType<Frog>(FieldAssistant.main.GetSlot(2, 2).GetChip().GetComponent<Pet>());
+			Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
+		} finally {
+			GameScene.boardEditor = false;
+		}
+	}
+
+	[Fact]
+	public void HiddenCheatOpensLevelsThenAddsCoins()
+	{
+		TestGame.Start();
+		PlayerPrefs.SetInt("begin", 1);
+		Commands.Click("Play");
+		TestGame.RunUntil(() => Commands.SceneName() == "Menu" && !LoadingScene.isLoading);
+		int coins = FieldData.main.coin;
+		// Each BtnCheat counts 5 and each BtnCode -2: a count ending in 8 shows the level field, in 9 gives coins.
+		Run("click Btn_Setting", "click BtnCheat", "click BtnCheat", "click BtnCode", "click HackLevel", "type 12", "click Active", "wait 0.5");
+		Assert.Equal(12, FieldLevel.main.levels.Count);
+		Assert.Contains("\"lv\":12", PlayerPrefs.GetString("GameLevel"));
+		Run("click BtnCheat", "click BtnCode", "click BtnCode");
+		Assert.Equal(coins + 10000, FieldData.main.coin);
+	}
+}
