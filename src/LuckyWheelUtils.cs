@@ -14,7 +14,7 @@ public class LuckyWheelUtils : MonoBehaviour
 		void Awake ()
 		{
 			// Shows the spin cost from the live config as a negative number.
-			coinObject.GetComponentInChildren<Text> ().text = string.Format ("-{0}", CC_Interface.Current.LuckyWheel_CoinAmount);
+			coinObject.GetComponentInChildren<Text> (true).text = string.Format ("-{0}", CC_Interface.Current.LuckyWheel_CoinAmount);
 		}
 	
 		void OnEnable ()
@@ -44,7 +44,7 @@ public class LuckyWheelUtils : MonoBehaviour
 			if (spinWheel == 1) {
 					playObject.SetActive (true);
 					playObject.GetComponent<Button>().interactable = true;
-					playObject.GetComponentInChildren<Text>().color = Color.white;
+					playObject.GetComponentInChildren<Text>(true).color = Color.white;
 					timeObject.SetActive (false);
 					watchObject.SetActive (false);
 					coinObject.SetActive (false);
@@ -55,7 +55,7 @@ public class LuckyWheelUtils : MonoBehaviour
 					coinObject.SetActive (true);
 					watchObject.GetComponent<Button>().interactable = true;
 					coinObject.GetComponent<Button>().interactable = true;
-					watchObject.GetComponentInChildren<Text>().color = Color.white;
+					watchObject.GetComponentInChildren<Text>(true).color = Color.white;
 			} else {
 					timeObject.SetActive (true);
 					playObject.SetActive (false);
@@ -63,7 +63,7 @@ public class LuckyWheelUtils : MonoBehaviour
 					coinObject.SetActive (true);
 					watchObject.GetComponent<Button>().interactable = false;
 					coinObject.GetComponent<Button>().interactable = true;
-					watchObject.GetComponentInChildren<Text>().color = Color.gray;
+					watchObject.GetComponentInChildren<Text>(true).color = Color.gray;
 	
 			}
 		}

@@ -107,7 +107,7 @@ public class SessionAssistant : MonoBehaviour {
 		web = f.getWebNumber();
 		destroyedIce = Mathf.Max(0, ice_ - ice);
 		destroyedWeb = Mathf.Max(0, web_ - web);
-		if (Timed && isPlaying && beginTimer && !ControlAssistant.main.endGame && timeLeft > 0) {
+		if (Timed && isPlaying && beginTimer && !FieldData.unable && !ControlAssistant.main.endGame && timeLeft > 0) {
 			timeLeft -= Time.deltaTime;
 			if (timeLeft <= 0) {
 				timeLeft = 0;

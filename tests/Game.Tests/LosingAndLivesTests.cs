@@ -151,6 +151,22 @@ public class LosingAndLivesTests : IDisposable
 	}
 
 	[Fact]
+	public void TheSettingsPanelStopsTheClockOfATimedLevel()
+	{
+		TestGame.Start();
+		TestGame.PlayLevel(5);
+		Swap();
+		Host.Run(1);
+		Commands.Click("TopLayout/Setting");
+		float left = Session.timeLeft;
+		Host.Run(3);
+		Assert.Equal(left, Session.timeLeft);
+		Commands.Click("LargeBtn");
+		Host.Run(3);
+		Assert.InRange(Session.timeLeft, left - 3.5f, left - 2.5f);
+	}
+
+	[Fact]
 	public void UnlimitedLivesKeepEveryLifeOnRetry_TheyEndAfterMoreThanADayAway()
 	{
 		string data = TestGame.Start();

@@ -128,6 +128,21 @@ public class RewardsTests
 	}
 
 	[Fact]
+	public void LuckyWheelGivesTheFreeSpinAgainOnANewDay()
+	{
+		string data = TestGame.Start();
+		PlayerPrefs.SetInt("spin", 0);
+		PlayerPrefs.SetString("canFreeLucky", "no");
+		PlayerPrefs.SetFloat("FreeLuckyTimeToAdd", 0);
+		PlayerPrefs.SetString("TimeSpent_FreeLucky", DateTime.Now.AddDays(-1).ToString());
+		Relaunch(data);
+		Assert.Equal(1, FreeCoinLuckyUtils.main.spin);
+		Commands.Click("Btn_Lucky");
+		Assert.True(Shown("LuckyWheel/Spin"));
+		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
+	}
+
+	[Fact]
 	public void LuckyWheelSpinForCoinsCostsItsPriceOrOpensTheCoinShop()
 	{
 		TestGame.Start();
