@@ -13,14 +13,7 @@ public class LosingAndLivesTests : IDisposable
 
 	static SessionAssistant Session => SessionAssistant.main;
 
-	static void Menu()
-	{
-		PlayerPrefs.SetInt("begin", 1);
-		LevelButtonMap.reachMapFlag = false;
-		Commands.Click("Play");
-		TestGame.RunUntil(() => Commands.SceneName() == "Menu" && !FieldData.unable);
-		Host.Run(0.5f);
-	}
+	static void Menu() => TestGame.Menu();
 
 	/// <summary>Quits the player, changes the saved profile as time away would, and starts it again on the same data.</summary>
 	static void Restart(string data, Action away)

@@ -7,12 +7,7 @@ using Xunit;
 /// <summary>Daily gift, lucky wheel and free coins (jobs 15, 17, 18), from the map's menu bar.</summary>
 public class RewardsTests
 {
-	static void Menu()
-	{
-		PlayerPrefs.SetInt("begin", 1);
-		Commands.Click("Play");
-		TestGame.RunUntil(() => Commands.SceneName() == "Menu" && FreeCoinLuckyUtils.main && !FreeCoinLuckyUtils.main.unable);
-	}
+	static void Menu() => TestGame.Menu();
 
 	/// <summary>Quits, moves the saved time under key back by away, and starts the player again on the same data.</summary>
 	static void Restart(string data, string key = null, TimeSpan away = default)

@@ -9,10 +9,7 @@ public class ShopTests
 	/// <summary>A returning player: Play goes to the map.</summary>
 	public static void Menu(int coins = 1000)
 	{
-		PlayerPrefs.SetInt("begin", 1);
-		Commands.Click("Play");
-		TestGame.RunUntil(() => Commands.SceneName() == "Menu" && !FieldData.unable);
-		Host.Run(0.5f);
+		TestGame.Menu();
 		FieldData.main.coin = coins;
 	}
 

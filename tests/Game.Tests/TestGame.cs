@@ -34,4 +34,14 @@ static class TestGame
 		DataAssistant.main.LoadLevel();
 		RunUntil(() => Commands.SceneName() == "Game" && SessionAssistant.main != null && SessionAssistant.main.isPlaying && SessionAssistant.main.CanIAnimate());
 	}
+
+	/// <summary>Play on the title of a returning player: the map, once its pages have settled.</summary>
+	public static void Menu()
+	{
+		PlayerPrefs.SetInt("begin", 1);
+		LevelButtonMap.reachMapFlag = false;
+		Commands.Click("Play");
+		RunUntil(() => Commands.SceneName() == "Menu" && !FieldData.unable && FreeCoinLuckyUtils.main && !FreeCoinLuckyUtils.main.unable);
+		Host.Run(0.5f);
+	}
 }
