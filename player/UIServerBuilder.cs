@@ -143,7 +143,7 @@ public static class UIServerBuilder
 		shop.coinObjects = Many(shop.coinPanel.transform, Seq(6), (p, n) => {
 			Transform pack = Obj(p, "Coin_" + n).transform;
 			Txt(pack, "Text"); Txt(pack, "Text_SaleOff"); Obj(pack, "Bonus", typeof(Image)); Txt(pack, "BonusText");
-			Iap(pack, int.Parse(n));
+			Iap(pack, new[] { 2, 4, 0, 2, 3, 4 }[int.Parse(n)]); // the product whose price UIControl shows for pack n
 			return pack.gameObject;
 		});
 		shop.boosterPanel = Obj(shopPage, "BoosterPane", typeof(BoosterPane), typeof(ScrollRect));

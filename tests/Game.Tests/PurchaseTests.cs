@@ -33,7 +33,7 @@ public class PurchaseTests
 		ShopTests.Menu(200);
 		Commands.Click("Btn_Shop");
 		Assert.Null(GameObject.Find("ShopPanel/Restore"));    // the shop hides restore whenever it opens
-		Commands.Click("Coin_2/IAP_2");
+		Commands.Click("Coin_0/IAP_2");
 		Commands.Click("ShopPanel/Close");
 		Commands.Click("Btn_Subscription");
 		Commands.Click("SubScriptionPopup/IAP_12");
