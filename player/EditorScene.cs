@@ -1,5 +1,6 @@
 using System.Text;
 using UnityEngine;
+using static UIServerBuilder;
 
 /// <summary>
 /// The level editor's scene ("MapEditor"): the camera, ContainItemMap with the editor's prefabs and
@@ -14,7 +15,7 @@ public static class EditorScene
 		root.SetActive(false);
 		ContainItemMap contain = Scenes.Make("ContainItemMap", null, typeof(ContainItemMap)).GetComponent<ContainItemMap>();
 		GameObject slot = Piece(root, "Slot");
-		slot.GetComponent<SpriteRenderer>().sprite = Prefabs.Blank("normal");
+		slot.GetComponent<SpriteRenderer>().sprite = Art("normal");
 		slot.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
 		slot.AddComponent<Item>();
 		contain.items = new GameObject[] { slot, Piece(root, "Block"), Piece(root, "Web"), Piece(root, "Ice"), Piece(root, "Bat"),
@@ -28,26 +29,19 @@ public static class EditorScene
 		MapEditor editor = Scenes.Make("MapEditor", null, typeof(MapEditor)).GetComponent<MapEditor>();
 		editor.parentItems = Scenes.Make("Board", null).transform;
 		editor.parentItems.position = new Vector3(-3.2f, 3.2f, 0);
-		editor.sprites = new Sprite[] { Prefabs.Blank("normal"), Prefabs.Blank("block"), Prefabs.Blank("through") };
-		editor.chipSprites = Blanks("chip", 6);
-		editor.fireSprites = Blanks("fire", 6);
-		editor.crystalSprites = Blanks("crystal", 6);
-		editor.blockSprites = Blanks("block", 3);
-		editor.webSprites = Blanks("web", 3);
-		editor.iceSprites = Blanks("ice", 3);
-		editor.enemySprites = Blanks("enemy", 6);
+		editor.sprites = new Sprite[] { Art("normal"), Art("block"), Art("through") };
+		editor.chipSprites = Arts("chip", Seq(6));
+		editor.fireSprites = Arts("fire", Seq(6));
+		editor.crystalSprites = Arts("crystal", Seq(6));
+		editor.blockSprites = Arts("block", Seq(3));
+		editor.webSprites = Arts("web", Seq(3));
+		editor.iceSprites = Arts("ice", Seq(3));
+		editor.enemySprites = Arts("enemy", Seq(6));
 	}
 
 	static GameObject Piece(GameObject root, string name)
 	{
 		return Scenes.Make(name, root.transform, typeof(SpriteRenderer));
-	}
-
-	static Sprite[] Blanks(string name, int count)
-	{
-		Sprite[] sprites = new Sprite[count];
-		for (int i = 0; i < count; i++) sprites[i] = Prefabs.Blank(name + i);
-		return sprites;
 	}
 
 	/// <summary>

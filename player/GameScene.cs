@@ -2,6 +2,7 @@ using System;
 using DigitalRuby.ThunderAndLightning;
 using UnityEngine;
 using UnityEngine.UI;
+using static UIServerBuilder;
 
 /// <summary>
 /// The "Game" scene: the camera, the board's managers with ContainAssistant's prefabs, the
@@ -30,10 +31,10 @@ public static class GameScene
 
 		GamePlayUI gamePlay = Hud(canvas);
 		Tutorial tutorial = Scenes.Make("Tutorial", null, typeof(Tutorial)).GetComponent<Tutorial>();
-		tutorial.panel = Image("TutorialPanel", gamePlay.transform);
-		Text("Instruction", tutorial.panel.transform, "", typeof(InstructionUI));
-		Button("Skip", tutorial.panel.transform, tutorial.Skip_OnClick);
-		tutorial.panel.SetActive(false);
+		tutorial.panel = Obj(gamePlay.transform, "TutorialPanel", typeof(Image));
+		Txt(tutorial.panel.transform, "Instruction", "", typeof(InstructionUI));
+		Btn(tutorial.panel.transform, "Skip", tutorial.Skip_OnClick);
+		Off(tutorial.panel);
 		UIServer server = UIServerBuilder.Build(canvas);
 		manager.GetComponent<SessionAssistant>().showReward = server.transform.Find("RewardPopup").GetComponent<ShowReward>();
 		if (boardEditor) Scenes.Make("UsingBooster", null, typeof(UsingBooster)).GetComponent<UsingBooster>().Canvas = canvas.gameObject;
@@ -52,29 +53,6 @@ public static class GameScene
 		boosters.freemoveObject = Scenes.Make("FreeMove", go.transform, typeof(SpriteRenderer), typeof(Animation));
 	}
 
-	static GameObject Text(string name, Transform parent, string text, params Type[] scripts)
-	{
-		GameObject go = Scenes.Make(name, parent, typeof(Text));
-		go.GetComponent<Text>().text = text;
-		foreach (Type t in scripts) go.AddComponent(t);
-		return go;
-	}
-
-	static GameObject Image(string name, Transform parent, params Type[] scripts)
-	{
-		GameObject go = Scenes.Make(name, parent, typeof(Image));
-		go.GetComponent<Image>().sprite = Prefabs.Blank(name);
-		foreach (Type t in scripts) go.AddComponent(t);
-		return go;
-	}
-
-	static Button Button(string name, Transform parent, Action click)
-	{
-		Button button = Image(name, parent, typeof(Button)).GetComponent<Button>();
-		button.onClick.AddListener(() => click());
-		return button;
-	}
-
 	/// <summary>
 	/// GamePlayUI and what it and the counters read: moves or timer, score, stars and score bar,
 	/// one goal object per FieldTarget name, the four in-level booster buttons named "name_id" with
@@ -82,74 +60,70 @@ public static class GameScene
 	/// </summary>
 	static GamePlayUI Hud(Transform canvas)
 	{
-		GameObject root = Scenes.Make("GamePlay", canvas, typeof(GamePlayUI));
+		GameObject root = Obj(canvas, "GamePlay", typeof(GamePlayUI));
 		GamePlayUI ui = root.GetComponent<GamePlayUI>();
-		Transform top = Scenes.Make("TopLayout", root.transform).transform;
+		Transform top = Obj(root.transform, "TopLayout").transform;
 
-		ui.moveObject = Image("Moves", top);
-		Text("MoveCount", ui.moveObject.transform, "", typeof(Animation), typeof(MoveCounter));
-		ui.timerObject = Image("Timer", top);
-		Text("Time", ui.timerObject.transform, "", typeof(Animation), typeof(TimerUI));
-		Text("ScoreValue", top, "0", typeof(Animation), typeof(ScoreUI));
-		ui.scoreBarObject = Image("ScoreBar", top);
+		ui.moveObject = Obj(top, "Moves", typeof(Image));
+		Txt(ui.moveObject.transform, "MoveCount", "", typeof(Animation), typeof(MoveCounter));
+		ui.timerObject = Obj(top, "Timer", typeof(Image));
+		Txt(ui.timerObject.transform, "Time", "", typeof(Animation), typeof(TimerUI));
+		Txt(top, "ScoreValue", "0", typeof(Animation), typeof(ScoreUI));
+		ui.scoreBarObject = Obj(top, "ScoreBar", typeof(Image));
 		ui.scoreBarObject.GetComponent<Image>().fillAmount = 0;
-		ui.stars = Scenes.Make("Stars", top, typeof(StarUI));
-		ui.stars.GetComponent<StarUI>().starSprite = Prefabs.Blank("star_on");
-		for (int i = 1; i <= 3; i++) Image("Star" + i, ui.stars.transform);
+		ui.stars = Obj(top, "Stars", typeof(StarUI));
+		ui.stars.GetComponent<StarUI>().starSprite = Art("star_on");
+		for (int i = 1; i <= 3; i++) Obj(ui.stars.transform, "Star" + i, typeof(Image));
 
-		Transform targets = Scenes.Make("Targets", top).transform;
-		GameObject score = Image("Score", targets, typeof(Animation));
-		Text("Count", score.transform, "", typeof(TargetUI));
-		GameObject enemy = Image("Enemy", targets);
+		Transform targets = Obj(top, "Targets").transform;
+		GameObject score = Obj(targets, "Score", typeof(Image), typeof(Animation));
+		Txt(score.transform, "Count", "", typeof(TargetUI));
+		GameObject enemy = Obj(targets, "Enemy", typeof(Image));
 		EnemyCounter(enemy.transform, "Spider", typeof(SpiderUI));
 		EnemyCounter(enemy.transform, "Frog", typeof(FrogUI));
 		EnemyCounter(enemy.transform, "Penguine", typeof(PenguineUI));
 		EnemyCounter(enemy.transform, "Tomb", typeof(TombUI));
-		GameObject narrow = Image("Narrow", enemy.transform);
-		Text("Count", narrow.transform, "");
-		GameObject narrowDone = Image("NarrowDone", enemy.transform);
-		narrowDone.SetActive(false);
-		NarrowUI narrowUI = Scenes.Make("NarrowCounter", enemy.transform, typeof(NarrowUI)).GetComponent<NarrowUI>();
+		GameObject narrow = Obj(enemy.transform, "Narrow", typeof(Image));
+		Txt(narrow.transform, "Count");
+		GameObject narrowDone = Off(Obj(enemy.transform, "NarrowDone", typeof(Image)));
+		NarrowUI narrowUI = Obj(enemy.transform, "NarrowCounter", typeof(NarrowUI)).GetComponent<NarrowUI>();
 		narrowUI.parent = narrow;
 		narrowUI.ticker = narrowDone;
-		GameObject ice = Image("Ice", targets);
-		Text("Count", ice.transform, "", typeof(IceUI));
-		GameObject web = Image("Web", targets);
-		Text("Count", web.transform, "", typeof(WebUI));
-		GameObject mission = Image("Mission", targets);
-		Text("Count", mission.transform, "", typeof(MissionUI));
-		GameObject collection = Image("Collection", targets);
+		GameObject ice = Obj(targets, "Ice", typeof(Image));
+		Txt(ice.transform, "Count", "", typeof(IceUI));
+		GameObject web = Obj(targets, "Web", typeof(Image));
+		Txt(web.transform, "Count", "", typeof(WebUI));
+		GameObject mission = Obj(targets, "Mission", typeof(Image));
+		Txt(mission.transform, "Count", "", typeof(MissionUI));
+		GameObject collection = Obj(targets, "Collection", typeof(Image));
 		ui.target = new GameObject[] { score, enemy, ice, web, mission, collection };
 		foreach (GameObject t in ui.target) t.SetActive(false);
 
-		Transform bottom = Scenes.Make("BottomLayout", root.transform).transform;
+		Transform bottom = Obj(root.transform, "BottomLayout").transform;
 		ui.boosters = new GameObject[4];
 		ui.numberBoosterObjects = new GameObject[4];
 		string[] names = { "Wand_3", "FreeMove_2", "Broom_10", "Wizard_4" };
 		Type[] counters = { typeof(UpdateNumberWand), typeof(UpdateNumberFreeMove), typeof(UpdateNumberBroom), typeof(UpdateNumberWizard) };
 		for (int i = 0; i < 4; i++) {
-			GameObject booster = Image(names[i], bottom, typeof(Button));
+			GameObject booster = Obj(bottom, names[i], typeof(Image), typeof(Button));
 			booster.GetComponent<Button>().onClick.AddListener(() => ui.OnClick_Booster(booster));
-			Image("mask", booster.transform);
-			GameObject number = Image("Number", booster.transform);
-			Text("Text", number.transform, "0");
+			Obj(booster.transform, "mask", typeof(Image));
+			GameObject number = Obj(booster.transform, "Number", typeof(Image));
+			Txt(number.transform, "Text", "0");
 			((NumberBoosterUI)booster.AddComponent(counters[i])).label = number;
 			ui.boosters[i] = booster;
 			ui.numberBoosterObjects[i] = number;
 		}
-		ui.boosterSprites = new Sprite[] { Prefabs.Blank("wand"), Prefabs.Blank("freemove"), Prefabs.Blank("broom") };
+		ui.boosterSprites = new Sprite[] { Art("wand"), Art("freemove"), Art("broom") };
 
-		GameObject notify = Image("NotifyBooster", root.transform, typeof(Animation), typeof(NotifyUI));
-		NotifyUI notifyUI = notify.GetComponent<NotifyUI>();
-		notifyUI.show = "show";
-		notifyUI.hide = "hide";
-		notifyUI.tittleObject = Text("Tittle", notify.transform, "");
-		notifyUI.textObject = Text("Text", notify.transform, "");
-		notifyUI.icons = Scenes.Make("Icons", notify.transform);
-		Image("target", notifyUI.icons.transform);
-		Button("Cancel", notify.transform, ui.CancelBooster);
-		notify.SetActive(false);
-		ui.notifyBooster = notifyUI;
+		GameObject notify = Obj(root.transform, "NotifyBooster", typeof(Image), typeof(Animation), typeof(NotifyUI));
+		NotifyUI notifyUI = ui.notifyBooster = notify.GetComponent<NotifyUI>();
+		notifyUI.tittleObject = Txt(notify.transform, "Tittle").gameObject;
+		notifyUI.textObject = Txt(notify.transform, "Text").gameObject;
+		notifyUI.icons = Obj(notify.transform, "Icons");
+		Obj(notifyUI.icons.transform, "target", typeof(Image));
+		Btn(notify.transform, "Cancel", ui.CancelBooster);
+		Off(notify);
 
 		Settings(root.transform, top);
 		return ui;
@@ -161,10 +135,9 @@ public static class GameScene
 	/// </summary>
 	static void EnemyCounter(Transform parent, string name, Type script)
 	{
-		GameObject group = Image(name, parent);
-		GameObject done = Image(name + "Done", parent);
-		done.SetActive(false);
-		Component counter = Text("Count", group.transform, "", script).GetComponent(script);
+		GameObject group = Obj(parent, name, typeof(Image));
+		GameObject done = Off(Obj(parent, name + "Done", typeof(Image)));
+		Component counter = Txt(group.transform, "Count", "", script).gameObject.GetComponent(script);
 		script.GetField("ticker").SetValue(counter, done);
 	}
 
@@ -174,17 +147,14 @@ public static class GameScene
 	/// </summary>
 	static void Settings(Transform root, Transform top)
 	{
-		GameObject panel = Scenes.Make("SettingGamePlay", root, typeof(Image), typeof(Animation), typeof(SettingGamePlay));
+		GameObject panel = Obj(root, "SettingGamePlay", typeof(Image), typeof(Animation), typeof(SettingGamePlay));
 		SettingGamePlay setting = panel.GetComponent<SettingGamePlay>();
-		setting.show = "show";
-		setting.hide = "hide";
-		Button("Sound", panel.transform, () => AssistantSetting.main.OnClick_Sound());
-		Button("Music", panel.transform, () => AssistantSetting.main.OnClick_Music());
-		Button("Retry", panel.transform, () => UIServer.main.RetryOnGame_OnClick());
-		Button("Home", panel.transform, () => AssistantSetting.main.OnClick_Home());
-		setting.largeBtn = Button("LargeBtn", root, setting.SetActiveBtn).gameObject;
-		setting.largeBtn.SetActive(false);
-		panel.SetActive(false);
-		Button("Setting", top, setting.SetActive_OnClick);
+		Btn(panel.transform, "Sound", () => AssistantSetting.main.OnClick_Sound());
+		Btn(panel.transform, "Music", () => AssistantSetting.main.OnClick_Music());
+		Btn(panel.transform, "Retry", () => UIServer.main.RetryOnGame_OnClick());
+		Btn(panel.transform, "Home", () => AssistantSetting.main.OnClick_Home());
+		setting.largeBtn = Off(Btn(root, "LargeBtn", setting.SetActiveBtn));
+		Off(panel);
+		Btn(top, "Setting", setting.SetActive_OnClick);
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using Spine.Unity;
 using UnityEngine;
+using static UIServerBuilder;
 
 /// <summary>
 /// The prefabs of ContainAssistant (what the project's prefab files hold): built under an inactive
@@ -35,7 +36,7 @@ public static class Prefabs
 			Enemy(root, "Spider", typeof(Spider)), Enemy(root, "Frog", typeof(Frog)), Enemy(root, "Penguine", typeof(Penguine)),
 			Enemy(root, "Tomb", typeof(Tomb)), Enemy(root, "Egg", typeof(Egg)), Enemy(root, "Narrow", typeof(Narrow))
 		};
-		contain.enemyPref[4].GetComponent<Egg>().broken_sprite = new Sprite[] { Blank("egg_broken1"), Blank("egg_broken2") };
+		contain.enemyPref[4].GetComponent<Egg>().broken_sprite = Arts("egg_broken", Seq(2));
 
 		contain.items = new GameObject[] { Block(root), Ice(root), Web(root), Ghost(root), Bat(root), Bottle(root) };
 
@@ -65,18 +66,6 @@ public static class Prefabs
 		};
 	}
 
-	public static Sprite Blank(string name)
-	{
-		return new Sprite { name = name };
-	}
-
-	static Sprite[] Blanks(string name, int count)
-	{
-		Sprite[] sprites = new Sprite[count];
-		for (int i = 0; i < count; i++) sprites[i] = Blank(name + (i + 1));
-		return sprites;
-	}
-
 	/// <summary>
 	/// A board piece: drawn above its slot with a collider of its own (the boosters and the swap
 	/// take the chip under the pointer, its parent being the slot), a legacy Animation for its
@@ -86,7 +75,7 @@ public static class Prefabs
 	{
 		GameObject go = Scenes.Make(name, root, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animation), typeof(Chip));
 		go.GetComponent<SpriteRenderer>().sortingOrder = 1;
-		go.GetComponent<SpriteRenderer>().sprite = Blank(name);
+		go.GetComponent<SpriteRenderer>().sprite = Art(name);
 		Chip chip = go.GetComponent<Chip>();
 		chip.id = id;
 		chip.chipType = chipType;
@@ -111,14 +100,14 @@ public static class Prefabs
 	{
 		GameObject go = Scenes.Make("Block", root, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Block));
 		go.GetComponent<SpriteRenderer>().sortingOrder = 1;
-		go.GetComponent<Block>().sprites = Blanks("block", 3);
+		go.GetComponent<Block>().sprites = Arts("block", Seq(3));
 		return go;
 	}
 
 	static GameObject Ice(Transform root)
 	{
 		GameObject go = Scenes.Make("Ice", root, typeof(SpriteRenderer), typeof(Animation), typeof(Ice));
-		go.GetComponent<Ice>().sprites = Blanks("ice", 3);
+		go.GetComponent<Ice>().sprites = Arts("ice", Seq(3));
 		return go;
 	}
 
@@ -126,8 +115,8 @@ public static class Prefabs
 	{
 		GameObject go = Scenes.Make("Web", root, typeof(SpriteRenderer), typeof(Web));
 		Web web = go.GetComponent<Web>();
-		web.sprites = Blanks("web", 3);
-		web.replaceSprite = Blank("web_goal");
+		web.sprites = Arts("web", Seq(3));
+		web.replaceSprite = Art("web_goal");
 		return go;
 	}
 

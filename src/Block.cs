@@ -26,7 +26,7 @@ public class Block : MonoBehaviour {
 		if (level <= 0 || Time.time < lockTime) return;
 		lockTime = Time.time + 0.1f;
 		level--;
-		FieldAssistant.main.field.blocks[slot.x, slot.y] = level;
+		FieldAssistant.main.field.SetBlock(slot.x, slot.y, level);
 		if (level > 0) {
 			SetSprite();
 			return;

@@ -10,7 +10,6 @@ public class BoosterPane : MonoBehaviour
 	public ScrollRect scrollRect;
 	// Booster ids of the entries, top to bottom.
 	public int[] ids = { 1, 2, 3, 4, 5, 6, 7, 10, 11 };
-	public int current = -1;
 
 	public void CenterToItem(int id)
 	{
@@ -19,7 +18,6 @@ public class BoosterPane : MonoBehaviour
 		{
 			return;
 		}
-		current = index;
 		// 1 is the top of the list and 0 the bottom.
 		if (scrollRect)
 			scrollRect.verticalNormalizedPosition = ids.Length > 1 ? 1f - (float)index / (ids.Length - 1) : 1f;

@@ -102,16 +102,12 @@ public class Chip : MonoBehaviour {
 	/// The black hole swallows specials without setting them off.
 	/// </summary>
 	public void DestroyChipInMix () {
-		if (chipType == "FireBomb" || chipType == "CrystalBomb" || chipType == "BookBomb") MixChip();
-		else DestroyChip();
-	}
-
-	/// <summary>
-	/// A special used up by a mix effect: it leaves the board without going off.
-	/// </summary>
-	public void MixChip () {
 		MonoBehaviour power = Power();
-		if (!power || destroing || chipType == "SimpleChip") return;
+		if (!power || chipType == "SimpleChip") {
+			DestroyChip();
+			return;
+		}
+		if (destroing) return;
 		destroing = true;
 		// Used up: it no longer counts as a chip of its colour.
 		id = -1;

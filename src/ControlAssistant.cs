@@ -55,25 +55,17 @@ public class ControlAssistant : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The board cell under a screen point: the collider hit (slot, chip or block), or, with the slot
-	/// colliders off, the cell whose square holds the point.
+	/// The board cell under a screen point: that of the collider hit (slot, chip or block).
 	/// </summary>
 	Slot SlotAt (Vector3 screen) {
 		Vector3 p = World(screen);
 		RaycastHit2D hit = Physics2D.Raycast(new Vector2(p.x, p.y), Vector2.zero);
-		if (hit.transform) {
-			Slot s = hit.transform.GetComponent<Slot>();
-			if (s) return s;
-			Chip c = hit.transform.GetComponent<Chip>();
-			if (c && c.parentSlot) return c.parentSlot.slot;
-			Block b = hit.transform.GetComponent<Block>();
-			if (b) return b.slot;
-		}
-		foreach (Slot s in FieldAssistant.main.slots.Values) {
-			if (!s || s.y >= FieldAssistant.height) continue;
-			Vector3 d = s.transform.position - p;
-			if (Mathf.Abs(d.x) <= 0.5f && Mathf.Abs(d.y) <= 0.5f) return s;
-		}
-		return null;
+		if (!hit.transform) return null;
+		Slot s = hit.transform.GetComponent<Slot>();
+		if (s) return s;
+		Chip c = hit.transform.GetComponent<Chip>();
+		if (c && c.parentSlot) return c.parentSlot.slot;
+		Block b = hit.transform.GetComponent<Block>();
+		return b ? b.slot : null;
 	}
 }

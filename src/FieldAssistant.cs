@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Builds the board of the chosen level and answers for its cells: lookups, crushes of blocks,
-/// enemies, ice, webs and ghosts, and new pieces. Slots are children of this object, one world
-/// unit apart, the visible w x h cells centred on it; row 0 is the bottom and the level file's
-/// first row is the top (y = height - 1). Rows height .. height + subY - 1 above the board hold the
-/// chips that fall in.
+/// Builds the level's board and answers for its cells. Slots are children of this object, one world
+/// unit apart, centred on it; row 0 is the bottom, the level file's first row the top (height - 1),
+/// and rows height .. height + subY - 1 above hold the chips that fall in.
 /// </summary>
 public class FieldAssistant : MonoBehaviour {
 
@@ -17,7 +15,6 @@ public class FieldAssistant : MonoBehaviour {
 	public Field field;
 	public LevelInfo levelInfo;
 	public Dictionary<string, Slot> slots = new Dictionary<string, Slot>();
-	public float hintTime;
 
 	static readonly Side[] straight = { Side.Top, Side.Bottom, Side.Right, Side.Left };
 
@@ -40,12 +37,6 @@ public class FieldAssistant : MonoBehaviour {
 		field = new Field(w, h);
 		height = h;
 		field.chipCount = profile.chipCount;
-		field.target = profile.target;
-		field.spiderAge = profile.spiderAge;
-		field.frogAge = profile.frogAge;
-		field.penguineAge = profile.penguineAge;
-		field.tombAge = profile.tombAge;
-		field.narrowAge = profile.narrowAge;
 		for (int i = 0; i < w * h; i++) {
 			int x = i % w, y = h - 1 - i / w;
 			field.slots[x, y] = At(profile.slot, i);
@@ -103,7 +94,7 @@ public class FieldAssistant : MonoBehaviour {
 				if (!s) continue;
 				Vector3 pos = s.transform.position;
 				if (y == bottleY) {
-					Chip b = Spawn(Prefab<Bottle>(), s, pos);
+					Chip b = Spawn("Bottle", s, pos);
 					if (y >= h) b.GetComponent<Bottle>().InitializeBottle();
 				} else if (y < h && field.blocks[x, y] > 0) {
 					NewBlock(s, field.blocks[x, y]);
@@ -111,13 +102,13 @@ public class FieldAssistant : MonoBehaviour {
 					int code = field.enemy[x, y];
 					if (GetNewEnemy(code, x, y, pos)) CountEnemy(code);
 				} else if (y < h && field.bat[x, y]) {
-					Chip c = Spawn(Prefab<Bat>(), s, pos);
+					Chip c = Spawn("Bat", s, pos);
 					Bat bat = c.GetComponent<Bat>();
 					bat.slot = s;
 					s.gravity = false;
 					bat.Initialize();
 				} else if (y < h && field.fixedBottle[x, y]) {
-					Spawn(Prefab<Bottle>(), s, pos);
+					Spawn("Bottle", s, pos);
 				} else if (field.chips[x, y] >= 0) {
 					int id = field.chips[x, y];
 					int power = y < h ? field.powerUps[x, y] : 0;
@@ -140,7 +131,6 @@ public class FieldAssistant : MonoBehaviour {
 				}
 			}
 		}
-		field.bottleNumber = field.getMissionNumber();
 		SlotGravity.Reshading();
 	}
 
@@ -173,64 +163,52 @@ public class FieldAssistant : MonoBehaviour {
 		return 0;
 	}
 
-	/// <summary>
-	/// The first prefab among ContainAssistant's arrays that carries a T.
-	/// </summary>
-	GameObject Prefab<T> () where T : Component {
-		ContainAssistant c = ContainAssistant.main;
-		foreach (GameObject[] list in new GameObject[][] { c.items, c.effects, c.EffectPref, c.enemyPref, c.mixEffectPref }) {
-			if (list == null) continue;
-			foreach (GameObject g in list) if (g && g.GetComponent<T>()) return g;
-		}
-		return null;
-	}
-
-	static GameObject ChipPrefab (GameObject[] list, int id) {
-		foreach (GameObject g in list) {
-			Chip c = g ? g.GetComponent<Chip>() : null;
-			if (c && c.id == id) return g;
-		}
-		return list[((id % list.Length) + list.Length) % list.Length];
-	}
-
-	Chip Spawn (GameObject prefab, Slot s, Vector3 position) {
-		GameObject go = Instantiate(prefab);
-		go.transform.position = position;
-		Chip c = go.GetComponent<Chip>();
+	Chip Spawn (string key, Slot s, Vector3 position) {
+		Chip c = ContainAssistant.main.GetItem<Chip>(key, position);
 		if (s) s.SetChip(c);
+		return c;
+	}
+
+	/// <summary>
+	/// A layer (ice, web, block) from ContainAssistant, laid on slot s.
+	/// </summary>
+	T Layer<T> (string key, Slot s) where T : Component {
+		T t = ContainAssistant.main.GetItem<T>(key, s.transform.position);
+		t.transform.SetParent(s.transform, true);
+		return t;
+	}
+
+	/// <summary>
+	/// A chip of colour id from one of ContainAssistant's colour arrays.
+	/// </summary>
+	Chip Coloured (GameObject[] list, int x, int y, Vector3 position, int id) {
+		GameObject prefab = list[((id % list.Length) + list.Length) % list.Length];
+		foreach (GameObject g in list) if (g && g.GetComponent<Chip>().id == id) prefab = g;
+		Chip c = Spawn(prefab.name, GetSlot(x, y), position);
+		c.id = id;
+		c.itemType = (ItemType)id;
 		return c;
 	}
 	#endregion
 
 	#region New pieces
 	public Chip GetNewSimpleChip (int x, int y, Vector3 position, int id) {
-		Chip c = Spawn(ChipPrefab(ContainAssistant.main.chipSimplePref, id), GetSlot(x, y), position);
-		if (!c.GetComponent<SimpleChip>()) c.gameObject.AddComponent<SimpleChip>();
-		c.id = id;
-		c.itemType = (ItemType)id;
-		c.chipType = "SimpleChip";
-		return c;
+		return Coloured(ContainAssistant.main.chipSimplePref, x, y, position, id);
 	}
 
 	public Chip GetNewFireBomb (int x, int y, Vector3 position, int id) {
-		Chip c = Spawn(ChipPrefab(ContainAssistant.main.fireBombPref, id), GetSlot(x, y), position);
-		c.id = id;
-		c.itemType = (ItemType)id;
-		return c;
+		return Coloured(ContainAssistant.main.fireBombPref, x, y, position, id);
 	}
 
 	public Chip GetNewCrystalBomb (int x, int y, Vector3 position, int id) {
-		Chip c = Spawn(ChipPrefab(ContainAssistant.main.crystalBombPref, id), GetSlot(x, y), position);
-		c.id = id;
-		c.itemType = (ItemType)id;
-		return c;
+		return Coloured(ContainAssistant.main.crystalBombPref, x, y, position, id);
 	}
 
 	/// <summary>
 	/// A book has no colour: its id is -1.
 	/// </summary>
 	public Chip GetNewBookBomb (int x, int y, Vector3 position) {
-		Chip c = Spawn(ContainAssistant.main.bookBombPref, GetSlot(x, y), position);
+		Chip c = Spawn(ContainAssistant.main.bookBombPref.name, GetSlot(x, y), position);
 		c.id = -1;
 		return c;
 	}
@@ -272,9 +250,10 @@ public class FieldAssistant : MonoBehaviour {
 			}
 		}
 		if (!s || !prefab) return null;
-		Chip c = Spawn(prefab, s, position);
+		Chip c = Spawn(prefab.name, s, position);
 		Pet pet = c.GetComponent<Pet>();
-		int age = code == 1 ? field.spiderAge : code == 2 ? field.frogAge : code == 3 ? field.penguineAge : code == 4 ? field.tombAge : code == 6 ? field.narrowAge : 0;
+		LevelProfile lp = DataAssistant.main.levelProfile;
+		int age = code == 1 ? lp.spiderAge : code == 2 ? lp.frogAge : code == 3 ? lp.penguineAge : code == 4 ? lp.tombAge : code == 6 ? lp.narrowAge : 0;
 		if (age > 0) pet.age = age;
 		StaticEnemy st = pet as StaticEnemy;
 		if (st) st.slot = s;
@@ -300,18 +279,13 @@ public class FieldAssistant : MonoBehaviour {
 	/// A ghost at position, meant for cell (x, y); the caller links it to the slot.
 	/// </summary>
 	public Ghost GetNewGhost (int x, int y, Vector3 position) {
-		GameObject go = Instantiate(Prefab<Ghost>());
-		go.transform.position = position;
 		if (x >= 0 && x < field.width && y >= 0 && y < field.height) field.ghost[x, y] = true;
-		return go.GetComponent<Ghost>();
+		return ContainAssistant.main.GetItem<Ghost>("Ghost", position);
 	}
 
 	public Ice GetNewIce (int x, int y, int level) {
 		Slot s = GetSlot(x, y);
-		GameObject go = Instantiate(Prefab<Ice>());
-		go.transform.SetParent(s.transform, false);
-		go.transform.localPosition = Vector3.zero;
-		Ice ice = go.GetComponent<Ice>();
+		Ice ice = Layer<Ice>("Ice", s);
 		ice.slot = s;
 		ice.level = level;
 		s.SetIce(ice);
@@ -321,11 +295,8 @@ public class FieldAssistant : MonoBehaviour {
 	}
 
 	void NewWeb (Slot s, int level) {
-		GameObject go = Instantiate(Prefab<Web>());
-		go.name = "Web_" + s.x + "x" + s.y;
-		go.transform.SetParent(s.transform, false);
-		go.transform.localPosition = Vector3.zero;
-		Web web = go.GetComponent<Web>();
+		Web web = Layer<Web>("Web", s);
+		web.name = "Web_" + s.x + "x" + s.y;
 		web.slot = s;
 		web.level = level;
 		s.SetWeb(web);
@@ -333,10 +304,7 @@ public class FieldAssistant : MonoBehaviour {
 	}
 
 	void NewBlock (Slot s, int level) {
-		GameObject go = Instantiate(Prefab<Block>());
-		go.transform.SetParent(s.transform, false);
-		go.transform.localPosition = Vector3.zero;
-		Block block = go.GetComponent<Block>();
+		Block block = Layer<Block>("Block", s);
 		block.slot = s;
 		block.level = level;
 		s.SetBlock(block);
@@ -349,19 +317,9 @@ public class FieldAssistant : MonoBehaviour {
 	/// </summary>
 	public BombMixEffect GetNewMixEffect (string effect, int x, int y, Slot side, int id) {
 		Slot s = GetSlot(x, y);
-		GameObject prefab = null;
-		foreach (GameObject g in ContainAssistant.main.mixEffectPref) {
-			BombMixEffect e = g ? g.GetComponent<BombMixEffect>() : null;
-			if (e && e.GetType().Name == effect) prefab = g;
-		}
-		if (!s || !prefab) return null;
-		Chip c = Spawn(prefab, s, s.transform.position);
-		c.id = -5;
-		c.chipType = "MixEffect";
-		BombMixEffect mix = c.GetComponent<BombMixEffect>();
+		BombMixEffect mix = Spawn(effect, s, s.transform.position).GetComponent<BombMixEffect>();
 		mix.sideSlot = side;
 		mix.id = id;
-		mix.destroingLock = true;
 		s.gravity = false;
 		if (side) side.gravity = false;
 		return mix;
@@ -378,20 +336,13 @@ public class FieldAssistant : MonoBehaviour {
 	/// Hits the block at (x, y); with radius, also the blocks beside it.
 	/// </summary>
 	public void BlockCrush (int x, int y, bool radius) {
-		HitBlock(GetSlot(x, y));
-		if (!radius) return;
 		Slot s = GetSlot(x, y);
-		if (s) foreach (Side side in straight) HitBlock(s[side]);
-		else {
-			HitBlock(GetSlot(x + 1, y));
-			HitBlock(GetSlot(x - 1, y));
-			HitBlock(GetSlot(x, y + 1));
-			HitBlock(GetSlot(x, y - 1));
-		}
+		HitBlock(s);
+		if (radius && s) foreach (Side side in straight) HitBlock(s[side]);
 	}
 
 	void HitBlock (Slot s) {
-		if (s && s.y < field.height && s.GetBlock()) s.GetBlock().BlockCrush();
+		if (s && s.GetBlock()) s.GetBlock().BlockCrush();
 	}
 
 	/// <summary>
@@ -467,12 +418,9 @@ public class FieldAssistant : MonoBehaviour {
 	/// </summary>
 	public void KillAnItem (ItemType type, GameObject item, int direction) {
 		levelInfo.KillAnItem(type);
-		HermitUtils thrower = item.GetComponent<HermitUtils>();
-		if (!thrower) thrower = item.AddComponent<HermitUtils>();
 		GameObject goal = GameObject.Find(FieldTarget.Collection.ToString());
-		Vector3 start = item.transform.position;
 		Vector3 end = goal ? goal.transform.position : new Vector3(3f * direction, field.height, 0);
-		thrower.StartThrow(start, end, type, direction);
+		item.GetComponent<HermitUtils>().StartThrow(item.transform.position, end, type, direction);
 	}
 
 	/// <summary>
@@ -504,8 +452,8 @@ public class FieldAssistant : MonoBehaviour {
 		SlotGravity.Reshading();
 	}
 
+	// The board shows no hints, so there is none to restart.
 	public void ResetHint () {
-		hintTime = Time.time;
 	}
 
 	#endregion

@@ -79,18 +79,11 @@ public class LevelProfile
     }
 
     /// <summary>
-    /// Copies every array, so boosters placed on the clone leave the loaded level untouched.
+    /// A copy through the JSON form, with new arrays, so boosters placed on the clone leave the
+    /// loaded level untouched.
     /// </summary>
     public LevelProfile GetClone() {
-        return new LevelProfile(levelID, level, width, height, chipCount, moveCount, firstStarScore,
-            secondStarScore, thirdStarScore, target, duraction, Copy(slot), Copy(chip), Copy(web),
-            Copy(block), Copy(Ices), Copy(powerup), Copy(bat), gameMode, addBooster, bottleLv,
-            Copy(bottle), Copy(enemy), spiderAge, frogAge, penguineAge, tombAge, narrowAge,
-            isTutorial, strTutorial, Copy(fixedBottle));
-    }
-
-    static T[] Copy<T>(T[] array) {
-        return array == null ? null : (T[])array.Clone();
+        return (LevelProfile)(JSON)this;
     }
 
     // Convert LevelProfile to JSON

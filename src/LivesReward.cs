@@ -132,6 +132,21 @@ public class LivesReward : MonoBehaviour
         TimeSpan difference = currentDate.Subtract(oldDate);
         print("Difference: " + difference);
 
+        string diff = difference.ToString();
+
+        string[] tempTime = diff.Split(':');
+
+        float tempDifHour;
+        tempDifHour = float.TryParse(tempTime[0], out tempDifHour) ? tempDifHour : 0f;
+        float toSecoundsCoverted = tempDifHour * 3600;
+
+        float tempDifMin;
+        tempDifMin = float.TryParse(tempTime[1], out tempDifMin) ? tempDifMin : 0f;
+        float minToSecond = tempDifMin * 60;
+
+        float tempDifSecound;
+        tempDifSecound = float.TryParse(tempTime[2], out tempDifSecound) ? tempDifSecound : 0f;
+
         totalDifferenceInSeconds = (float)difference.TotalSeconds;
 
         differencePlusRemainingTime = PlayerPrefs.GetFloat("LimitLivesTimeToAdd") + totalDifferenceInSeconds;

@@ -421,7 +421,7 @@ public class SessionAssistant : MonoBehaviour {
 	#endregion
 
 	#region Swaps
-	public bool Swappable (Slot s) {
+	bool Swappable (Slot s) {
 		if (!s || s.y >= FieldAssistant.height || !s.gravity || s.GetIce() || s.GetGhost()) return false;
 		Chip c = s.GetChip();
 		if (!c || c.destroing || c.eated || c.move || c.GetComponent<BombMixEffect>()) return false;

@@ -26,7 +26,7 @@ public class SimpleChip : MonoBehaviour {
 			}
 		}
 		chip.ParentRemove();
-		chip.PlayAnimation(chip.id >= 0 && chip.id < 7 ? Preference.AnimationNames[chip.id][8] : "crush", false);
+		chip.PlayAnimation(Preference.AnimationNames[chip.id][8], false);
 		yield return new WaitForSeconds(0.2f);
 		SessionAssistant.main.matching--;
 		Destroy(gameObject);

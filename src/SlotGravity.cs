@@ -1,10 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Gravity of one slot. Each frame a chip that may leave falls into an empty slot below; a slot no
-/// chip can reach from straight above (shaded) takes one from above-left or above-right; the top
-/// slot of each column makes new chips. While any of that happens the session's gravity counter is
-/// held up.
+/// Gravity of one slot: a chip falls into an empty slot below, or diagonally into one nothing can
+/// reach from straight above; the top slot of a column makes new chips. Meanwhile the session's
+/// gravity counter is held up.
 /// </summary>
 public class SlotGravity : MonoBehaviour {
 
@@ -58,7 +57,7 @@ public class SlotGravity : MonoBehaviour {
 	/// <summary>
 	/// Whether chips can reach this slot straight from above.
 	/// </summary>
-	public bool Source () {
+	bool Source () {
 		int key = version * 100000 + Time.frameCount;
 		if (stamp == key) return source;
 		stamp = key;

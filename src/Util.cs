@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text;
 using System.Text.Json;
 
 /// <summary>
@@ -12,23 +11,8 @@ public static class Util
 	/// </summary>
 	public static string GetPictureURL(string facebookID, int? width = null, int? height = null, string type = null)
 	{
-		StringBuilder url = new StringBuilder("/" + facebookID + "/picture");
-		string separator = "?";
-		if (width.HasValue)
-		{
-			url.Append(separator + "width=" + width.Value);
-			separator = "&";
-		}
-		if (height.HasValue)
-		{
-			url.Append(separator + "height=" + height.Value);
-			separator = "&";
-		}
-		if (type != null)
-		{
-			url.Append(separator + "type=" + type);
-		}
-		return url.ToString();
+		string query = (width != null ? "&width=" + width : "") + (height != null ? "&height=" + height : "") + (type != null ? "&type=" + type : "");
+		return "/" + facebookID + "/picture" + (query == "" ? "" : "?" + query.Substring(1));
 	}
 
 	/// <summary>
@@ -69,9 +53,8 @@ public static class Util
 			long l;
 			return e.TryGetInt64(out l) ? (object)l : e.GetDouble();
 		case JsonValueKind.True:
-			return true;
 		case JsonValueKind.False:
-			return false;
+			return e.GetBoolean();
 		default:
 			return null;
 		}

@@ -38,11 +38,7 @@ public class CC_Interface : MonoBehaviour
 	public int paiduser_timeToWatchFree = 360;
 	public int paiduser_timeToWatchSpin = 120;
 
-	// What the game asked of the services, in order, e.g. "PurchaseItem 3 unpaid", "unlock_achievement kingspin".
-	[NonSerialized] public readonly List<string> requests = new List<string>();
 	[NonSerialized] public readonly List<int> purchaseRequests = new List<int>();
-	[NonSerialized] public readonly List<int> paidPurchases = new List<int>();
-	readonly HashSet<int> paidForTest = new HashSet<int>();
 
 	void Awake()
 	{
@@ -55,54 +51,47 @@ public class CC_Interface : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 	}
 
-	// Test hook: the next PurchaseItem(id) is answered paid (recorded in paidPurchases). Nothing else can pay.
-	public void MarkPaidForTest(int id)
-	{
-		paidForTest.Add(id);
-	}
-
 	// Billing: the request is recorded and answered unpaid; nothing in the game is granted.
 	public void PurchaseItem(int id)
 	{
 		purchaseRequests.Add(id);
-		bool paid = paidForTest.Remove(id);
-		if (paid) paidPurchases.Add(id);
-		requests.Add("PurchaseItem " + id + (paid ? " paid" : " unpaid"));
+		Record("PurchaseItem " + id + " unpaid");
 	}
 
 	public void RestorePurchase()
 	{
-		requests.Add("RestorePurchase none");
+		Record("RestorePurchase none");
 	}
 
 	// Plays the rewarded video through the ads service and records its outcome. The only caller
 	// (ShowRewardvideos) takes no answer: the ad buttons show their own video (UnityAdsButton).
 	public void ShowVideoAd(int id)
 	{
-		requests.Add("ShowVideoAd " + id);
-		Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = r => requests.Add("Video " + r) });
+		Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = r => Record("ShowVideoAd " + id + " " + r) });
 	}
 
 	// The remote values are fixed, so an update brings back the same ones.
 	public void HandleRemoteUpdate()
 	{
-		requests.Add("HandleRemoteUpdate");
 		LoseTimesToWatchVideo = RemoteLoseTimesToWatchVideo;
 	}
 
-	public void SpendVirtualCurrency(string itemId) { requests.Add("SpendVirtualCurrency " + itemId); }
+	public void SpendVirtualCurrency(string itemId) { Record("SpendVirtualCurrency " + itemId); }
 
-	public void unlock_achievement(string id) { requests.Add("unlock_achievement " + id); }
+	public void unlock_achievement(string id) { Record("unlock_achievement " + id); }
 
-	public void InitializeNotification() { requests.Add("InitializeNotification"); }
+	public void InitializeNotification() { Record("InitializeNotification"); }
 
-	public void RandomIconMoregame() { requests.Add("RandomIconMoregame"); }
+	// The more-games icon and its timer are drawn by the service: nothing here.
+	public void RandomIconMoregame() { }
 
-	public void StopInvokeMoreGame() { requests.Add("StopInvokeMoreGame"); }
+	public void StopInvokeMoreGame() { }
 
 	public void clickMoreGame()
 	{
-		requests.Add("clickMoreGame");
 		Application.OpenURL(moreGamesUrl);
 	}
+
+	// What the game asked of the services goes to the log, e.g. "CC_Interface: PurchaseItem 3 unpaid".
+	static void Record(string request) => Debug.Log("CC_Interface: " + request);
 }

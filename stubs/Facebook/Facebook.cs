@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace Facebook.Unity
 {
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET }
 
 	public delegate void InitDelegate();
 	public delegate void HideUnityDelegate(bool isUnityShown);
@@ -63,7 +63,7 @@ namespace Facebook.Unity
 	public static class FB
 	{
 		// The local user, friends and scores: facebook-user.json copied next to the stubs assembly.
-		public static readonly string DataFile = Path.Combine(Path.GetDirectoryName(typeof(FB).Assembly.Location), "Facebook", "facebook-user.json");
+		static readonly string DataFile = Path.Combine(Path.GetDirectoryName(typeof(FB).Assembly.Location), "Facebook", "facebook-user.json");
 		internal static string SessionFile => Path.Combine(Application.persistentDataPath, "facebook-session.json");
 		static string initializedFor;
 		static JsonObject data;
@@ -105,7 +105,7 @@ namespace Facebook.Unity
 			return current != null && token == current.TokenString ? Data["user"].AsObject() : null;
 		}
 
-		// Graph calls answered from the data file: me, me/friends, me/invitable_friends, {id}/picture, {appId}/scores.
+		// Graph calls answered from the data file: me/invitable_friends, {id}/picture, {appId}/scores.
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
 		{
 			Result result = new Result();
@@ -114,14 +114,11 @@ namespace Facebook.Unity
 			string[] path = parts[0].Split('/');
 			JsonObject me = Data["user"].AsObject();
 			if (!IsLoggedIn) result.Error = "The user is not logged in";
-			else if (method != HttpMethod.GET) result.Error = "Only GET requests are supported offline";
-			else if (path.Length == 1 && path[0] == "me")
-				result.RawResult = new JsonObject { ["id"] = (string)me["id"], ["name"] = (string)me["name"] }.ToJsonString();
-			else if (path.Length == 2 && path[0] == "me" && (path[1] == "friends" || path[1] == "invitable_friends"))
+			else if (path.Length == 2 && path[0] == "me" && path[1] == "invitable_friends")
 			{
 				int limit = args.TryGetValue("limit", out string l) && int.TryParse(l, out int n) ? n : int.MaxValue;
 				JsonArray list = new JsonArray(Data["friends"].AsArray().Take(limit).Select(f => (JsonNode)Person(f.AsObject(), true)).ToArray());
-				result.RawResult = new JsonObject { ["data"] = list, ["summary"] = new JsonObject { ["total_count"] = Data["friends"].AsArray().Count } }.ToJsonString();
+				result.RawResult = new JsonObject { ["data"] = list }.ToJsonString();
 			}
 			else if (path.Length == 2 && path[1] == "picture")
 			{
@@ -132,10 +129,9 @@ namespace Facebook.Unity
 					int w = args.TryGetValue("width", out string ws) && int.TryParse(ws, out int wi) ? wi : 50;
 					int h = args.TryGetValue("height", out string hs) && int.TryParse(hs, out int hi) ? hi : w;
 					result.Texture = new Texture2D(w, h) { name = (string)who["picture"] };
-					result.RawResult = new JsonObject { ["data"] = new JsonObject { ["url"] = (string)who["picture"], ["width"] = w, ["height"] = h } }.ToJsonString();
 				}
 			}
-			else if (path.Length == 2 && path[1] == "scores" && (path[0] == AppId || path[0] == "app"))
+			else if (path.Length == 2 && path[1] == "scores" && path[0] == AppId)
 			{
 				JsonArray list = new JsonArray();
 				foreach (JsonNode s in Data["scores"].AsArray().OrderByDescending(s => (long)s["score"]))

@@ -14,9 +14,9 @@ namespace GameSparks.Core
 
 		public string GetString(string name) => data[name] is JsonValue v ? (v.TryGetValue(out string s) ? s : v.ToJsonString()) : null;
 
-		public long? GetNumber(string name) => data[name] is JsonValue v && long.TryParse(v.ToJsonString(), out long n) ? n : (long?)null;
+		internal long? GetNumber(string name) => data[name] is JsonValue v && long.TryParse(v.ToJsonString(), out long n) ? n : (long?)null;
 
-		public string JSON => data.ToJsonString();
+		internal string JSON => data.ToJsonString();
 	}
 
 	public abstract class GSTypedResponse

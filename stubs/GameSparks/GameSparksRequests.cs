@@ -53,7 +53,6 @@ namespace GameSparks.Api.Responses
 
 		public class _LeaderboardData : GSTypedResponse
 		{
-			public _LeaderboardData() { }
 			internal _LeaderboardData(JsonObject entry) { response = new GSData(entry); }
 
 			public long? Rank => response.GetNumber("rank");

@@ -27,15 +27,10 @@ namespace GameSparks.Core
 				JsonObject user = Facebook.Unity.FB.UserForToken((string)request["accessToken"]);
 				if (user == null) return Error(response, "accessToken", "NOTAUTHORIZED");
 				string fbId = (string)user["id"];
-				JsonObject player = players[fbId] as JsonObject;
-				bool created = player == null;
-				if (created) players[fbId] = player = new JsonObject { ["userId"] = "player-" + fbId };
+				if (!(players[fbId] is JsonObject player)) players[fbId] = player = new JsonObject();
 				player["userName"] = (string)user["name"];
 				db["session"] = fbId;
 				Save(db);
-				response["userId"] = (string)player["userId"];
-				response["displayName"] = (string)user["name"];
-				response["newPlayer"] = created;
 				return response;
 			}
 			string me = (string)db["session"];
@@ -73,7 +68,7 @@ namespace GameSparks.Core
 			foreach (KeyValuePair<string, JsonNode> p in players)
 			{
 				if (!Events.Values.Any(a => p.Value[a] != null)) continue;
-				JsonObject row = new JsonObject { ["userId"] = (string)p.Value["userId"], ["userName"] = (string)p.Value["userName"], ["externalIds"] = new JsonObject { ["FB"] = p.Key } };
+				JsonObject row = new JsonObject { ["userName"] = (string)p.Value["userName"], ["externalIds"] = new JsonObject { ["FB"] = p.Key } };
 				foreach (string a in Events.Values) row["MAX-" + a] = p.Value[a] is JsonValue b ? (long)b : 0L;
 				rows.Add(row);
 			}

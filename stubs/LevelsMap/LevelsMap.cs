@@ -13,7 +13,6 @@ public class LevelsMap : MonoBehaviour
 	public bool StarsEnabled = true;
 	public int currentLevel;      // the level the map stands at
 	public int completedLevel;    // the last level marked complete
-	public int effectLevel;       // the level whose effect was played last
 
 	void Awake()
 	{
@@ -52,16 +51,8 @@ public class LevelsMap : MonoBehaviour
 
 	public int StarsOf(int number) => Progress?.LoadLevelStarsCount(number) ?? 0;
 
-	// Level 1 is always open; any other level opens once the one before it has stars.
-	public bool IsOpen(int number) => number == 1 || (number > 1 && (Progress == null || StarsOf(number - 1) > 0));
-
-	// A tap on level 'number': an open level raises LevelSelected; a locked one does nothing.
-	public bool SelectLevel(int number)
-	{
-		if (!IsOpen(number)) return false;
-		Raise(LevelSelected, this, number);
-		return true;
-	}
+	// A tap on level 'number' on the map.
+	public void SelectLevel(int number) => Raise(LevelSelected, this, number);
 
 	// Handlers of destroyed objects (left by a scene torn down without OnDisable) are skipped.
 	static void Raise(EventHandler<LevelReachedEventArgs> handlers, object sender, int number)
@@ -71,15 +62,14 @@ public class LevelsMap : MonoBehaviour
 			if (!(h.Target is UnityEngine.Object o && o == null)) h(sender, new LevelReachedEventArgs(number));
 	}
 
+	// A tap on the map's current level, if it stands at one.
 	public void On_Click()
 	{
-		SelectLevel(currentLevel);
+		if (currentLevel > 0) SelectLevel(currentLevel);
 	}
 
-	public void OnEmitEffectLevel(int number, GameObject effect)
-	{
-		effectLevel = number;
-	}
+	// Plays the effect at the level's button: nothing is drawn here.
+	public void OnEmitEffectLevel(int number, GameObject effect) { }
 
 	public void SetCompleteLevel(int number, GameObject effect)
 	{
@@ -89,6 +79,5 @@ public class LevelsMap : MonoBehaviour
 	public void Reset()
 	{
 		currentLevel = 0;
-		effectLevel = 0;
 	}
 }

@@ -1,12 +1,9 @@
-// Stand-in for MapCamera (the levels-map asset's camera script), written from the game's calls; state only.
+// Stand-in for MapCamera (the levels-map asset's camera script), written from the game's calls; it only moves the camera, so nothing happens here.
 using UnityEngine;
 
 public class MapCamera : MonoBehaviour
 {
-	public bool loading;       // OnLoading: the map hands over to the loading screen
-	public bool loadingMain;   // OnLoadingMain: the loading screen's own map is up
+	public void OnLoading() { }
 
-	public void OnLoading() { loading = true; }
-
-	public void OnLoadingMain() { loadingMain = true; }
+	public void OnLoadingMain() { }
 }

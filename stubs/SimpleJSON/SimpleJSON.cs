@@ -16,18 +16,12 @@ namespace SimpleJSON
 
 		internal JSONNode(JsonNode node) { this.node = node; }
 
-		public virtual JSONNode this[string aKey]
-		{
-			get { return new JSONNode(node is JsonObject o && aKey != null && o.TryGetPropertyValue(aKey, out JsonNode child) ? child : null); }
-			set { if (node is JsonObject o) o[aKey] = value?.node?.DeepClone(); }
-		}
+		public virtual JSONNode this[string aKey] => new JSONNode(node is JsonObject o && aKey != null && o.TryGetPropertyValue(aKey, out JsonNode child) ? child : null);
 
 		public static implicit operator string(JSONNode d)
 		{
 			if (d?.node == null) return null;
 			return d.node.GetValueKind() == JsonValueKind.String ? d.node.GetValue<string>() : d.node.ToJsonString();
 		}
-
-		public override string ToString() => node?.ToJsonString() ?? "";
 	}
 }

@@ -20,10 +20,5 @@ public class UnbiasedTime : MonoBehaviour
 		}
 	}
 
-	void Awake()
-	{
-		if (instance == null) instance = this;
-	}
-
 	public DateTime Now() => DateTime.Now;
 }

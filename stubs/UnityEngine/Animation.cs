@@ -14,8 +14,7 @@ namespace UnityEngine
 		float t0, since;
 		public string name { get; internal set; }
 		public float length { get; internal set; }
-		public float speed { get; set; } = 1f;
-		public float time { get => on ? t0 + (Time.time - since) * speed : t0; set { t0 = value; since = Time.time; } }
+		public float time { get => on ? t0 + Time.time - since : t0; set { t0 = value; since = Time.time; } }
 		public bool enabled { get => on; set { time = time; on = value; } }
 	}
 
@@ -60,7 +59,6 @@ namespace UnityEngine
 		}
 
 		public void Stop(string name) { var s = this[name]; s.enabled = false; s.time = 0f; }
-		public void Stop() { foreach (var s in states.Values) { s.enabled = false; s.time = 0f; } }
 		public void Sample() { }
 	}
 }

@@ -4,7 +4,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		float? aspectSet;
-		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 6.4f;
 		public float fieldOfView { get; set; } = 60f;
 		public float aspect { get => aspectSet ?? (float)Screen.width / Screen.height; set => aspectSet = value; }

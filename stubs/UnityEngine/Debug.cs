@@ -3,11 +3,7 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		static void Write(string line)
-		{
-			Host.log.Add(line);
-			if (Host.echoLog) System.Console.Error.WriteLine(line);
-		}
+		static void Write(string line) => Host.log.Add(line);
 		public static void Log(object message) => Write(message?.ToString() ?? "Null");
 		public static void LogWarning(object message) => Write("Warning: " + (message?.ToString() ?? "Null"));
 		public static void LogError(object message) => Write("Error: " + (message?.ToString() ?? "Null"));

@@ -3,12 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public sealed class GUILayoutOption
-	{
-		internal readonly string kind;
-		internal readonly float value;
-		internal GUILayoutOption(string kind, float value) { this.kind = kind; this.value = value; }
-	}
+	public sealed class GUILayoutOption { }
 
 	public class GUISkin : Object { }
 
@@ -60,8 +55,8 @@ namespace UnityEngine
 		}
 
 		public static void Space(float pixels) { }
-		public static GUILayoutOption Width(float width) => new GUILayoutOption("width", width);
-		public static GUILayoutOption Height(float height) => new GUILayoutOption("height", height);
+		public static GUILayoutOption Width(float width) => new GUILayoutOption();
+		public static GUILayoutOption Height(float height) => new GUILayoutOption();
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
 		public static void BeginVertical(params GUILayoutOption[] options) { }

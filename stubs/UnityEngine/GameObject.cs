@@ -11,12 +11,11 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool keep;
-		public Transform transform { get; internal set; }
+		public Transform transform { get; }
 		public bool activeSelf { get; internal set; } = true;
 		public bool activeInHierarchy => activeSelf && !destroyed && (transform._parent == null || transform._parent.gameObject.activeInHierarchy);
 		public GameObject gameObject => this;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			_name = name;
@@ -62,11 +61,9 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
-			bool isNew = !typeof(Transform).IsAssignableFrom(type);
+				if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			var c = AddComponentRaw(type);
-			if (isNew && activeInHierarchy && !Host.loading)
+			if (activeInHierarchy && !Host.loading)
 			{
 				c.awoken = true;
 				Host.Send(c, "Awake");
@@ -77,16 +74,6 @@ namespace UnityEngine
 
 		internal Component AddComponentRaw(Type type)
 		{
-			if (typeof(Transform).IsAssignableFrom(type))
-			{
-				if (type.IsInstanceOfType(transform)) return transform;
-				var t = (Transform)Activator.CreateInstance(type, true);
-				transform.MoveTo(t);
-				components[components.IndexOf(transform)] = t;
-				transform.destroyed = true;
-				transform = t;
-				return t;
-			}
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			components.Add(c);

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static bool quitRequested;
 		public static readonly List<string> openedUrls = new List<string>();
 		public static readonly List<string> log = new List<string>();
-		public static bool echoLog;
 
 		internal static string dataPath = AppContext.BaseDirectory.TrimEnd('/', '\\');
 		internal static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".match3-player");
@@ -153,12 +152,6 @@ namespace UnityEngine
 		{
 			foreach (var c in components.ToArray()) if (c is MonoBehaviour && !c.destroyed && c.awoken) Send(c, "OnApplicationQuit");
 			PlayerPrefs.Save();
-		}
-
-		public static void Pause(bool paused)
-		{
-			foreach (var c in components.ToArray()) if (c is MonoBehaviour && !c.destroyed && c.awoken) Send(c, "OnApplicationPause", paused, true);
-			foreach (var c in components.ToArray()) if (c is MonoBehaviour && !c.destroyed && c.awoken) Send(c, "OnApplicationFocus", !paused, true);
 		}
 
 		internal static bool IsEnabled(Component c) => !(c is Behaviour b) || b._enabled;

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.MonoBehaviour (Unity engine API): coroutines, Invoke and by-name calls, written from the game's calls.
 using System.Collections;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -19,21 +18,18 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			if (!CanRun()) return null;
 			return Begin(Host.Call(this, m, value) as IEnumerator, methodName);
-		}
-
-		bool CanRun()
-		{
-			if (!destroyed && gameObject.activeInHierarchy) return true;
-			Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
-			return false;
 		}
 
 		Coroutine Begin(IEnumerator routine, string method)
 		{
-			if (routine == null || !CanRun()) return null;
-			var co = new Coroutine { owner = this, routine = routine, method = method };
+			if (routine == null) return null;
+			if (destroyed || !gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				return null;
+			}
+			var co = new Coroutine { owner = this, method = method };
 			co.stack.Push(routine);
 			Host.coroutines.Add(co);
 			co.Step();
@@ -44,11 +40,6 @@ namespace UnityEngine
 		{
 			foreach (var co in Host.coroutines.ToArray()) if (co.owner == (object)this && co.method == methodName) co.Stop();
 		}
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (var co in Host.coroutines.ToArray()) if (co.owner == (object)this && co.routine == routine) co.Stop();
-		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == (object)this) routine.Stop(); }
 		public void StopAllCoroutines()
 		{
 			foreach (var co in Host.coroutines.ToArray()) if (co.owner == (object)this) co.Stop();
@@ -56,9 +47,5 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, at = Time.time + time, rate = -1f });
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, at = Time.time + time, rate = repeatRate });
-		public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == (object)this);
-		public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
-		public bool IsInvoking() => Host.invokes.Any(i => i.owner == (object)this);
-		public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.owner == (object)this && i.method == methodName);
 	}
 }

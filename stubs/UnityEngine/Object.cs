@@ -7,12 +7,9 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	[System.Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
 	public class Object
 	{
 		internal string _name = "";
-		public HideFlags hideFlags { get; set; }
 		internal bool destroyed;
 
 		public string name
@@ -49,22 +46,19 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			if (typeof(GameObject).IsAssignableFrom(typeof(T))) return Host.AllObjects().Where(g => g.activeInHierarchy).Cast<T>().ToArray();
 			var list = new List<T>();
 			foreach (var c in Host.components)
 				if (!c.destroyed && c is T t && c.gameObject.activeInHierarchy) list.Add(t);
 			return list.ToArray();
 		}
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, default);
+		public static T Instantiate<T>(T original) where T : Object => (T)(Object)Clone(original as GameObject, null, null, default);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-			=> (T)Clone(original, parent, position, rotation);
+			=> (T)(Object)Clone(original as GameObject, parent, position, rotation);
 
-		static Object Clone(Object original, Transform parent, Vector3? pos, Quaternion rot)
+		static GameObject Clone(GameObject src, Transform parent, Vector3? pos, Quaternion rot)
 		{
-			if (Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original is Component oc ? oc.gameObject : original as GameObject;
-			if (src == null) return (Object)original.MemberwiseClone();
+			if (Dead(src)) throw new ArgumentException("The Object you want to instantiate is null.");
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var pairs = new List<(Component, Component)>();
 			GameObject root = Build(src, map, pairs);
@@ -73,9 +67,9 @@ namespace UnityEngine
 			Transform rt = root.transform;
 			if (parent != null) rt.Link(parent);
 			if (pos.HasValue) { rt.position = pos.Value; rt.rotation = rot; }
-			else if (parent == null) { rt.localPosition = src.transform.position; rt.localEuler = src.transform.eulerAngles; }
+			else { rt.localPosition = src.transform.position; rt.localEuler = src.transform.eulerAngles; }
 			if (root.activeInHierarchy) GameObject.Activate(root);
-			return (Object)map[original];
+			return root;
 		}
 
 		static GameObject Build(GameObject src, Dictionary<object, object> map, List<(Component, Component)> pairs)
@@ -88,7 +82,6 @@ namespace UnityEngine
 				Component dc;
 				if (sc is Transform st)
 				{
-					if (st is RectTransform) dst.AddComponentRaw(typeof(RectTransform));
 					dc = dst.transform;
 					dc.transform.localPosition = st.localPosition; dst.transform.localEuler = st.localEuler; dst.transform.localScale = st.localScale;
 				}

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.ParticleSystem (Unity engine API): play state and a stored particle array, nothing simulated.
 namespace UnityEngine
 {
-	public enum ParticleSystemSimulationSpace { Local, World, Custom }
+	public enum ParticleSystemSimulationSpace { Local, Custom }
 
 	public class ParticleSystem : Component
 	{
@@ -9,14 +9,13 @@ namespace UnityEngine
 		ParticleSystemSimulationSpace space;
 		Transform customSpace;
 
-		public bool isPlaying { get; private set; }
-		public float duration { get; internal set; } = 5f;
+		public float duration => 5f;
 		public float startLifetime { get; set; } = 5f;
 		public int particleCount => particles.Length;
 		public MainModule main => new MainModule(this);
 
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 
 		public int GetParticles(Particle[] particles)
 		{

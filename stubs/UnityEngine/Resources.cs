@@ -27,14 +27,10 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture != null ? texture.name : "" };
 	}
 
-	public class AudioClip : Object
-	{
-		public float length { get; internal set; }
-	}
+	public class AudioClip : Object { }
 
 	public static class Resources
 	{
@@ -45,19 +41,18 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Type t = systemTypeInstance;
-			if (t.IsAssignableFrom(typeof(TextAsset)))
+			if (t == typeof(TextAsset))
 			{
 				string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? ""), file = Path.GetFileName(path);
 				string hit = Directory.Exists(dir) ? Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal)
 					.FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == file && !f.EndsWith(".meta")) : null;
-				if (hit != null || t == typeof(TextAsset)) return hit == null ? null : Text(hit);
+				return hit == null ? null : Text(hit);
 			}
-			if (!(typeof(Sprite).IsAssignableFrom(t) || typeof(Texture).IsAssignableFrom(t) || typeof(AudioClip).IsAssignableFrom(t))) return null;
+			if (t != typeof(Sprite) && t != typeof(AudioClip)) return null;
 			if (!cache.TryGetValue((t, path), out var o))
 			{
 				string name = path.Split('/').Last();
-				o = t == typeof(Sprite) ? Sprite.Create(new Texture2D(8, 8) { name = name }, new Rect(0, 0, 8, 8), new Vector2(0.5f, 0.5f))
-					: typeof(Texture).IsAssignableFrom(t) ? new Texture2D(8, 8) : (Object)new AudioClip();
+				o = t == typeof(Sprite) ? Sprite.Create(new Texture2D(8, 8) { name = name }, new Rect(0, 0, 8, 8), new Vector2(0.5f, 0.5f)) : new AudioClip();
 				o.name = name;
 				cache[(t, path)] = o;
 			}
@@ -67,7 +62,7 @@ namespace UnityEngine
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
 			string dir = Path.Combine(Root, path);
-			if (!typeof(T).IsAssignableFrom(typeof(TextAsset)) || !Directory.Exists(dir)) return new T[0];
+			if (typeof(T) != typeof(TextAsset) || !Directory.Exists(dir)) return new T[0];
 			return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Where(f => !f.EndsWith(".meta"))
 				.OrderBy(f => f, StringComparer.Ordinal).Select(f => (T)(Object)Text(f)).ToArray();
 		}

@@ -10,7 +10,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; } = Host.Step;
 		public static float unscaledDeltaTime { get; private set; } = Host.Step;
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static float timeSinceLevelLoad => time - levelLoadTime;
 		public static int frameCount { get; private set; }
 		public static float maximumDeltaTime { get; set; } = 1f / 3f;
@@ -20,14 +19,13 @@ namespace UnityEngine
 		{
 			frameCount++;
 			unscaledDeltaTime = Host.Step;
-			unscaledTime += Host.Step;
 			deltaTime = Math.Min(Host.Step, maximumDeltaTime) * scale;
 			time += deltaTime;
 		}
 
 		internal static void Reset()
 		{
-			scale = 1f; levelLoadTime = time = unscaledTime = 0f; frameCount = 0;
+			scale = 1f; levelLoadTime = time = 0f; frameCount = 0;
 			deltaTime = unscaledDeltaTime = Host.Step; maximumDeltaTime = 1f / 3f;
 		}
 	}

@@ -29,8 +29,7 @@ namespace UnityEngine
 			get => Norm(_parent == null ? localEuler : _parent.eulerAngles + localEuler);
 			set => localEuler = _parent == null ? value : value - _parent.eulerAngles;
 		}
-		public Quaternion localRotation { get => Quaternion.Euler(localEuler); set => localEuler = value.eulerAngles; }
-		public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
+		public Quaternion rotation { set => eulerAngles = value.eulerAngles; }
 		public void Rotate(Vector3 eulers) => localEuler += eulers;
 		public Vector3 TransformPoint(Vector3 position) => this.position + position;
 
@@ -50,7 +49,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public void SetParent(Transform parent) => SetParent(parent, true);
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
 			Vector3 pos = position, euler = eulerAngles, scale = lossyScale;
@@ -73,15 +71,6 @@ namespace UnityEngine
 			if (_parent != null) _parent.children.Remove(this); else Host.roots.Remove(gameObject);
 			_parent = p;
 			if (p != null) p.children.Add(this); else Host.roots.Add(gameObject);
-		}
-
-		internal void MoveTo(Transform t)
-		{
-			t.go = go; t.awoken = awoken; t.started = started;
-			t._parent = _parent; t.localPosition = localPosition; t.localEuler = localEuler; t.localScale = localScale;
-			t.children.AddRange(children);
-			foreach (var ch in children) ch._parent = t;
-			if (_parent != null) _parent.children[_parent.children.IndexOf(this)] = t;
 		}
 	}
 

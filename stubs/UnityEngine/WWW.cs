@@ -6,22 +6,18 @@ using System.Net.Http;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
-		public string url { get; }
-		public byte[] bytes { get; private set; } = new byte[0];
-		public string error { get; private set; }
-		public bool isDone { get; private set; }
-		public override bool keepWaiting => !isDone;
+		readonly string url;
+		byte[] bytes = new byte[0];
 		public string text => System.Text.Encoding.UTF8.GetString(bytes);
 
 		public WWW(string url)
 		{
 			this.url = url;
 			try { Fetch(); }
-			catch (Exception e) { error = e.InnerException?.Message ?? e.Message; }
-			isDone = true;
+			catch (Exception) { } // unreachable host or unreadable file: no body, as without network
 		}
 
 		static Dictionary<string, string> Hosts()
@@ -39,11 +35,10 @@ namespace UnityEngine
 		{
 			var uri = new Uri(url);
 			if (uri.IsFile) { bytes = File.ReadAllBytes(uri.LocalPath); return; }
-			if (!Hosts().TryGetValue(uri.Host, out string address)) { error = "no network"; return; }
+			if (!Hosts().TryGetValue(uri.Host, out string address)) return;
 			var request = new HttpRequestMessage(HttpMethod.Get, "http://" + address + uri.PathAndQuery);
 			using var response = client.Send(request);
 			bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-			if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
 		}
 
 		// A placeholder named after the url; a PNG body gives its size, anything else (no image, as Unity's question mark) 8x8.

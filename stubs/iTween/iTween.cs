@@ -13,8 +13,8 @@ public class iTween : MonoBehaviour
 
 	Kind kind;
 	Hashtable args;
-	bool started, done, local;
-	float delay, duration, elapsed;
+	bool started, done;
+	float duration, elapsed, length;
 	EaseType ease;
 	Vector3 from, to;
 	Vector3[] points;
@@ -37,18 +37,14 @@ public class iTween : MonoBehaviour
 	static void Launch(GameObject target, Kind kind, Hashtable args)
 	{
 		if (target == null) return;
-		Hashtable table = new Hashtable();
-		foreach (DictionaryEntry e in args) table[e.Key.ToString().ToLowerInvariant()] = e.Value;
 		// A new tween of the same kind takes over from one still running on the object.
 		foreach (iTween running in target.GetComponents<iTween>())
 			if (running.kind == kind && !running.done) { running.done = true; Destroy(running); }
 		iTween tween = target.AddComponent<iTween>();
 		tween.kind = kind;
-		tween.args = table;
-		tween.delay = tween.Float("delay", 0f);
-		tween.local = table["islocal"] is bool b && b;
-		object e2 = table["easetype"];
-		tween.ease = e2 is EaseType et ? et : e2 != null && Enum.TryParse(e2.ToString(), true, out EaseType parsed) ? parsed : EaseType.linear;
+		tween.args = args;
+		object e = args["easetype"];
+		tween.ease = e is EaseType et ? et : e != null && Enum.TryParse(e.ToString(), true, out EaseType parsed) ? parsed : EaseType.linear;
 	}
 
 	void Update()
@@ -56,8 +52,6 @@ public class iTween : MonoBehaviour
 		if (done || args == null) return;
 		if (!started)
 		{
-			delay -= Time.deltaTime;
-			if (delay > 0f) return;
 			Begin();
 			started = true;
 		}
@@ -72,38 +66,28 @@ public class iTween : MonoBehaviour
 
 	void Begin()
 	{
-		float length = 0f;
 		switch (kind)
 		{
 			case Kind.Move:
-				from = local ? transform.localPosition : transform.position;
-				List<Vector3> list = new List<Vector3>();
-				if (args["path"] is IEnumerable path)
+				List<Vector3> list = new List<Vector3> { transform.position };
+				if (args["path"] is Transform[] path)
 				{
-					if (!(args["movetopath"] is bool m) || m) list.Add(from);
-					foreach (object p in path)
-						if (p is Vector3 v) list.Add(v);
-						else if (p is Transform tr && tr != null) list.Add(local ? tr.localPosition : tr.position);
+					foreach (Transform p in path)
+						if (p != null) list.Add(p.position);
 				}
-				else
-				{
-					list.Add(from);
-					object target = args["position"];
-					list.Add(target is Transform tr && tr != null ? (local ? tr.localPosition : tr.position) : target is Vector3 v ? v : from);
-				}
+				else list.Add(args["position"] is Vector3 v ? v : transform.position);
 				points = list.ToArray();
 				for (int i = 1; i < points.Length; i++) length += Vector3.Distance(points[i - 1], points[i]);
 				break;
 			case Kind.Rotate:
 			case Kind.Punch:
 				from = transform.localEulerAngles;
-				to = args["amount"] is Vector3 amount ? amount : new Vector3(Float("x", 0f), Float("y", 0f), Float("z", 0f));
+				to = new Vector3(Float("x", 0f), Float("y", 0f), Float("z", 0f));
 				length = to.magnitude;
 				break;
 			case Kind.Scale:
 				from = transform.localScale;
-				object scale = args["scale"];
-				to = scale is Transform st && st != null ? st.localScale : scale is Vector3 sv ? sv : from;
+				to = args["scale"] is Vector3 scale ? scale : from;
 				length = Vector3.Distance(from, to);
 				break;
 		}
@@ -117,8 +101,7 @@ public class iTween : MonoBehaviour
 		switch (kind)
 		{
 			case Kind.Move:
-				Vector3 pos = PointOnPath(e);
-				if (local) transform.localPosition = pos; else transform.position = pos;
+				transform.position = PointOnPath(e);
 				break;
 			case Kind.Rotate:
 				// RotateBy counts in full turns.
@@ -134,17 +117,14 @@ public class iTween : MonoBehaviour
 		}
 	}
 
+	// The point a fraction e of the way along the path.
 	Vector3 PointOnPath(float e)
 	{
-		if (points.Length == 1) return points[0];
-		float total = 0f;
-		for (int i = 1; i < points.Length; i++) total += Vector3.Distance(points[i - 1], points[i]);
-		if (total <= 0f) return points[points.Length - 1];
-		float left = Mathf.Clamp01(e) * total;
+		float left = Mathf.Clamp01(e) * length;
 		for (int i = 1; i < points.Length; i++)
 		{
 			float seg = Vector3.Distance(points[i - 1], points[i]);
-			if (left <= seg || i == points.Length - 1) return seg <= 0f ? points[i] : Vector3.Lerp(points[i - 1], points[i], left / seg);
+			if (left <= seg) return seg <= 0f ? points[i] : Vector3.Lerp(points[i - 1], points[i], left / seg);
 			left -= seg;
 		}
 		return points[points.Length - 1];
@@ -164,10 +144,7 @@ public class iTween : MonoBehaviour
 	{
 		if (!(args["oncomplete"] is string message)) return;
 		GameObject target = args["oncompletetarget"] is GameObject go ? go : gameObject;
-		if (target == null) return;
-		object parameter = args["oncompleteparams"];
-		if (parameter != null) target.SendMessage(message, parameter, SendMessageOptions.DontRequireReceiver);
-		else target.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+		if (target != null) target.SendMessage(message, SendMessageOptions.DontRequireReceiver);
 	}
 
 	float Float(string key, float fallback)

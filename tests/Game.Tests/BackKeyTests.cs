@@ -24,11 +24,7 @@ public class BackKeyTests
 	public void BackKeyClosesMenuPagesPopupsAndNoticesAndHelpPagesTurnBothWays()
 	{
 		TestGame.Start();
-		PlayerPrefs.SetInt("begin", 1);
-		Commands.Click("Play");
-		TestGame.RunUntil(() => Commands.SceneName() == "Menu" && !LoadingScene.isLoading);
-		Host.Run(1f);
-
+		TestGame.Menu();
 		Commands.Click("Btn_Setting");
 		Commands.Click("Help");
 		Commands.Click("Back");
@@ -56,7 +52,7 @@ public class BackKeyTests
 
 		Escape();
 		Assert.Equal("QuitPopup", Page);
-		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
+		TestGame.NoExceptions();
 	}
 
 	[Fact]

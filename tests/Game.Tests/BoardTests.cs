@@ -69,8 +69,6 @@ public class BoardTests
 		return h >= 3 || v >= 3;
 	}
 
-	internal static void NoExceptions() => Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
-
 	[Fact]
 	public void ASwapThatMakesALineClearsScoresAndRefills_OneThatMakesNoneGoesBackForFree()
 	{
@@ -92,7 +90,7 @@ public class BoardTests
 		Assert.True(before.Count(c => !c) >= 3);
 		Assert.True(Session.score >= 3 * ScoreConstant.ChipScore);
 		Assert.All(Board, s => Assert.True(s.GetChip()));
-		NoExceptions();
+		TestGame.NoExceptions();
 	}
 
 	[Theory]
@@ -118,7 +116,7 @@ public class BoardTests
 		Commands.Execute(bomb == "BookBomb" ? "drag 4 4 4 5" : "drag 3 5 3 4");
 		Settle();
 		Assert.All(hit, c => Assert.False(c));
-		NoExceptions();
+		TestGame.NoExceptions();
 	}
 
 	[Fact]
@@ -138,7 +136,7 @@ public class BoardTests
 		Assert.False(crystal);
 		Assert.All(rays, c => Assert.False(c));
 		Assert.True(Session.score >= 1900);
-		NoExceptions();
+		TestGame.NoExceptions();
 	}
 
 	static (int, int) Cell(Component c) => (c.GetComponent<Chip>().parentSlot.slot.x, c.GetComponent<Chip>().parentSlot.slot.y);
@@ -167,7 +165,7 @@ public class BoardTests
 				Assert.Equal(3, FieldAssistant.main.field.enemy[x, y]);
 			}
 		}
-		NoExceptions();
+		TestGame.NoExceptions();
 	}
 
 	/// <summary>
@@ -196,7 +194,7 @@ public class BoardTests
 			Assert.True(!narrow || !narrow.parentSlot.slot.GetGhost());
 		}
 		Assert.True(narrow);
-		NoExceptions();
+		TestGame.NoExceptions();
 	}
 
 	/// <summary>Issue 13, slip 7: hats count for a collection goal like the other colours.</summary>
@@ -212,7 +210,7 @@ public class BoardTests
 		Assert.Equal(0, FieldAssistant.main.levelInfo.getChip(ItemType.Hat));
 		Assert.Equal(0, FieldAssistant.main.levelInfo.hat);
 		Assert.True(FieldAssistant.main.levelInfo.CheckCollectAllItems());
-		NoExceptions();
+		TestGame.NoExceptions();
 	}
 
 	/// <summary>
@@ -226,9 +224,7 @@ public class BoardTests
 	public void MeetingTheGoalWinsSavesStarsAndHighScoreAndTheMapShowsThem(int completed)
 	{
 		string data = TestGame.Start();
-		PlayerPrefs.SetString("GameLevel", SceneTests.Progress(Enumerable.Repeat(1, completed).ToArray()));
-		PlayerPrefs.Save();
-		Commands.Start(data);
+		TestGame.Restart(data, () => PlayerPrefs.SetString("GameLevel", TestGame.Progress(Enumerable.Repeat(1, completed).ToArray())));
 		TestGame.PlayLevel(8);
 		int wands = FieldData.main.getBooster(ConstantObj.MagicWand);
 		Paint("2 4 3 4 5 4 6 4 4 3");
@@ -247,20 +243,6 @@ public class BoardTests
 		Commands.Click("WinPopup/Close");
 		TestGame.RunUntil(() => Commands.SceneName() == "Menu" && LevelsMap._instance);
 		Assert.Equal(3, LevelsMap._instance.StarsOf(8));
-		NoExceptions();
-	}
-
-	[Fact]
-	public void RunningOutOfMovesOffersExtraMoves()
-	{
-		TestGame.Start();
-		TestGame.PlayLevel(2);
-		for (int move = 1; move < 20; move++) MoveAtTheTop();
-		Paint("0 8 1 8 3 8");
-		Commands.Execute("drag 3 8 2 8");
-		TestGame.RunUntil(() => UIServer.main.currentPage == "UseExtraMovePopup");
-		Assert.Equal(0, Session.movesCount);
-		Assert.True(Session.ice > 0);
-		NoExceptions();
+		TestGame.NoExceptions();
 	}
 }

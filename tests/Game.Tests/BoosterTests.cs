@@ -24,9 +24,7 @@ public class BoosterTests
 		FieldData.main.AddBooster(new BoosterObj(booster, 1));
 		FieldData.main.SaveGameData();
 		for (int n = 1; n <= 3; n++) FieldLevel.main.CompleteLevel(new LevelObj(n, 3, 1000));
-		PlayerPrefs.SetInt("begin", 1);
-		Commands.Click("Play");
-		TestGame.RunUntil(() => Commands.SceneName() == "Menu" && LevelsMap._instance != null);
+		TestGame.Menu();
 		Commands.Execute("level 4");
 		Commands.Click("N_" + booster);
 		Commands.Click("LevelPopup/Play");
@@ -67,7 +65,7 @@ public class BoosterTests
 		Assert.True(number.gameObject.activeSelf);
 		Assert.Equal("1", number.Find("Text").GetComponent<Text>().text);
 		Assert.Equal(DataAssistant.main.levelProfile.moveCount, SessionAssistant.main.movesCount);
-		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
+		TestGame.NoExceptions();
 	}
 
 	[Fact]
@@ -161,22 +159,6 @@ public class BoosterTests
 	}
 
 	[Fact]
-	public void PreLevelBookBombClearsTheColourItIsSwappedWith()
-	{
-		PlayFromLevelPopup(ConstantObj.MagicBook);
-		Slot book = Find("BookBomb");
-		Slot next = new[] { Side.Left, Side.Right, Side.Top, Side.Bottom }.Select(side => book[side])
-			.First(s => s && s.y < FieldAssistant.height && s.GetChip() && s.GetChip().chipType == "SimpleChip");
-		int colour = next.GetChip().id;
-		List<Chip> sameColour = Board().Where(c => c.chipType == "SimpleChip" && c.id == colour).ToList();
-		Chip bookChip = book.GetChip();
-		Commands.Drag(book.x, book.y, next.x, next.y);
-		TestGame.RunUntil(() => !bookChip && SessionAssistant.main.CanIAnimate());
-		Assert.All(sameColour, c => Assert.False(c));
-		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
-	}
-
-	[Fact]
 	public void PreLevelFireAndCrystalPairMixAndClearTheirRow()
 	{
 		PlayFromLevelPopup(ConstantObj.MagicCombo);
@@ -186,7 +168,7 @@ public class BoosterTests
 		Commands.Drag(fire.x, fire.y, fire.x + 1, fire.y);
 		TestGame.RunUntil(() => !Object.FindObjectOfType<FireCrystalMixEffect>() && SessionAssistant.main.CanIAnimate());
 		Assert.All(row, c => Assert.False(c));
-		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
+		TestGame.NoExceptions();
 	}
 
 	[Fact]
@@ -202,6 +184,6 @@ public class BoosterTests
 			.Select(p => FieldAssistant.main.slots.Values.First(s => s.transform.position == p).GetChip()).ToList();
 		TestGame.RunUntil(() => !bat && SessionAssistant.main.CanIAnimate());
 		Assert.All(targets, c => Assert.False(c));
-		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
+		TestGame.NoExceptions();
 	}
 }

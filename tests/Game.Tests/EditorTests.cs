@@ -31,37 +31,25 @@ public class EditorTests
 	}
 
 	[Fact]
-	public void SavedLevelLoadsBackWithItsGoalMovesAndCells()
-	{
-		string data = Start("MapEditor");
-		Run("gui Level:", "type 13", "gui Ice Target", "field Move", "type 25", "gui Ice", "tap 0 0", "tap 4 8", "gui Save");
-
-		Commands.Start(Path.Combine(data, "persistent"), "Main", data);
-		TestGame.RunUntil(() => DataAssistant.main.isLoadDataDone);
-		LevelProfile level = DataAssistant.main.LoadMapAsset(13);
-		Assert.Equal(FieldTarget.Ice, level.target);
-		Assert.Equal(25, level.moveCount);
-		Assert.Equal(GameMode.Move, level.gameMode);
-		// The file's first row is the board's top row: cell 4,8 is index 4, cell 0,0 index 72.
-		Assert.Equal(new[] { 4, 72 }, Enumerable.Range(0, 81).Where(i => level.Ices[i] > 0));
-	}
-
-	[Fact]
 	public void LoadedLevelEditedAndSavedPlaysInTheGameScene()
 	{
 		string data = Start("MapEditor");
 		Run("gui Load All", "wait 1", "gui Level:", "type 1", "gui Load", "type 14");
+		Run("gui Ice Target", "field Move", "type 25", "gui Ice", "tap 0 0", "tap 4 8", "gui Ice");
 		// Block must stay chosen from one OnGUI pass to the next (not flip to Through): both cells are blocked.
 		Run("gui Block", "tap 0 8", "tap 1 8", "gui Normal", "gui Enemy", "tap 4 4", "gui Save");
-		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
+		TestGame.NoExceptions();
 
 		Commands.Start(Path.Combine(data, "persistent"), "Main", data);
 		TestGame.PlayLevel(14);
-		Assert.Equal(new[] { 1, 1 }, DataAssistant.main.levelProfile.slot.Take(2));
+		LevelProfile level = DataAssistant.main.levelProfile;
+		Assert.Equal((FieldTarget.Ice, GameMode.Move, 25), (level.target, level.gameMode, SessionAssistant.main.movesCount));
+		// The file's first row is the board's top row: cells 0,8 and 1,8 are indexes 0 and 1, 4,8 is 4, 0,0 is 72.
+		Assert.Equal(new[] { 1, 1 }, level.slot.Take(2));
+		Assert.Equal(new[] { 4, 72 }, Enumerable.Range(0, 81).Where(i => level.Ices[i] > 0));
 		Assert.Null(FieldAssistant.main.GetSlot(0, 8));
 		Assert.Null(FieldAssistant.main.GetSlot(1, 8));
 		Assert.IsType<Spider>(FieldAssistant.main.GetSlot(4, 4).GetChip().GetComponent<Pet>());
-		Assert.Equal(20, SessionAssistant.main.movesCount);
 	}
 
 	[Fact]
@@ -77,7 +65,7 @@ public class EditorTests
 			Assert.True(SessionAssistant.main.score >= 200);
 			Run("gui Edit Enemy", "gui Frog", "tap 2 2");
 			Assert.IsType<Frog>(FieldAssistant.main.GetSlot(2, 2).GetChip().GetComponent<Pet>());
-			Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
+			TestGame.NoExceptions();
 		} finally {
 			GameScene.boardEditor = false;
 		}
@@ -87,9 +75,7 @@ public class EditorTests
 	public void HiddenCheatOpensLevelsThenAddsCoins()
 	{
 		TestGame.Start();
-		PlayerPrefs.SetInt("begin", 1);
-		Commands.Click("Play");
-		TestGame.RunUntil(() => Commands.SceneName() == "Menu" && !LoadingScene.isLoading);
+		TestGame.Menu();
 		int coins = FieldData.main.coin;
 		// Each BtnCheat counts 5 and each BtnCode -2: a count ending in 8 shows the level field, in 9 gives coins.
 		Run("click Btn_Setting", "click BtnCheat", "click BtnCheat", "click BtnCode", "click HackLevel", "type 12", "click Active", "wait 0.5");

@@ -1,49 +1,27 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Jobs 8, 10 and 11: out of moves or time, the lose screen, pause and settings, lives.</summary>
-public class LosingAndLivesTests : IDisposable
+public class LosingAndLivesTests
 {
-	// A retry leaves the map set to open the level popup; the next test's player starts fresh, without it.
-	public void Dispose() => LevelButtonMap.reachMapFlag = false;
-
 	static SessionAssistant Session => SessionAssistant.main;
 
-	static void Menu() => TestGame.Menu();
-
-	/// <summary>Quits the player, changes the saved profile as time away would, and starts it again on the same data.</summary>
-	static void Restart(string data, Action away)
+	/// <summary>A player on the map with n lives, the last lost that many minutes ago.</summary>
+	static string StartWithLives(int n, double minutes)
 	{
-		Commands.Execute("quit");
-		away();
-		PlayerPrefs.Save();
-		Commands.Start(data);
+		string data = TestGame.Start();
+		TestGame.Restart(data, () => TestGame.SaveLives(n, minutes));
+		TestGame.Menu();
+		return data;
 	}
-
-	static string Ago(double minutes) => DateTime.Now.AddMinutes(-minutes).ToString();
-
-	/// <summary>The saved lives as the game leaves them when the last was lost that many minutes ago.</summary>
-	static void Lives(int n, double minutes)
-	{
-		PlayerPrefs.SetInt("LifeCounter", n);
-		PlayerPrefs.SetFloat("RunningGameTimeToAdd", 0);
-		PlayerPrefs.SetString("TimeSpent_OnApplicationPause", Ago(minutes));
-	}
-
-	static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
-	static bool Shown(string page) => GameObject.Find("Canvas/UIServer/" + page);
 
 	/// <summary>Swipes the first pair of chips that makes a line, and waits for the board to settle.</summary>
 	static void Swap()
 	{
 		TestGame.RunUntil(() => !Session.wait);
-		var m = FieldAssistant.main.slots.Values.SelectMany(a => new[] { FieldAssistant.main.GetSlot(a.x + 1, a.y), FieldAssistant.main.GetSlot(a.x, a.y + 1) }, (a, b) => (a, b))
-			.First(p => p.b && Session.CanSwap(p.a, p.b) && Session.SwapKind(p.a, p.b) > 0);
-		Commands.Drag(m.a.x, m.a.y, m.b.x, m.b.y);
+		TestGame.Swap();
 		TestGame.RunUntil(() => !AnimationAssistant.main.swaping && !Session.wait || !Session.isPlaying);
 	}
 
@@ -51,10 +29,8 @@ public class LosingAndLivesTests : IDisposable
 	{
 		Session.movesCount = 1;
 		Swap();
-		TestGame.RunUntil(() => Shown("UseExtraMovePopup"));
+		TestGame.RunUntil(() => TestGame.Shown("UIServer/UseExtraMovePopup"));
 	}
-
-	static void NoExceptions() => Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
 
 	[Fact]
 	public void OutOfTimeAnHourglassAddsTime_DecliningShowsTheLoseScreenAndCostsOneLife()
@@ -64,24 +40,24 @@ public class LosingAndLivesTests : IDisposable
 		FieldData.main.AddBooster(new BoosterObj(ConstantObj.ExtraMove, 3));
 		TestGame.PlayLevel(5);
 		Session.timeLeft = 1; // the last second of the level's 90
-		TestGame.RunUntil(() => Shown("UseExtraTimePopup"));
-		Assert.Equal("2", Text("Canvas/UIServer/UseExtraTimePopup/Count")); // hourglasses, not extra moves
+		TestGame.RunUntil(() => TestGame.Shown("UIServer/UseExtraTimePopup"));
+		Assert.Equal("2", TestGame.Text("Canvas/UIServer/UseExtraTimePopup/Count")); // hourglasses, not extra moves
 
 		Commands.Click("Time_1");
 		Assert.Equal(1, FieldData.main.getBooster(ConstantObj.Hourglass));
 		Assert.True(Session.isPlaying && Session.timeLeft > 0);
-		Assert.False(Shown("UseExtraTimePopup"));
+		Assert.False(TestGame.Shown("UIServer/UseExtraTimePopup"));
 
-		TestGame.RunUntil(() => Shown("UseExtraTimePopup"));
+		TestGame.RunUntil(() => TestGame.Shown("UIServer/UseExtraTimePopup"));
 		Commands.Click("UseExtraTimePopup/Close");
-		Assert.True(Shown("LosePopup"));
-		Assert.Equal("Level 5 Failed", Text("Canvas/UIServer/LosePopup/Title/Text"));
+		Assert.True(TestGame.Shown("UIServer/LosePopup"));
+		Assert.Equal("Level 5 Failed", TestGame.Text("Canvas/UIServer/LosePopup/Title/Text"));
 		Assert.Equal(4, PlayerPrefs.GetInt("LifeCounter"));
 
 		Commands.Click("LosePopup/Retry");
 		TestGame.RunUntil(() => Session && Session.isPlaying && Session.timeLeft == 90);
 		Assert.Equal(4, LivesUtil.LifeCounter);
-		NoExceptions();
+		TestGame.NoExceptions();
 	}
 
 	[Fact]
@@ -96,20 +72,20 @@ public class LosingAndLivesTests : IDisposable
 
 		OutOfMoves();
 		Commands.Click("Move_1");
-		Assert.True(Shown("ExtraMovePopup"));
+		Assert.True(TestGame.Shown("UIServer/ExtraMovePopup"));
 		Commands.Click("ExtraMovePopup/Close");
 		Commands.Click("WatchMove");
 		Assert.Equal(5, Session.movesCount);
 		Assert.True(Session.isPlaying);
-		Assert.False(Shown("VideoPopupMove"));
+		Assert.False(TestGame.Shown("UIServer/VideoPopupMove"));
 
 		// The offer comes once a level: the next cancel loses it, for one more life.
 		OutOfMoves();
 		Commands.Click("Move_1");
 		Commands.Click("ExtraMovePopup/Close");
-		Assert.True(Shown("LosePopup"));
+		Assert.True(TestGame.Shown("UIServer/LosePopup"));
 		Assert.Equal(3, LivesUtil.LifeCounter);
-		NoExceptions();
+		TestGame.NoExceptions();
 	}
 
 	[Fact]
@@ -140,7 +116,7 @@ public class LosingAndLivesTests : IDisposable
 		Commands.Click("WarningPopup/Quit");
 		TestGame.RunUntil(() => Commands.SceneName() == "Menu");
 		Assert.Equal(4, PlayerPrefs.GetInt("LifeCounter"));
-		NoExceptions();
+		TestGame.NoExceptions();
 	}
 
 	[Fact]
@@ -163,7 +139,7 @@ public class LosingAndLivesTests : IDisposable
 	public void UnlimitedLivesKeepEveryLifeOnRetry_TheyEndAfterMoreThanADayAway()
 	{
 		string data = TestGame.Start();
-		Menu();
+		TestGame.Menu();
 		NotificationCenter.DefaultCenter.PostNotification(null, "RewardLimitLives");
 		Assert.True(GameObject.Find("UnlimitedLives"));
 		TestGame.PlayLevel(2);
@@ -172,39 +148,33 @@ public class LosingAndLivesTests : IDisposable
 		TestGame.RunUntil(() => Session && Session.isPlaying);
 		Assert.Equal(5, LivesUtil.LifeCounter);
 
-		Restart(data, () => PlayerPrefs.SetString("TimeSpent_LimitLive", Ago(25 * 60)));
-		Menu();
+		TestGame.ReturnLater(data, TimeSpan.FromHours(25), "TimeSpent_LimitLive");
 		Assert.Equal(0, PlayerPrefs.GetInt("FreeLive"));
 		Assert.False(GameObject.Find("UnlimitedLives"));
-		NoExceptions();
+		TestGame.NoExceptions();
 	}
 
 	[Fact]
 	public void ALifeComesBackEach15MinutesAway_UpTo5()
 	{
-		string data = TestGame.Start();
-		Restart(data, () => Lives(2, 20));
-		Menu();
-		Assert.Equal("3", Text("Canvas/Menu/Btn_Lives/Count"));
-		Assert.StartsWith("09:5", Text("Canvas/Menu/Btn_Lives/Time"));
+		string data = StartWithLives(2, 20);
+		Assert.Equal("3", TestGame.Text("Canvas/Menu/Btn_Lives/Count"));
+		Assert.StartsWith("09:5", TestGame.Text("Canvas/Menu/Btn_Lives/Time"));
 
-		Restart(data, () => PlayerPrefs.SetString("TimeSpent_OnApplicationPause", Ago(120)));
-		Menu();
-		Assert.Equal("5", Text("Canvas/Menu/Btn_Lives/Count"));
-		Assert.Equal("MAX", Text("Canvas/Menu/Btn_Lives/Time"));
-		NoExceptions();
+		TestGame.ReturnLater(data, TimeSpan.FromHours(2), "TimeSpent_OnApplicationPause");
+		Assert.Equal("5", TestGame.Text("Canvas/Menu/Btn_Lives/Count"));
+		Assert.Equal("MAX", TestGame.Text("Canvas/Menu/Btn_Lives/Time"));
+		TestGame.NoExceptions();
 	}
 
 	[Fact]
 	public void AFreeLifeByVideo_OnceADay()
 	{
-		string data = TestGame.Start();
-		Restart(data, () => Lives(3, 0));
-		Menu();
+		string data = StartWithLives(3, 0);
 		Commands.Click("Btn_Lives");
 		Advertisement.NextResult = ShowResult.Skipped;
 		Commands.Click("WatchLive");
-		Assert.Equal("Video has been skipped!", Text("Canvas/UIServer/Notify/Text"));
+		Assert.Equal("Video has been skipped!", TestGame.Text("Canvas/UIServer/Notify/Text"));
 		Assert.Equal(3, LivesUtil.LifeCounter);
 		Commands.Click("Notify/OK");
 		Commands.Click("WatchLive");
@@ -212,10 +182,9 @@ public class LosingAndLivesTests : IDisposable
 		Commands.Click("Btn_Lives");
 		Assert.False(GameObject.Find("WatchLive"));
 
-		Restart(data, () => PlayerPrefs.SetString("TimeSpent_FreeLive", Ago(25 * 60)));
-		Menu();
+		TestGame.ReturnLater(data, TimeSpan.FromHours(25), "TimeSpent_FreeLive");
 		Commands.Click("Btn_Lives");
 		Assert.True(GameObject.Find("WatchLive"));
-		NoExceptions();
+		TestGame.NoExceptions();
 	}
 }

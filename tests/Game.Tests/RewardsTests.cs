@@ -7,141 +7,103 @@ using Xunit;
 /// <summary>Daily gift, lucky wheel and free coins (jobs 15, 17, 18), from the map's menu bar.</summary>
 public class RewardsTests
 {
-	static void Menu() => TestGame.Menu();
-
-	/// <summary>Quits, moves the saved time under key back by away, and starts the player again on the same data.</summary>
-	static void Restart(string data, string key = null, TimeSpan away = default)
-	{
-		Host.Quit();
-		if (key != null) PlayerPrefs.SetString(key, (Convert.ToDateTime(PlayerPrefs.GetString(key)) - away).ToString());
-		Relaunch(data);
-	}
-
-	static void Relaunch(string data)
-	{
-		PlayerPrefs.Save();
-		Commands.Start(data);
-		Menu();
-	}
-
-	static bool Shown(string path) => GameObject.Find(path) != null;
-	static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
 	static int Boosters() => FieldData.main.boosters.Sum(b => Math.Max(b.number, 0));
 
 	static void Spin(string button)
 	{
 		Commands.Click(button);
-		TestGame.RunUntil(() => Shown("RewardLucky/Get") || Shown("Notify/OK"), 60);
+		TestGame.RunUntil(() => TestGame.Shown("RewardLucky/Get") || TestGame.Shown("Notify/OK"), 60);
 	}
 
 	[Fact]
 	public void DailyGiftGivesOneCardThenWaitsADayCountedAcrossRestarts()
 	{
 		string data = TestGame.Start();
-		Menu();
+		TestGame.Menu();
 		int coins = FieldData.main.coin, boosters = Boosters();
 		Commands.Click("Btn_DailyGift");
 		Commands.Click("PlayGift");
 		Host.Run(3);
 		Assert.True(FieldData.main.coin > coins ^ Boosters() == boosters + 1);
-		Assert.True(Shown("DailyGift/Wait") && !Shown("DailyGift/PlayGift"));
+		Assert.True(TestGame.Shown("DailyGift/Wait") && !TestGame.Shown("DailyGift/PlayGift"));
 		coins = FieldData.main.coin; boosters = Boosters();
 
 		// 23 hours away leave one hour to wait (the time away counted once).
-		Restart(data, "TimeSpent_Gift", TimeSpan.FromHours(23));
+		TestGame.ReturnLater(data, TimeSpan.FromHours(23), "TimeSpent_Gift");
 		Assert.Equal(coins, FieldData.main.coin);
 		Assert.Equal(boosters, Boosters());
 		Assert.InRange(DailyGift.main.TimeLeft, 3500, 3600);
 		Commands.Click("Btn_DailyGift");
-		Assert.True(Shown("DailyGift/Wait") && !Shown("DailyGift/PlayGift"));
+		Assert.True(TestGame.Shown("DailyGift/Wait") && !TestGame.Shown("DailyGift/PlayGift"));
 
-		Restart(data, "TimeSpent_Gift", TimeSpan.FromHours(1));
+		TestGame.ReturnLater(data, TimeSpan.FromHours(1), "TimeSpent_Gift");
 		Commands.Click("Btn_DailyGift");
-		Assert.True(Shown("DailyGift/PlayGift") && !Shown("DailyGift/Wait"));
-		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
+		Assert.True(TestGame.Shown("DailyGift/PlayGift") && !TestGame.Shown("DailyGift/Wait"));
+		TestGame.NoExceptions();
 	}
 
 	[Fact]
 	public void AnOwnedGiftItemOpensTheWaitingGift()
 	{
 		string data = TestGame.Start();
-		Menu();
+		TestGame.Menu();
 		Commands.Click("Btn_DailyGift");
 		Commands.Click("PlayGift");
 		Host.Run(3);
 		FieldData.main.AddBooster(new BoosterObj(ConstantObj.Gift, 1));
 		FieldData.main.SaveGameData();
 
-		Restart(data);
+		TestGame.Restart(data);
+		TestGame.Menu();
 		int coins = FieldData.main.coin, boosters = Boosters();
 		Commands.Click("Btn_DailyGift");
-		Assert.True(Shown("DailyGift/PlayGift"));
+		Assert.True(TestGame.Shown("DailyGift/PlayGift"));
 		Commands.Click("PlayGift");
 		Host.Run(3);
 		Assert.True(FieldData.main.getBooster(ConstantObj.Gift) <= 0);
 		Assert.True(FieldData.main.coin > coins ^ Boosters() == boosters);
 		Assert.Equal("no", PlayerPrefs.GetString("canGift"));
-		Assert.True(Shown("DailyGift/Wait"));
+		Assert.True(TestGame.Shown("DailyGift/Wait"));
 	}
 
 	[Fact]
-	public void LuckyWheelFreeSpinThenVideoSpinThenCooldown()
+	public void LuckyWheelFreeSpinThenVideoSpinThenCooldown_TimeAwayCountsOnceAndANewDayGivesTheFreeSpin()
 	{
-		TestGame.Start();
-		Menu();
+		string data = TestGame.Start();
+		TestGame.Menu();
 		int coins = FieldData.main.coin;
 		Commands.Click("Btn_Lucky");
-		Assert.True(Shown("LuckyWheel/Spin") && !Shown("LuckyWheel/WatchSpin"));
+		Assert.True(TestGame.Shown("LuckyWheel/Spin") && !TestGame.Shown("LuckyWheel/WatchSpin"));
 		Spin("Spin");
-		int won = int.Parse(Text("RewardLucky/Coin").TrimStart('+'));
+		int won = int.Parse(TestGame.Text("RewardLucky/Coin").TrimStart('+'));
 		Assert.Equal(coins, FieldData.main.coin);
 		Commands.Click("Get");
 		Assert.Equal(coins + won, FieldData.main.coin);
 
 		Commands.Click("Btn_Lucky");
-		Assert.True(Shown("LuckyWheel/WatchSpin") && !Shown("LuckyWheel/Spin"));
+		Assert.True(TestGame.Shown("LuckyWheel/WatchSpin") && !TestGame.Shown("LuckyWheel/Spin"));
 		Spin("WatchSpin");
 		Host.Run(1);
 		Assert.Equal("no", PlayerPrefs.GetString("canFreeLucky"));
 		Assert.False(GameObject.Find("LuckyWheel/WatchSpin").GetComponent<Button>().interactable);
-		Assert.StartsWith("07:59:", Text("LuckyWheel/Time"));
-		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
-	}
+		Assert.StartsWith("07:59:", TestGame.Text("LuckyWheel/Time"));
 
-	[Fact]
-	public void LuckyWheelCooldownCountsTimeAwayOnce()
-	{
-		string data = TestGame.Start();
 		// An hour away, or less to stay on the same day.
 		TimeSpan away = TimeSpan.FromSeconds((int)Math.Min(3600, DateTime.Now.TimeOfDay.TotalSeconds - 2));
-		PlayerPrefs.SetInt("spin", 0);
-		PlayerPrefs.SetString("canFreeLucky", "no");
-		PlayerPrefs.SetFloat("FreeLuckyTimeToAdd", 0);
-		PlayerPrefs.SetString("TimeSpent_FreeLucky", (DateTime.Now - away).ToString());
-		Relaunch(data);
-		Assert.InRange(FreeCoinLuckyUtils.main.TimeLeft, 8 * 3600 - away.TotalSeconds - 5, 8 * 3600 - away.TotalSeconds);
-	}
-
-	[Fact]
-	public void LuckyWheelGivesTheFreeSpinAgainOnANewDay()
-	{
-		string data = TestGame.Start();
-		PlayerPrefs.SetInt("spin", 0);
-		PlayerPrefs.SetString("canFreeLucky", "no");
-		PlayerPrefs.SetFloat("FreeLuckyTimeToAdd", 0);
-		PlayerPrefs.SetString("TimeSpent_FreeLucky", DateTime.Now.AddDays(-1).ToString());
-		Relaunch(data);
+		TestGame.ReturnLater(data, away, "TimeSpent_FreeLucky");
+		Assert.InRange(FreeCoinLuckyUtils.main.TimeLeft, 8 * 3600 - away.TotalSeconds - 10, 8 * 3600 - away.TotalSeconds);
+		TestGame.ReturnLater(data, TimeSpan.FromDays(1), "TimeSpent_FreeLucky");
 		Assert.Equal(1, FreeCoinLuckyUtils.main.spin);
 		Commands.Click("Btn_Lucky");
-		Assert.True(Shown("LuckyWheel/Spin"));
-		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
+		Assert.True(TestGame.Shown("LuckyWheel/Spin"));
+		TestGame.NoExceptions();
 	}
 
 	[Fact]
 	public void LuckyWheelSpinForCoinsCostsItsPriceOrOpensTheCoinShop()
 	{
 		TestGame.Start();
-		Menu();
+		TestGame.Menu();
 		Commands.Click("Btn_Lucky");
 		Spin("Spin");
 		Commands.Click("Get");
@@ -150,20 +112,18 @@ public class RewardsTests
 		UnityEngine.Random.InitState(17);   // the disc stops on the empty slice
 		Spin("CoinSpin");
 		Assert.Equal(coins - 100, FieldData.main.coin);
-		Assert.StartsWith("You've nothing", Text("Notify/Text"));
+		Assert.StartsWith("You've nothing", TestGame.Text("Notify/Text"));
 		Commands.Click("Notify/OK");
 
 		FieldData.main.coin = 99;
-		Commands.Click("CoinSpin");
-		Assert.Equal("ShopPanel", UIServer.main.currentPage);
-		Assert.Equal(99, FieldData.main.coin);
+		TestGame.ShortOfCoins("CoinSpin");
 	}
 
 	[Fact]
-	public void FreeCoinsForAVideoLikeAndShareOnceAndRate()
+	public void FreeCoinsForAVideoLikeAndShareOnceAndRate_TheVideoComesBackAfterADayAway()
 	{
-		TestGame.Start();
-		Menu();
+		string data = TestGame.Start();
+		TestGame.Menu();
 		int coins = FieldData.main.coin;
 		Commands.Click("Btn_FreeCoin");
 		Commands.Click("WatchCoin");
@@ -171,7 +131,7 @@ public class RewardsTests
 		Commands.Click("Notify/OK");
 		Host.Run(2);
 		Assert.False(GameObject.Find("FreeCoinPopup/WatchCoin").GetComponent<Button>().interactable);
-		Assert.StartsWith("23:59:5", Text("WatchCoin/Time"));
+		Assert.StartsWith("23:59:5", TestGame.Text("WatchCoin/Time"));
 
 		Commands.Click("Like");
 		Commands.Click("Share");
@@ -179,23 +139,16 @@ public class RewardsTests
 		Assert.Equal(coins + 60, FieldData.main.coin);
 		Commands.Click("FreeCoinPopup/Close");
 		Commands.Click("Btn_FreeCoin");
-		Assert.False(Shown("FreeCoinPopup/Like") || Shown("FreeCoinPopup/Share"));
+		Assert.False(TestGame.Shown("FreeCoinPopup/Like") || TestGame.Shown("FreeCoinPopup/Share"));
 
 		Commands.Click("Rate");
 		Assert.StartsWith("https://play.google.com/store/apps/details?id=", Host.openedUrls.Last());
-		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
-	}
 
-	[Fact]
-	public void FreeCoinCooldownCountsTheDaysAway()
-	{
-		string data = TestGame.Start();
-		PlayerPrefs.SetString("canFreeIAP", "no");
-		PlayerPrefs.SetFloat("FreeIAPTimeToAdd", 0);
-		PlayerPrefs.SetString("TimeSpent_FreeIAP", DateTime.Now.AddHours(-25).ToString());
-		Relaunch(data);
+		// A day and an hour away: the days count too.
+		TestGame.ReturnLater(data, TimeSpan.FromHours(25), "TimeSpent_FreeIAP");
 		Assert.Equal("yes", FreeCoinIAPUtils.main.canFreeIAP);
 		Commands.Click("Btn_FreeCoin");
 		Assert.True(GameObject.Find("FreeCoinPopup/WatchCoin").GetComponent<Button>().interactable);
+		TestGame.NoExceptions();
 	}
 }

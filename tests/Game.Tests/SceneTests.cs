@@ -6,10 +6,6 @@ using Xunit;
 /// <summary>Jobs 1 to 3: from the title to the map, the level popup and into a level.</summary>
 public class SceneTests
 {
-	/// <summary>The saved progress of a player who finished levels 1, 2... with these stars (high score 100 a star).</summary>
-	internal static string Progress(params int[] stars) => "{\"levels\":[" + string.Join(",",
-		stars.Select((s, i) => $"{{\"lv\":{i + 1},\"star\":{s},\"highScore\":{100 * s}}}")) + "]}";
-
 	/// <summary>
 	/// A later run (the game has been played before) of a player with that progress, lives and more
 	/// coins saved, from the title to the map. Fewer than 5 lives: the last was lost just now.
@@ -19,22 +15,12 @@ public class SceneTests
 		string data = TestGame.Start();
 		FieldData.main.coin += coins;
 		FieldData.main.SaveGameData();
-		PlayerPrefs.SetInt("begin", 1);
-		PlayerPrefs.SetString("GameLevel", progress);
-		if (lives < 5) {
-			PlayerPrefs.SetInt("LifeCounter", lives);
-			PlayerPrefs.SetFloat("RunningGameTimeToAdd", 0);
-			PlayerPrefs.SetString("TimeSpent_OnApplicationPause", UnbiasedTime.Instance.Now().ToString());
-		}
-		PlayerPrefs.Save();
-		Commands.Start(data);
-		TestGame.RunUntil(() => DataAssistant.main.isLoadDataDone);
-		Commands.Click("Play");
-		TestGame.RunUntil(() => Commands.SceneName() == "Menu" && !FieldData.unable);
+		TestGame.Restart(data, () => {
+			PlayerPrefs.SetString("GameLevel", progress);
+			if (lives < 5) TestGame.SaveLives(lives, 0);
+		});
+		TestGame.Menu();
 	}
-
-	static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
-	static bool Shown(string path) => GameObject.Find(path) && GameObject.Find(path).activeInHierarchy;
 
 	[Fact]
 	public void PlayGoesToLevelOneOnAFirstRunAndToTheMapAfter()
@@ -44,22 +30,21 @@ public class SceneTests
 		Commands.Click("Play");
 		TestGame.RunUntil(() => Commands.SceneName() == "Game" && SessionAssistant.main && SessionAssistant.main.isPlaying);
 		Assert.Equal(1, DataAssistant.main.levelProfile.level);
-		Commands.Execute("quit");
 
-		Commands.Start(data);
+		TestGame.Restart(data);
 		TestGame.RunUntil(() => DataAssistant.main.isLoadDataDone);
 		Commands.Click("Play");
 		TestGame.RunUntil(() => Commands.SceneName() != "Main");
 		Assert.Equal("Menu", Commands.SceneName());
 		Assert.True(LevelsMap._instance);
-		BoardTests.NoExceptions();
+		TestGame.NoExceptions();
 	}
 
 	[Fact]
 	public void TheMapShowsStarsAndAnotherWorldsLevelsLoad()
 	{
 		int[] stars = Enumerable.Range(0, 105).Select(i => i % 3 + 1).ToArray();
-		ToTheMap(Progress(stars));
+		ToTheMap(TestGame.Progress(stars));
 		Assert.Equal(new[] { 1, 2, 3 }, new[] { 1, 2, 3 }.Select(LevelsMap._instance.StarsOf));
 		Assert.Equal(0, LevelsMap._instance.StarsOf(106));
 
@@ -68,9 +53,9 @@ public class SceneTests
 		TestGame.RunUntil(() => DataAssistant.main.world == 2 && LevelsMap._instance && LevelsMap._instance.currentLevel == 106);
 		Assert.Equal(105, LevelsMap._instance.completedLevel);
 		Commands.Execute("level 106");
-		Assert.Equal("Level 106", Text("LevelPopup/Title"));
-		Assert.Equal("Target: 300", Text("LevelPopup/Score"));
-		BoardTests.NoExceptions();
+		Assert.Equal("Level 106", TestGame.Text("LevelPopup/Title"));
+		Assert.Equal("Target: 300", TestGame.Text("LevelPopup/Score"));
+		TestGame.NoExceptions();
 	}
 
 	/// <summary>
@@ -81,14 +66,14 @@ public class SceneTests
 	[Fact]
 	public void TheLevelPopupShowsTheLevelAndPlayStartsItWithTheChosenBoosters()
 	{
-		ToTheMap(Progress(2, 3), coins: 1000);
+		ToTheMap(TestGame.Progress(2, 3), coins: 1000);
 		Commands.Execute("level 1");
-		Assert.Equal(("Level 1", "Highscore: 200"), (Text("LevelPopup/Title"), Text("LevelPopup/Score")));
-		Assert.Equal(new[] { true, true, false }, new[] { 1, 2, 3 }.Select(i => Shown("LevelPopup/Star" + i)));
+		Assert.Equal(("Level 1", "Highscore: 200"), (TestGame.Text("LevelPopup/Title"), TestGame.Text("LevelPopup/Score")));
+		Assert.Equal(new[] { true, true, false }, new[] { 1, 2, 3 }.Select(i => TestGame.Shown("LevelPopup/Star" + i)));
 		Commands.Click("LevelPopup/Close");
 		Commands.Execute("level 3");
-		Assert.Equal(("Level 3", "Target: 200"), (Text("LevelPopup/Title"), Text("LevelPopup/Score")));
-		Assert.False(Shown("LevelPopup/Star1"));
+		Assert.Equal(("Level 3", "Target: 200"), (TestGame.Text("LevelPopup/Title"), TestGame.Text("LevelPopup/Score")));
+		Assert.False(TestGame.Shown("LevelPopup/Star1"));
 		Assert.Contains("Web", GameObject.Find("LevelPopup/Target").GetComponent<Image>().sprite.name);
 
 		int coins = FieldData.main.coin;
@@ -107,18 +92,18 @@ public class SceneTests
 		Assert.Equal(3, DataAssistant.main.levelProfile.level);
 		Assert.Equal(books - 1, FieldData.main.getBooster(ConstantObj.MagicBook));
 		Assert.Contains(FieldAssistant.main.slots.Values, s => s.GetChip() && s.GetChip().chipType == "BookBomb");
-		BoardTests.NoExceptions();
+		TestGame.NoExceptions();
 	}
 
 	[Fact]
 	public void WithNoLivesPlayOpensMoreLives()
 	{
-		ToTheMap(Progress(1), lives: 0);
+		ToTheMap(TestGame.Progress(1), lives: 0);
 		Commands.Execute("level 2");
 		Commands.Click("LevelPopup/Play");
 		Assert.Equal("MoreLives", UIServer.main.currentPage);
 		Host.Run(1f);
 		Assert.Equal("Menu", Commands.SceneName());
-		BoardTests.NoExceptions();
+		TestGame.NoExceptions();
 	}
 }

@@ -7,16 +7,10 @@ using Xunit;
 public class ShopTests
 {
 	/// <summary>A returning player: Play goes to the map.</summary>
-	public static void Menu(int coins = 1000)
+	static void Menu(int coins = 1000)
 	{
 		TestGame.Menu();
 		FieldData.main.coin = coins;
-	}
-
-	public static string Shown(string path)
-	{
-		GameObject go = GameObject.Find(path);
-		return go ? go.GetComponent<Text>().text : null;
 	}
 
 	static void Fresh()
@@ -29,11 +23,7 @@ public class ShopTests
 	static void Swap()
 	{
 		TestGame.RunUntil(() => !SessionAssistant.main.wait && SessionAssistant.main.CanIAnimate());
-		Slot a = null, b = null;
-		foreach (Slot x in FieldAssistant.main.slots.Values)
-			foreach (Slot y in new[] { FieldAssistant.main.GetSlot(x.x + 1, x.y), FieldAssistant.main.GetSlot(x.x, x.y + 1) })
-				if (a == null && x.GetChip() && y && y.GetChip() && SessionAssistant.main.SwapKind(x, y) > 0) { a = x; b = y; }
-		Commands.Drag(a.x, a.y, b.x, b.y);
+		TestGame.Swap();
 	}
 
 	/// <summary>Plays the last move or second of the level; the offer of extra moves or time comes up.</summary>
@@ -64,12 +54,12 @@ public class ShopTests
 		Assert.Equal(700, FieldData.main.coin);
 		Assert.Contains("\"boosters\":[{\"id\":1,\"number\":3}]", PlayerPrefs.GetString("GameData"));
 		Assert.Contains("coin\":700", PlayerPrefs.GetString("GameData"));
-		Assert.Equal("3", Shown("PurchasePopup/Item/Text"));
+		Assert.Equal("3", TestGame.Text("PurchasePopup/Item/Text"));
 		Commands.Click("PurchasePopup/OK");
 		Commands.Click("ShopPanel/Close");
 		Commands.Click("Btn_Storage");
-		Assert.Equal("3", Shown("ItemStoragePopup/Items/1/Text"));
-		Assert.Equal("700", Shown("ItemStoragePopup/Coins"));
+		Assert.Equal("3", TestGame.Text("ItemStoragePopup/Items/1/Text"));
+		Assert.Equal("700", TestGame.Text("ItemStoragePopup/Coins"));
 	}
 
 	[Fact]
@@ -79,18 +69,15 @@ public class ShopTests
 		TestGame.PlayLevel(1);
 		FieldData.main.coin = 200;
 		Commands.Click("Wand_3");
-		Commands.Click("MagicWandPopup/Buy");
-
-		Assert.Equal("ShopPanel", UIServer.main.currentPage);
+		TestGame.ShortOfCoins("MagicWandPopup/Buy");
 		Assert.True(GameObject.Find("ShopPanel/Coins").GetComponent<Toggle>().isOn);
-		Assert.Equal(200, FieldData.main.coin);
 		Assert.Equal(-1, FieldData.main.getBooster(ConstantObj.MagicWand));
 
 		Commands.Click("ShopPanel/Close");
 		FieldData.main.coin = 300;
 		Commands.Click("MagicWandPopup/Buy");
 		Assert.Equal(50, FieldData.main.coin);
-		Assert.Equal("3", Shown("Wand_3/Number/Text"));
+		Assert.Equal("3", TestGame.Text("Wand_3/Number/Text"));
 		Assert.Null(GameObject.Find("MagicWandPopup"));
 		Assert.True(GameObject.Find("Wand_3").GetComponent<Button>().interactable);
 	}
@@ -172,9 +159,7 @@ public class ShopTests
 		Assert.True(SessionAssistant.main.isPlaying);
 		Swap();
 		TestGame.RunUntil(() => UIServer.main.currentPage == "BlastPopup");
-		Commands.Click("BlastPopup/Buy");
-		Assert.Equal("ShopPanel", UIServer.main.currentPage);
-		Assert.Equal(75, FieldData.main.coin);
+		TestGame.ShortOfCoins("BlastPopup/Buy");
 	}
 
 	[Fact]
@@ -186,13 +171,13 @@ public class ShopTests
 		Commands.Click("Btn_Shop");
 		Host.Run(0.3f);
 
-		Assert.Equal("660", Shown("Coin_4/Text"));
-		Assert.Equal("550", Shown("Coin_4/Text_SaleOff"));
-		Assert.Equal("+ 20%", Shown("Coin_4/BonusText"));
-		Assert.Equal("Sale Off 20%", Shown("ShopPanel/Sale"));
+		Assert.Equal("660", TestGame.Text("Coin_4/Text"));
+		Assert.Equal("550", TestGame.Text("Coin_4/Text_SaleOff"));
+		Assert.Equal("+ 20%", TestGame.Text("Coin_4/BonusText"));
+		Assert.Equal("Sale Off 20%", TestGame.Text("ShopPanel/Sale"));
 		Commands.Click("ShopPanel/Close");
 		Commands.Click("Btn_Junior");
-		Assert.Equal("252", Shown("IAPSpecialPopup/Price"));
+		Assert.Equal("252", TestGame.Text("IAPSpecialPopup/Price"));
 	}
 
 	// Job 14: the packs offered over the lose popup.
@@ -204,10 +189,10 @@ public class ShopTests
 		TestGame.PlayLevel(5);
 		Lose();
 		TestGame.RunUntil(() => GameObject.Find("IAPSpecialPopup"), 3);
-		string time = Shown("IAPSpecialPopup/Time");
+		string time = TestGame.Text("IAPSpecialPopup/Time");
 		Assert.StartsWith("00:59:5", time);
 		Host.Run(1.5f);
-		Assert.NotEqual(time, Shown("IAPSpecialPopup/Time"));
+		Assert.NotEqual(time, TestGame.Text("IAPSpecialPopup/Time"));
 		Assert.Equal(1, PlayerPrefs.GetInt("junior"));
 
 		// Closed once, it is not offered on the next loss.
@@ -255,7 +240,7 @@ public class ShopTests
 		FieldData.main.AddBooster(new BoosterObj(ConstantObj.MagicWizard, 1));
 		Lose();
 		TestGame.RunUntil(() => GameObject.Find("IAPHardPopup"), 3);
-		Assert.StartsWith("00:59:5", Shown("IAPHardPopup/Time"));
+		Assert.StartsWith("00:59:5", TestGame.Text("IAPHardPopup/Time"));
 		Commands.Click("IAPHardPopup/OK");
 
 		Assert.Equal(150, FieldData.main.coin);
@@ -266,7 +251,7 @@ public class ShopTests
 		Assert.Equal("LosePopup", UIServer.main.currentPage);
 		Assert.NotNull(GameObject.Find("RewardHardPopup"));
 		// Issue 13 slip 9: the wizard counter shows the new count.
-		Assert.Equal("2", Shown("Wizard_4/Number/Text"));
+		Assert.Equal("2", TestGame.Text("Wizard_4/Number/Text"));
 	}
 
 	/// <summary>Issue 13 slip 10: an offer shown a second time goes on counting down.</summary>
@@ -282,21 +267,21 @@ public class ShopTests
 		Commands.Click(popup + "/Close");
 		Host.Run(1);
 		Commands.Click(button);
-		string time = Shown(popup + "/Time");
+		string time = TestGame.Text(popup + "/Time");
 		Assert.StartsWith("00:59:5", time);
 		Host.Run(1.5f);
-		Assert.NotEqual(time, Shown(popup + "/Time"));
+		Assert.NotEqual(time, TestGame.Text(popup + "/Time"));
 	}
 
 	// Job 16: the daily pack bought by subscription.
 
 	[Fact]
-	public void DailyPackClaimGivesCoinsAMoveAndAnHourglass()
+	public void DailyPackClaimGivesCoinsAMoveAndAnHourglass_ThenWaitsADayCountingTimeAwayOnce()
 	{
-		TestGame.Start();
+		string data = TestGame.Start();
 		Menu(200);
 		FieldData.main.BuyRewardDaily();    // billing's answer to a paid subscription
-		Assert.Equal("29 days left for daily reward", Shown("DailyPopup/Title"));
+		Assert.Equal("29 days left for daily reward", TestGame.Text("DailyPopup/Title"));
 		Commands.Click("Claim");
 		Host.Run(1.5f);
 
@@ -304,40 +289,20 @@ public class ShopTests
 		Assert.Equal(1, FieldData.main.getBooster(ConstantObj.ExtraMove));
 		Assert.Equal(1, FieldData.main.getBooster(ConstantObj.Hourglass));
 		Assert.Contains("coin\":300", PlayerPrefs.GetString("GameData"));
-		Assert.Equal("1", Shown("RewardMulti/Booster1/Number"));
+		Assert.Equal("1", TestGame.Text("RewardMulti/Booster1/Number"));
 		Assert.Null(GameObject.Find("DailyPopup/Claim"));
-		Assert.StartsWith("23:59:5", Shown("DailyPopup/Time"));
+		Assert.StartsWith("23:59:5", TestGame.Text("DailyPopup/Time"));
 		Assert.Equal("no", PlayerPrefs.GetString("canSubGift"));
-	}
 
-	[Fact]
-	public void DailyPackCountsTimeAwayOnceAndReopensADayLater()
-	{
-		string data = TestGame.Start();
-		Menu();
-		FieldData.main.BuyRewardDaily();
-		Commands.Click("Claim");
-		Restart(data, TimeSpan.FromHours(1));
-		Commands.Click("Btn_Subscription");
 		// Issue 13 slip 4: an hour away counts once.
-		Assert.StartsWith("22:59:", Shown("DailyPopup/Time"));
+		TestGame.ReturnLater(data, TimeSpan.FromHours(1), "TimeSpent_RewardDaily", "Time_StartRewardDaily");
+		Commands.Click("Btn_Subscription");
+		Assert.StartsWith("22:59:", TestGame.Text("DailyPopup/Time"));
 		Assert.Null(GameObject.Find("DailyPopup/Claim"));
 
-		Restart(data, TimeSpan.FromHours(24));
+		TestGame.ReturnLater(data, TimeSpan.FromHours(24), "TimeSpent_RewardDaily", "Time_StartRewardDaily");
 		Commands.Click("Btn_Subscription");
 		Assert.NotNull(GameObject.Find("DailyPopup/Claim"));
-		Assert.Equal("28 days left for daily reward", Shown("DailyPopup/Title"));
-	}
-
-	/// <summary>Quits the player and starts it again that much later (the saved times moved back).</summary>
-	static void Restart(string data, TimeSpan away)
-	{
-		Host.Quit();
-		foreach (string key in new[] { "TimeSpent_RewardDaily", "Time_StartRewardDaily" })
-			PlayerPrefs.SetString(key, (Convert.ToDateTime(PlayerPrefs.GetString(key)) - away).ToString());
-		PlayerPrefs.Save();
-		SupportDailyPack.flag = false;
-		Commands.Start(data);
-		Menu();
+		Assert.Equal("28 days left for daily reward", TestGame.Text("DailyPopup/Title"));
 	}
 }

@@ -15,24 +15,12 @@ public class SocialTests
 	static Transform Page(string path) => UIServer.main.transform.Find(path);
 	static string Text(Transform t, string path) => t.Find(path).GetComponent<Text>().text;
 
-	/// <summary>A returning player (one who has seen a level) presses Play and lands on the map.</summary>
-	static void ToMenu()
-	{
-		PlayerPrefs.SetInt("begin", 1);
-		Commands.Click("Play");
-		TestGame.RunUntil(() => Commands.SceneName() == "Menu" && UIServer.main, 10);
-		Host.Run(0.5f);
-	}
-
 	/// <summary>Swipes the first pair of chips that makes a line, again and again, until done holds.</summary>
 	static void Swipe(Func<bool> done)
 	{
 		TestGame.RunUntil(() => {
 			if (done()) return true;
-			SessionAssistant s = SessionAssistant.main;
-			var m = FieldAssistant.main.slots.Values.SelectMany(a => new[] { FieldAssistant.main.GetSlot(a.x + 1, a.y), FieldAssistant.main.GetSlot(a.x, a.y + 1) }, (a, b) => (a, b))
-				.FirstOrDefault(p => s.CanSwap(p.a, p.b) && s.SwapKind(p.a, p.b) > 0);
-			if (m.a) Commands.Drag(m.a.x, m.a.y, m.b.x, m.b.y);
+			TestGame.Swap();
 			return false;
 		}, 300);
 	}
@@ -58,8 +46,7 @@ public class SocialTests
 		Assert.Null(GameObject.Find("FB"));
 		Assert.Equal(1, PlayerPrefs.GetInt("flagFB"));
 		// The next launch signs in by itself: the button stays hidden and nothing more is paid.
-		Commands.Execute("quit");
-		Commands.Start(data);
+		TestGame.Restart(data);
 		Host.Run(1);
 		Assert.Equal(0, FB_Controller.main.ibegin);
 		Assert.Null(GameObject.Find("FB"));
@@ -70,7 +57,7 @@ public class SocialTests
 	public void InviteListsTheFriendsWithPicturesAndSendsToTheCheckedOnes()
 	{
 		TestGame.Start();
-		ToMenu();
+		TestGame.Menu();
 
 		// Not signed in yet: Invite signs in, then opens the friends page.
 		Commands.Click("Btn_Invite");
@@ -97,7 +84,6 @@ public class SocialTests
 	public void LeaderboardRanksTheScoreAndLevelSubmittedAfterPlay()
 	{
 		string data = TestGame.Start();
-		FB_Controller.isGSPLoggedIn = false; // static: a fresh launch is not yet connected to the game server
 		// The game server already holds two friends' bests.
 		File.WriteAllText(Path.Combine(data, "gamesparks-server.json"), "{\"players\":{"
 			+ "\"10004\":{\"userId\":\"p4\",\"userName\":\"Morgan Chen\",\"SCORE\":31075,\"LEVEL\":40},"
@@ -158,7 +144,7 @@ public class SocialTests
 		FieldAchievement.main.acvSpin = 29;
 		FieldAchievement.main.acvCreatedBook = 99;
 		FieldAchievement.main.SaveGameAchievement();
-		ToMenu();
+		TestGame.Menu();
 
 		Commands.Click("Btn_Lucky");
 		Commands.Click("Spin");
@@ -197,9 +183,10 @@ public class SocialTests
 		using (new LocalSite("promo.example", ("/more_game/files/android.xml", Encoding.UTF8.GetBytes(xml)), ("/icons/star.png", png))) {
 			string data = TestGame.Start();
 			PlayerPrefs.SetInt("countpush", 5);
-			ToMenu();
+			PlayerPrefs.SetInt("begin", 1);
+			Commands.Click("Play");
+			TestGame.RunUntil(() => UIServer.main && Page("PushGamePopup").gameObject.activeSelf && Text(Page("PushGamePopup"), "Name") != "", 10);
 			Transform popup = Page("PushGamePopup");
-			TestGame.RunUntil(() => popup.gameObject.activeSelf && Text(popup, "Name") != "", 5);
 
 			Assert.Equal("Star Garden", Text(popup, "Name"));
 			Assert.Equal(96, popup.Find("Icon").GetComponent<Image>().sprite.texture.width);
@@ -212,10 +199,8 @@ public class SocialTests
 			Commands.Click("Btn_MoreGame");
 			Assert.Equal(CC_Interface.Current.moreGamesUrl, Host.openedUrls.Last());
 			// When the count comes round again, the downloaded game is not pushed again.
-			PlayerPrefs.SetInt("countpush", 5);
-			Commands.Execute("quit");
-			Commands.Start(data);
-			ToMenu();
+			TestGame.Restart(data, () => PlayerPrefs.SetInt("countpush", 5));
+			TestGame.Menu();
 			Host.Run(1);
 			Assert.False(Page("PushGamePopup").gameObject.activeSelf);
 			Assert.Equal(coins + 80, FieldData.main.coin);
