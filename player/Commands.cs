@@ -43,7 +43,9 @@ public static class Commands
 		case "tap": Tap(Int(w[1]), Int(w[2])); break;
 		case "drag": Drag(Int(w[1]), Int(w[2]), Int(w[3]), Int(w[4])); break;
 		case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); Host.Frame(); break;
-		case "level": LevelsMap._instance.SelectLevel(Int(w[1])); Host.Frame(); break;
+		case "level":
+			if (!LevelsMap._instance.SelectLevel(Int(w[1]))) return "level " + w[1] + (LevelsMap._instance.Holds(Int(w[1])) ? " is locked" : " is not on this map") + "\n";
+			Host.Frame(); break;
 		case "gui": Host.GuiPress(rest); Host.Frame(); break;
 		case "field": Host.GuiFocus(rest); Host.Frame(); break;
 		case "type":
@@ -119,6 +121,9 @@ public static class Commands
 			if (toggle != null) s.Append("  [" + Path(go) + "] " + (toggle.isOn ? "on" : "off") + "\n");
 			if (go.GetComponent<InputField>() != null) s.Append("  [" + Path(go) + "] \"" + go.GetComponent<InputField>().text + "\"\n");
 		}
+		LevelsMap map = LevelsMap._instance;
+		if (SceneName() == "Menu" && map) s.Append("  map: world " + map.world + ", " + string.Join(" ", map.levels.Select(n => n + (map.IsOpen(n) ? ":" + map.StarsOf(n) + "*" : ":locked")))
+			+ (map.currentLevel > 0 ? ", at level " + map.currentLevel : "") + "\n");
 		if (SceneName() == "Game") s.Append(BoardView.Show());
 		if (SceneName() == "MapEditor") s.Append(EditorScene.Show());
 		if (GUILayout.lastPass.Count > 0) s.Append("  gui: " + string.Join(" | ", GUILayout.lastPass) + "\n");

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using static UIServerBuilder;
 
@@ -8,7 +9,10 @@ public static class MenuScene
 	{
 		Transform canvas = MainScene.Services();
 		Camera.main.gameObject.AddComponent<MapCamera>();
-		Obj(null, "Map", typeof(LevelsMap));
+		// The map of the world on screen holds a button for each level that ships for it.
+		LevelsMap levels = Obj(null, "Map", typeof(LevelsMap)).GetComponent<LevelsMap>();
+		levels.world = DataAssistant.main ? DataAssistant.main.world : PlayerPrefs.GetInt("world", 1);
+		levels.levels = Resources.LoadAll<TextAsset>("Map/M_" + levels.world).Select(a => int.Parse(a.name)).OrderBy(n => n).ToArray();
 		LevelButtonMap map = Obj(null, "LevelButtonMap", typeof(LevelButtonMap)).GetComponent<LevelButtonMap>();
 		map.buttonEffect = Obj(null, "LevelEffect");
 		map.comingSoon = Off(Obj(canvas, "ComingSoon", typeof(Animation)));

@@ -138,6 +138,7 @@ public class FieldLevel : MonoBehaviour
         {
             levels.Add(new LevelObj(i + 1, 1, 3000));
         }
+        level = levels.Count;
         SaveLevel();
         UpdateWorld();
         DataAssistant.main.LoadAllMapAsset();

@@ -13,6 +13,8 @@ public class LevelsMap : MonoBehaviour
 	public bool StarsEnabled = true;
 	public int currentLevel;      // the level the map stands at
 	public int completedLevel;    // the last level marked complete
+	public int world;             // the world on screen
+	public int[] levels = new int[0]; // the levels it holds, one button each, in order
 
 	void Awake()
 	{
@@ -38,8 +40,10 @@ public class LevelsMap : MonoBehaviour
 		if (_instance != null && number > _instance.completedLevel) _instance.completedLevel = number;
 	}
 
+	// A level the map does not hold (past the last one) is not gone to.
 	public static void GoToLevel(int number)
 	{
+		if (_instance != null && !_instance.Holds(number)) return;
 		GoToLevelWithoutPopup(number);
 		Raise(LevelReached, _instance, number);
 	}
@@ -51,8 +55,18 @@ public class LevelsMap : MonoBehaviour
 
 	public int StarsOf(int number) => Progress?.LoadLevelStarsCount(number) ?? 0;
 
-	// A tap on level 'number' on the map.
-	public void SelectLevel(int number) => Raise(LevelSelected, this, number);
+	public bool Holds(int number) => Array.IndexOf(levels, number) >= 0;
+
+	// The world's first level is always open; any other opens once the one before it has stars.
+	public bool IsOpen(int number) => Holds(number) && (number == levels[0] || StarsOf(number - 1) > 0);
+
+	// A tap on level 'number' on the map: an open level raises LevelSelected; a locked or missing one does nothing.
+	public bool SelectLevel(int number)
+	{
+		if (!IsOpen(number)) return false;
+		Raise(LevelSelected, this, number);
+		return true;
+	}
 
 	// Handlers of destroyed objects (left by a scene torn down without OnDisable) are skipped.
 	static void Raise(EventHandler<LevelReachedEventArgs> handlers, object sender, int number)
@@ -65,7 +79,7 @@ public class LevelsMap : MonoBehaviour
 	// A tap on the map's current level, if it stands at one.
 	public void On_Click()
 	{
-		if (currentLevel > 0) SelectLevel(currentLevel);
+		SelectLevel(currentLevel);
 	}
 
 	// Plays the effect at the level's button: nothing is drawn here.

@@ -71,17 +71,30 @@ public class EditorTests
 		}
 	}
 
+	/// <summary>
+	/// With levels 1 and 2 won the map opens level 3 and no further; the cheat's 5 levels (issue 16:
+	/// the count of completed levels follows them) show their high score and open level 6.
+	/// </summary>
 	[Fact]
 	public void HiddenCheatOpensLevelsThenAddsCoins()
 	{
-		TestGame.Start();
+		string data = TestGame.Start();
+		TestGame.Restart(data, () => PlayerPrefs.SetString("GameLevel", TestGame.Progress(2, 3)));
 		TestGame.Menu();
+		Run("level 2");
+		Assert.Equal("Highscore: 300", TestGame.Text("LevelPopup/Score"));
+		Run("click LevelPopup/Close");
+		Assert.Equal("level 4 is locked\n", Commands.Execute("level 4"));
+		Assert.False(TestGame.Shown("LevelPopup"));
 		int coins = FieldData.main.coin;
 		// Each BtnCheat counts 5 and each BtnCode -2: a count ending in 8 shows the level field, in 9 gives coins.
-		Run("click Btn_Setting", "click BtnCheat", "click BtnCheat", "click BtnCode", "click HackLevel", "type 12", "click Active", "wait 0.5");
-		Assert.Equal(12, FieldLevel.main.levels.Count);
-		Assert.Contains("\"lv\":12", PlayerPrefs.GetString("GameLevel"));
-		Run("click BtnCheat", "click BtnCode", "click BtnCode");
+		Run("click Btn_Setting", "click BtnCheat", "click BtnCheat", "click BtnCode", "click HackLevel", "type 5", "click Active", "wait 0.5", "click Setting/Close");
+		Assert.Contains("\"lv\":5", PlayerPrefs.GetString("GameLevel"));
+		Run("level 5");
+		Assert.Equal("Highscore: 3000", TestGame.Text("LevelPopup/Score"));
+		Run("click LevelPopup/Close", "level 6");
+		Assert.Equal(("Level 6", "Target: 200"), (TestGame.Text("LevelPopup/Title"), TestGame.Text("LevelPopup/Score")));
+		Run("click LevelPopup/Close", "click Btn_Setting", "click BtnCheat", "click BtnCode", "click BtnCode");
 		Assert.Equal(coins + 10000, FieldData.main.coin);
 	}
 }
