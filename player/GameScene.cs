@@ -151,10 +151,10 @@ public static class GameScene
 		SettingGamePlay setting = panel.GetComponent<SettingGamePlay>();
 		Btn(panel.transform, "Sound", () => AssistantSetting.main.OnClick_Sound());
 		Btn(panel.transform, "Music", () => AssistantSetting.main.OnClick_Music());
-		Btn(panel.transform, "Retry", () => UIServer.main.RetryOnGame_OnClick());
+		Localized(Btn(panel.transform, "Retry", () => UIServer.main.RetryOnGame_OnClick()), "retry");
 		Btn(panel.transform, "Home", () => AssistantSetting.main.OnClick_Home());
 		setting.largeBtn = Off(Btn(root, "LargeBtn", setting.SetActiveBtn));
 		Off(panel);
-		Btn(top, "Setting", setting.SetActive_OnClick);
+		Localized(Btn(top, "Setting", setting.SetActive_OnClick), "settings");
 	}
 }

@@ -14,7 +14,7 @@ public static class MainScene
 		UIMain ui = title.GetComponent<UIMain>();
 		ui.uiloading = canvas.Find("Loading").gameObject;
 		ui.btn_Fb = Object.FindObjectOfType<FB_Controller>().facebookBtn = Btn(title, "FB", ui.OnClick_FB);
-		Btn(title, "Play", ui.OnClick_PlayGame);
+		Localized(Btn(title, "Play", ui.OnClick_PlayGame), "play");
 		UIServerBuilder.Build(canvas);
 	}
 

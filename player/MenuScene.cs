@@ -32,7 +32,7 @@ public static class MenuScene
 		menu.btn_IAPMaster = Btn(bar, "Btn_Master", ui.ShowIAPMasterPopup, typeof(MasterBtn));
 		LivesUI lives = Btn(bar, "Btn_Lives", ui.ShowMoreLives, typeof(LivesUI)).GetComponent<LivesUI>();
 		lives.lifeText = Txt(lives.transform, "Count"); lives.timeText = Txt(lives.transform, "Time"); lives.hideText = Txt(lives.transform, "Next");
-		Btn(bar, "Btn_Shop", ui.ShowShopPanel);
+		Localized(Btn(bar, "Btn_Shop", ui.ShowShopPanel), "shop");
 		Btn(bar, "Btn_Coins", ui.ShowSaleOff);
 		Object.FindObjectOfType<FreeCoinIAPUtils>().warningObject = Txt(Btn(bar, "Btn_FreeCoin", ui.ShowFreeCoin).transform, "Warning", "!").gameObject;
 		GameObject luckyButton = Btn(bar, "Btn_Lucky", ui.ShowLuckyWheel);
@@ -46,7 +46,7 @@ public static class MenuScene
 		Object.FindObjectOfType<FieldAchievement>().signalAcv = Off(Txt(achievement.transform, "Signal", "!").gameObject);
 		Btn(bar, "Btn_Leaderboard", ui.OnClick_Leaderboard);
 		Btn(bar, "Btn_Invite", ui.ShowInviteFB);
-		Btn(bar, "Btn_Setting", ui.GetComponent<AssistantSetting>().OnClick_Setting);
+		Localized(Btn(bar, "Btn_Setting", ui.GetComponent<AssistantSetting>().OnClick_Setting), "settings");
 		Btn(bar, "Btn_Storage", ui.ShowStorage);
 		Btn(bar, "Btn_World", ui.ShowWorldSelect);
 		Btn(bar, "Btn_Subscription", daily.OnClick_Subscription);

@@ -58,6 +58,13 @@ public static class UIServerBuilder
 		return go;
 	}
 
+	/// <summary>The button's label shows the localisation table's text under key (a LocalizedText).</summary>
+	public static GameObject Localized(GameObject button, string key)
+	{
+		button.transform.Find("Text").gameObject.AddComponent<LocalizedText>().key = key;
+		return button;
+	}
+
 	/// <summary>A rewarded-video button: its script (a UnityAdsButton) shows the ad on click and takes the outcome.</summary>
 	public static GameObject Ad(Transform parent, string name, Type script) => Btn(parent, name, null, script);
 
@@ -231,7 +238,7 @@ public static class UIServerBuilder
 		});
 		info.addObjects = info.numberObjects.Select(n => boosters.Find("Add_" + n.name.Substring(2)).gameObject).ToArray();
 		info.boosterMasks = info.numberObjects.Select(n => boosters.Find("Mask_" + n.name.Substring(2)).gameObject).ToArray();
-		Btn(level, "Play", info.Play_OnClick); Btn(level, "Mode", info.OnClick_Mode); Close(level, info.CloseLevelPopup);
+		Localized(Btn(level, "Play", info.Play_OnClick), "play"); Btn(level, "Mode", info.OnClick_Mode); Close(level, info.CloseLevelPopup);
 
 		Transform world = P("WorldSelect");
 		Btn(world, "World", ui.OnClick_World); Close(world, hideAll);
@@ -352,7 +359,7 @@ public static class UIServerBuilder
 		for (int i = 0; i < 6; i++) {
 			Transform help = P("HelpPopup" + i);
 			Txt(help, "Text", "Help " + (i + 1));
-			Btn(help, "Next", ui.ShowNextHelp); Btn(help, "Back", ui.ShowBackHelp); Close(help, hideAll);
+			Localized(Btn(help, "Next", ui.ShowNextHelp), "next"); Btn(help, "Back", ui.ShowBackHelp); Close(help, hideAll);
 		}
 		Transform quit = P("QuitPopup");
 		Btn(quit, "Quit", ui.OnClick_QuitGame); Close(quit, hideAll);
@@ -388,7 +395,7 @@ public static class UIServerBuilder
 		WinStar winStar = win.GetComponent<WinStar>();
 		winStar.stars = Many(win, new object[] { "Star1", "Star2", "Star3" }, (p, n) => Txt(p, n, "star").gameObject);
 		winStar.scoreText = Txt(win, "Score");
-		Btn(win, "Next", ui.Next_OnClick); Btn(win, "Retry", ui.Retry_OnClick); Close(win, ui.Close_OnClickWinOrLose);
+		Localized(Btn(win, "Next", ui.Next_OnClick), "next"); Localized(Btn(win, "Retry", ui.Retry_OnClick), "retry"); Close(win, ui.Close_OnClickWinOrLose);
 		// The lose popup and the leave-level warning both show the goal's progress (LoseUI).
 		Transform Results(string name)
 		{
@@ -408,10 +415,10 @@ public static class UIServerBuilder
 		}
 		Transform lose = Results("LosePopup");
 		Txt(Obj(lose, "Title", typeof(TittleUI)).transform, "Text");
-		Btn(lose, "Retry", ui.Retry_OnClick); Close(lose, ui.Close_OnClickWinOrLose);
+		Localized(Btn(lose, "Retry", ui.Retry_OnClick), "retry"); Close(lose, ui.Close_OnClickWinOrLose);
 		Transform warning = Results("WarningPopup");
 		Txt(warning, "Text", "Leave the level? It costs a life.");
-		Btn(warning, "Quit", ui.Release_OnPause); Btn(warning, "Retry", ui.RetryOnGame_OnClick); Close(warning, ui.Continue_OnClick);
+		Btn(warning, "Quit", ui.Release_OnPause); Localized(Btn(warning, "Retry", ui.RetryOnGame_OnClick), "retry"); Close(warning, ui.Continue_OnClick);
 		Transform blast = P("BlastPopup", typeof(UIControl));
 		Btn(blast, "Buy", Shop(blast).OnClick_BuyBlast); Close(blast, ui.OnClick_CloseBlast);
 		Transform useMove = P("UseExtraMovePopup");

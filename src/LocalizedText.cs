@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Only stores a key; this component does not look it up itself.
+/// Shows the localised text of its key on the Text of its object.
 /// </summary>
 public class LocalizedText : MonoBehaviour
 {
@@ -11,5 +11,6 @@ public class LocalizedText : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue(key);
     }
 }
