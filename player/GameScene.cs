@@ -95,7 +95,8 @@ public static class GameScene
 		Txt(web.transform, "Count", "", typeof(WebUI));
 		GameObject mission = Obj(targets, "Mission", typeof(Image));
 		Txt(mission.transform, "Count", "", typeof(MissionUI));
-		GameObject collection = Obj(targets, "Collection", typeof(Image));
+		GameObject collection = Obj(targets, "Collection", typeof(Image), typeof(CollectionUI));
+		collection.GetComponent<CollectionUI>().counterPrefab = Off(Txt(collection.transform, "Counter").gameObject);
 		ui.target = new GameObject[] { score, enemy, ice, web, mission, collection };
 		foreach (GameObject t in ui.target) t.SetActive(false);
 

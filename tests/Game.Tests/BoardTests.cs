@@ -213,6 +213,26 @@ public class BoardTests
 		TestGame.NoExceptions();
 	}
 
+	/// <summary>World 2's level 106 shows a counter per collected type at the level's numbers; a line of reds lowers Red's.</summary>
+	[Fact]
+	public void CollectionCountersStartAtTheLevelsNumbersAndFallAsPiecesAreCollected()
+	{
+		string data = TestGame.Start();
+		TestGame.Restart(data, () => PlayerPrefs.SetString("GameLevel", TestGame.Progress(Enumerable.Repeat(1, 105).ToArray())));
+		TestGame.PlayLevel(106);
+		Host.Run(0.5f);
+		string[] counters = { "Red", "Blue", "Fire" };
+		Assert.Equal(new[] { "10", "10", "1" }, counters.Select(c => TestGame.Text("Targets/Collection/" + c)));
+		Paint("2 4 3 4 4 3", (int)ItemType.Red);
+		Commands.Execute("drag 4 3 4 4");
+		Settle();
+		Host.Run(2);
+		int red = FieldAssistant.main.levelInfo.getChip(ItemType.Red);
+		Assert.True(red <= 7);
+		Assert.Equal(red.ToString(), TestGame.Text("Targets/Collection/Red"));
+		TestGame.NoExceptions();
+	}
+
 	/// <summary>
 	/// Level 8 won in one move (a line of five under both penguins) by a player who has completed
 	/// 7 levels, or 9 with level 8 at a lower score (issue 13, slip 11: the count of completed
