@@ -223,10 +223,12 @@ public class FieldAchievement : MonoBehaviour {
 			// claimed shows the disabled sprite with the "achieved" marker.
 			if (achievements.Contains (id)) {
 				go.transform.Find ("Item").GetComponent<Image> ().sprite=showSprite[id-1];
+				go.transform.Find ("achieve_btn").gameObject.SetActive (true);
 				go.transform.Find ("achieved").gameObject.SetActive (false);
 			} else {
 				go.transform.Find ("Item").GetComponent<Image> ().sprite=unableSprite[id-1];
 				go.transform.Find ("achieve_btn").gameObject.SetActive (false);
+				go.transform.Find ("achieved").gameObject.SetActive (true);
 			}
 			
 		} else {

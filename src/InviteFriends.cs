@@ -98,6 +98,7 @@ public class InviteFriends : MonoBehaviour
             {
                 parent.GetChild(i).GetComponent<Toggle>().isOn = true;
             }
+            selectList = new List<string>(originalList);
         }
         else
         {
@@ -105,6 +106,7 @@ public class InviteFriends : MonoBehaviour
             {
                 parent.GetChild(i).GetComponent<Toggle>().isOn = false;
             }
+            selectList.Clear();
         }
 
     }

@@ -580,6 +580,9 @@ public class MapEditor : MonoBehaviour
             case FieldTarget.Ice:
                 edit_iceTarget = true;
                 break;
+            case FieldTarget.Collection:
+                edit_collectionTarget = true;
+                break;
         }
         this.stringLevel = lv.level.ToString();
         this.strMove = lv.moveCount.ToString();

@@ -392,6 +392,7 @@ public class UIServer : MonoBehaviour
                 case "HelpPopup2":
                 case "HelpPopup3":
                 case "HelpPopup4":
+                case "HelpPopup5":
                 case "WorldSelect":
                 case "Friends":
                 case "FBFailedPopup":
@@ -482,6 +483,7 @@ public class UIServer : MonoBehaviour
                 case "HelpPopup2":
                 case "HelpPopup3":
                 case "HelpPopup4":
+                case "HelpPopup5":
                     HideAll();
                     break;
                 default:

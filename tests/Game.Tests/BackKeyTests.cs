@@ -27,11 +27,12 @@ public class BackKeyTests
 		TestGame.Menu();
 		Commands.Click("Btn_Setting");
 		Commands.Click("Help");
-		Commands.Click("Back");
-		Assert.Equal("HelpPopup5", Page);
-		Commands.Click("Next");
 		Commands.Click("Next");
 		Assert.Equal("HelpPopup1", Page);
+		Commands.Click("Back");
+		Commands.Click("Back");
+		Assert.Equal("HelpPopup5", Page);
+		// Issue 19, slip 4: the sixth help page closes on the back key too.
 		Escape();
 		Assert.Equal("", Page);
 

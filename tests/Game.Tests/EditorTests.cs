@@ -52,6 +52,16 @@ public class EditorTests
 		Assert.IsType<Spider>(FieldAssistant.main.GetSlot(4, 4).GetChip().GetComponent<Pet>());
 	}
 
+	/// <summary>Issue 19, slip 1: world 2's level 106 loaded and saved unchanged keeps its collection goal.</summary>
+	[Fact]
+	public void ACollectionLevelLoadedAndSavedUnchangedKeepsItsGoal()
+	{
+		string data = Start("MapEditor");
+		Run("gui World:", "type 2", "gui Load All", "wait 1", "gui Level:", "type 106", "gui Load", "gui Save");
+		Assert.Contains("\"target\":5", File.ReadAllText(Path.Combine(data, "Resources", "Map", "M_2", "106.txt")));
+		TestGame.NoExceptions();
+	}
+
 	[Fact]
 	public void BoardEditorPutsAFireBombThatExplodesAndAnEnemy()
 	{

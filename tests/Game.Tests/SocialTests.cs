@@ -71,13 +71,17 @@ public class SocialTests
 		Commands.Click("10003");
 		Commands.Click("Send");
 		Assert.Contains(Host.log, l => l.StartsWith("FB.AppRequest") && l.Contains("\"to\":[\"10002\",\"10004\"]"));
-		// With every friend unchecked, Send shows the notice instead.
-		Commands.Click("10002");
-		Commands.Click("10004");
+		// Issue 19, slip 2: Select All off unchecks every friend and Send shows the notice instead; on again, Send asks for all.
+		Commands.Click("SelectAll");
+		Assert.All(rows, r => Assert.False(r.GetComponent<Toggle>().isOn));
 		Commands.Click("Send");
 		Assert.Single(Host.log, l => l.StartsWith("FB.AppRequest"));
 		Assert.True(Page("Notify").gameObject.activeSelf);
 		Assert.Equal("You don't select any friends!", Text(Page("Notify"), "Text"));
+		Commands.Click("Notify/OK");
+		Commands.Click("SelectAll");
+		Commands.Click("Send");
+		Assert.Contains(Host.log, l => l.StartsWith("FB.AppRequest") && l.Contains("\"to\":[\"10002\",\"10003\",\"10004\"]"));
 	}
 
 	[Fact]
@@ -129,11 +133,12 @@ public class SocialTests
 		int coins = FieldData.main.coin;
 		Commands.Click("10/achieve_btn");
 		Assert.Equal(coins + FieldAchievement.REWARD_45_STAR, FieldData.main.coin);
-		// Claimed: the page no longer offers it, also when opened again.
+		// Claimed: the page no longer offers it and marks it achieved (issue 19, slip 3), also when opened again.
 		Assert.False(stars.Find("achieve_btn").gameObject.activeSelf);
 		Commands.Click("Achievement/Close");
 		Commands.Click("Btn_Achievement");
 		Assert.False(stars.Find("achieve_btn").gameObject.activeSelf);
+		Assert.True(stars.Find("achieved").gameObject.activeSelf);
 		Assert.Equal(coins + FieldAchievement.REWARD_45_STAR, FieldData.main.coin);
 	}
 
@@ -145,12 +150,19 @@ public class SocialTests
 		FieldAchievement.main.acvCreatedBook = 99;
 		FieldAchievement.main.SaveGameAchievement();
 		TestGame.Menu();
+		Commands.Click("Btn_Achievement");
+		Commands.Click("Achievement/Close");
 
 		Commands.Click("Btn_Lucky");
 		Commands.Click("Spin");
 		Assert.Equal(30, FieldAchievement.main.acvSpin);
 		Assert.Contains(FieldAchievement.ACV_ID_SPIN, FieldAchievement.main.completes);
 		Assert.Equal("God of Spin", Text(UIServer.main.achievePopup.transform, "Title"));
+		// Issue 19, slip 3: the page opened again on the same map offers the claim.
+		Commands.Click("LuckyWheel/Close");
+		Commands.Click("Btn_Achievement");
+		Transform spin = Page("Achievement/List/" + FieldAchievement.ACV_ID_SPIN);
+		Assert.Equal(("30/", true), (Text(spin, "Amount"), spin.Find("achieve_btn").gameObject.activeSelf));
 		// Level 7's board holds a magic book.
 		TestGame.PlayLevel(7);
 		Assert.Equal(100, FieldAchievement.main.acvCreatedBook);
