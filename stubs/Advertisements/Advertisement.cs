@@ -19,6 +19,7 @@ namespace UnityEngine.Advertisements
 		{
 			ShowResult result = NextResult;
 			NextResult = ShowResult.Finished;
+			Host.Report("Advertisement.Show " + placementId + " " + result);
 			showOptions?.resultCallback?.Invoke(result);
 		}
 	}

@@ -55,12 +55,12 @@ public class CC_Interface : MonoBehaviour
 	public void PurchaseItem(int id)
 	{
 		purchaseRequests.Add(id);
-		Record("PurchaseItem " + id + " unpaid");
+		Answer("PurchaseItem " + id + " unpaid");
 	}
 
 	public void RestorePurchase()
 	{
-		Record("RestorePurchase none");
+		Answer("RestorePurchase none");
 	}
 
 	// Plays the rewarded video through the ads service and records its outcome. The only caller
@@ -94,4 +94,7 @@ public class CC_Interface : MonoBehaviour
 
 	// What the game asked of the services goes to the log, e.g. "CC_Interface: PurchaseItem 3 unpaid".
 	static void Record(string request) => Debug.Log("CC_Interface: " + request);
+
+	// The store's answers are also printed, as its dialog would show them.
+	static void Answer(string request) => Host.Report("CC_Interface: " + request);
 }

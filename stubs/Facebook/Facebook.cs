@@ -159,7 +159,7 @@ namespace Facebook.Unity
 			Result result = new Result();
 			if (!IsLoggedIn) result.Error = "The user is not logged in";
 			else result.RawResult = new JsonObject { ["request"] = Guid.NewGuid().ToString("N"), ["to"] = new JsonArray((to ?? Enumerable.Empty<string>()).Select(t => (JsonNode)t).ToArray()) }.ToJsonString();
-			Debug.Log("FB.AppRequest " + (result.Error ?? result.RawResult) + ": " + message);
+			Host.Report("FB.AppRequest " + (result.Error ?? result.RawResult) + ": " + message);
 			callback?.Invoke(result);
 		}
 
@@ -168,6 +168,7 @@ namespace Facebook.Unity
 			Result result = new Result();
 			if (!IsLoggedIn) result.Error = "The user is not logged in";
 			else result.RawResult = new JsonObject { ["postId"] = (string)Data["user"]["id"] + "_" + Guid.NewGuid().ToString("N"), ["url"] = contentURL?.ToString() }.ToJsonString();
+			Host.Report("FB.ShareLink " + (result.Error ?? result.RawResult));
 			callback?.Invoke(result);
 		}
 	}

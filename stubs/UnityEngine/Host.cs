@@ -195,10 +195,19 @@ namespace UnityEngine
 			return null;
 		}
 
+		// The whole exception goes to the log; the console gets one line with the game's frame that threw, as a device log shows it.
 		internal static void LogException(Exception e)
 		{
 			log.Add("Exception: " + e);
-			Console.Error.WriteLine("Exception: " + e);
+			string frame = (e.StackTrace ?? "").Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l != "" && !l.StartsWith("at System."));
+			Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + (frame != null ? " " + frame : ""));
+		}
+
+		// A line the device would show (a store or Facebook dialog, the error log): kept in the log and printed as it happens.
+		internal static void Report(string line)
+		{
+			log.Add(line);
+			Console.WriteLine(line);
 		}
 
 		internal static void DestroyNow(Object o)
