@@ -9,7 +9,7 @@ public static class LoadingSceneBuilder
 		MainScene.Services();
 		Camera.main.gameObject.AddComponent<MapCamera>();
 		// Taps on this map open nothing: it only shows the way to the level being loaded.
-		Obj(null, "Map", typeof(LevelsMap)).GetComponent<LevelsMap>().IsConfirmationEnabled = false;
+		MenuScene.Map().IsConfirmationEnabled = false;
 		Obj(null, "LoadingButtonMap", typeof(LoadingButtonMap), typeof(AudioSource)).GetComponent<LoadingButtonMap>().buttonEffect = Obj(null, "LevelEffect");
 	}
 }

@@ -9,10 +9,7 @@ public static class MenuScene
 	{
 		Transform canvas = MainScene.Services();
 		Camera.main.gameObject.AddComponent<MapCamera>();
-		// The map of the world on screen holds a button for each level that ships for it.
-		LevelsMap levels = Obj(null, "Map", typeof(LevelsMap)).GetComponent<LevelsMap>();
-		levels.world = DataAssistant.main ? DataAssistant.main.world : PlayerPrefs.GetInt("world", 1);
-		levels.levels = Resources.LoadAll<TextAsset>("Map/M_" + levels.world).Select(a => int.Parse(a.name)).OrderBy(n => n).ToArray();
+		Map();
 		LevelButtonMap map = Obj(null, "LevelButtonMap", typeof(LevelButtonMap)).GetComponent<LevelButtonMap>();
 		map.buttonEffect = Obj(null, "LevelEffect");
 		map.comingSoon = Off(Obj(canvas, "ComingSoon", typeof(Animation)));
@@ -64,5 +61,14 @@ public static class MenuScene
 		luckyTimer.luckyObject = pages.Find("LuckyWheel").gameObject;
 		Obj(null, "RemoveAds", typeof(RemoveAds)).GetComponent<RemoveAds>().removeAds_btn = removeAds;
 		Obj(null, "LivesReward", typeof(LivesReward)).GetComponent<LivesReward>().limitlive_object = unlimited;
+	}
+
+	/// <summary>The map of the world on screen, the menu's and the loading scene's: a button for each level that ships for it.</summary>
+	public static LevelsMap Map()
+	{
+		LevelsMap levels = Obj(null, "Map", typeof(LevelsMap)).GetComponent<LevelsMap>();
+		levels.world = DataAssistant.main ? DataAssistant.main.world : PlayerPrefs.GetInt("world", 1);
+		levels.levels = Resources.LoadAll<TextAsset>("Map/M_" + levels.world).Select(a => int.Parse(a.name)).OrderBy(n => n).ToArray();
+		return levels;
 	}
 }

@@ -236,7 +236,7 @@ public class BoardTests
 	/// <summary>
 	/// Level 8 won in one move (a line of five under both penguins) by a player who has completed
 	/// 7 levels, or 9 with level 8 at a lower score (issue 13, slip 11: the count of completed
-	/// levels stays). Level 8's reward is collected on the way to the win popup.
+	/// levels stays). Level 8's reward is collected on the way to the win popup; Next plays level 9.
 	/// </summary>
 	[Theory]
 	[InlineData(7)]
@@ -260,9 +260,14 @@ public class BoardTests
 		Assert.Contains($"{{\"lv\":8,\"star\":3,\"highScore\":{score}}}", PlayerPrefs.GetString("GameLevel"));
 		Assert.Equal(Math.Max(completed, 8), FieldLevel.main.level);
 
-		Commands.Click("WinPopup/Close");
-		TestGame.RunUntil(() => Commands.SceneName() == "Menu" && LevelsMap._instance);
-		Assert.Equal(3, LevelsMap._instance.StarsOf(8));
+		Commands.Click("WinPopup/Next");
+		if (completed == 7) {
+			// Level 9 is new: the loading scene's map shows level 8's stars and walks on to level 9.
+			TestGame.RunUntil(() => Commands.SceneName() == "LoadingScene" && LevelsMap._instance);
+			Assert.Equal(3, LevelsMap._instance.StarsOf(8));
+		}
+		TestGame.RunUntil(() => Commands.SceneName() == "Game" && Session != null && Session.isPlaying);
+		Assert.Equal((9, 25), (DataAssistant.main.levelProfile.level, Session.movesCount));
 		TestGame.NoExceptions();
 	}
 }

@@ -23,6 +23,7 @@ static class TestGame
 	static void Launch(string data)
 	{
 		LevelButtonMap.reachMapFlag = false;
+		LevelButtonMap.newFlag = false;
 		SupportDailyPack.flag = false;
 		FB_Controller.isGSPLoggedIn = false;
 		Commands.Start(data);
