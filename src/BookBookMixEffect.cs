@@ -27,13 +27,13 @@ public class BookBookMixEffect : BombMixEffect {
         yield return 0;
 
         var chip = GetChip ();
-        chip.parentSlot.slot.gravity = true;
-        sideSlot.gravity = true;
 
         while (chip.parentSlot == null)
         {
             yield return 0;
         }
+        chip.parentSlot.slot.gravity = true;
+        sideSlot.gravity = true;
         transform.position = chip.parentSlot.transform.position;
 
                 // Waits until the session accepts a new event. The matching++ below is undone only

@@ -44,8 +44,8 @@ public class CrystalBookMixEffect : BombMixEffect
 
 		// Only chips of this id outside ice and ghosts, in rows below 9, become bombs. Iced ones
 		// only get their ice cracked later.
-		Chip[] allChips = FindObjectsOfType<Chip>().Where(c=>c.id == id && c.parentSlot.slot.GetIce() == null && c.parentSlot.slot.GetGhost() == null && c.parentSlot.slot.y < 9).ToArray();
-		Chip[] allIceChips = FindObjectsOfType<Chip>().Where(c=>c.id == id && c.parentSlot.slot.GetIce() != null && c.parentSlot.slot.GetGhost() == null).ToArray();
+		Chip[] allChips = FindObjectsOfType<Chip>().Where(c=>c.id == id && c.parentSlot && c.parentSlot.slot.GetIce() == null && c.parentSlot.slot.GetGhost() == null && c.parentSlot.slot.y < 9).ToArray();
+		Chip[] allIceChips = FindObjectsOfType<Chip>().Where(c=>c.id == id && c.parentSlot && c.parentSlot.slot.GetIce() != null && c.parentSlot.slot.GetGhost() == null).ToArray();
 		List<Chip> target = new List<Chip>(allChips);
 
 		ControlBoltLightning.main.ControlLightningBook(allChips, allIceChips);

@@ -43,10 +43,10 @@ public class FireBookMixEffect : BombMixEffect
         int sx = chip.parentSlot.slot.x;
         int sy = chip.parentSlot.slot.y;
 
-        Chip[] allChips = FindObjectsOfType<Chip>().Where(c => c.id == id && !c.parentSlot.slot.GetIce() && !c.parentSlot.slot.GetGhost() && c.parentSlot.slot.y < 9).ToArray();
+        Chip[] allChips = FindObjectsOfType<Chip>().Where(c => c.id == id && c.parentSlot && !c.parentSlot.slot.GetIce() && !c.parentSlot.slot.GetGhost() && c.parentSlot.slot.y < 9).ToArray();
         // Ice chips are not turned into bombs. Their ice is crushed one by one after the bombs go
         // off.
-        Chip[] allIceChips = FindObjectsOfType<Chip>().Where(c => c.id == id && c.parentSlot.slot.GetIce() && !c.parentSlot.slot.GetGhost()).ToArray();
+        Chip[] allIceChips = FindObjectsOfType<Chip>().Where(c => c.id == id && c.parentSlot && c.parentSlot.slot.GetIce() && !c.parentSlot.slot.GetGhost()).ToArray();
 
         var target = new System.Collections.Generic.List<Chip>(allChips);
         ControlBoltLightning.main.ControlLightningBook(allChips, allIceChips);

@@ -139,6 +139,27 @@ public class BoardTests
 		TestGame.NoExceptions();
 	}
 
+	/// <summary>A book swapped with a red fire or crystal bomb sets off every red, also while a red at the top is being cleared as the effect starts.</summary>
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ABookMixedWithABombClearsItsColourWhileOneOfItVanishes(bool crystal)
+	{
+		TestGame.Start();
+		TestGame.PlayLevel(1);
+		Put(4, 4, p => crystal ? FieldAssistant.main.GetNewCrystalBomb(4, 4, p, 0) : FieldAssistant.main.GetNewFireBomb(4, 4, p, 0));
+		Put(4, 5, p => FieldAssistant.main.GetNewBookBomb(4, 5, p));
+		Paint();
+		Chip[] reds = Board.Select(s => s.GetChip()).Where(c => c.id == 0 && c.chipType == "SimpleChip").ToArray();
+		Commands.Execute("drag 4 4 4 5");
+		TestGame.RunUntil(() => UnityEngine.Object.FindObjectOfType<BombMixEffect>());
+		At(4, 8).DestroyChip();
+		Settle();
+		Assert.All(reds, c => Assert.False(c));
+		Assert.True(Session.score >= ScoreConstant.FireBookMixScore);
+		TestGame.NoExceptions();
+	}
+
 	static (int, int) Cell(Component c) => (c.GetComponent<Chip>().parentSlot.slot.x, c.GetComponent<Chip>().parentSlot.slot.y);
 
 	/// <summary>A move that makes a line in the top row, away from the cells the tests watch.</summary>
