@@ -1027,6 +1027,7 @@ public class BoosterSupport : MonoBehaviour
 
         // The board gets at most 30 polls of 0.1 s (about 3 s) to settle. After a timeout the
         // session counters are forced to zero so play can continue.
+        _count = 0;
         while (!SessionAssistant.main.CanIAnimate())
         {
             _count++;
@@ -1053,6 +1054,7 @@ public class BoosterSupport : MonoBehaviour
         }
 
         // The same 3 s cap applies here, but only gravity is forced to zero on timeout.
+        count_ = 0;
         while (!SessionAssistant.main.CanIWait())
         {
             count_++;

@@ -122,6 +122,28 @@ public class BoosterTests
 		AssertOneSpent("Wizard_4", ConstantObj.MagicWizard);
 	}
 
+	/// <summary>
+	/// Each use gives the board its own 3 s to settle. Past the first (whose cascades outlast them),
+	/// no use calls the board still while chips fall.
+	/// </summary>
+	[Fact]
+	public void WizardUsedAgainWaitsForTheBoardEachTime()
+	{
+		PlayLevelOwning(ConstantObj.MagicWizard, ConstantObj.MagicWizard);
+		for (int use = 1; use <= 4; use++) {
+			Commands.Click("Wizard_4");
+			bool stillWhileFalling = false;
+			TestGame.RunUntil(() => {
+				stillWhileFalling |= SessionAssistant.main.gravity == 0 && Board().Any(c => c && c.move);
+				return !GamePlayUI.main.unableWizard;
+			}, 20);
+			Assert.True(use == 1 || !stillWhileFalling, "use " + use);
+			Settle();
+		}
+		Assert.Equal(0, Saved(ConstantObj.MagicWizard));
+		TestGame.NoExceptions();
+	}
+
 	[Fact]
 	public void UnownedBoosterOpensItsShopAndClosingItGivesTheBoardBack()
 	{
