@@ -4,10 +4,10 @@ using UnityEngine;
 public class MouseFollow : MonoBehaviour
 {
     /// <summary>
-    /// With the infinite default, the Lerp factor clamps to 1 and the object jumps straight to the
-    /// pointer.
+    /// With the largest float as default, the Lerp factor clamps to 1 and the object jumps straight
+    /// to the pointer; while time stands still the factor is 0 and the object stays.
     /// </summary>
-    public float speed = float.PositiveInfinity;
+    public float speed = float.MaxValue;
 
     void Awake()
     {

@@ -41,7 +41,7 @@ public class Preference : MonoBehaviour {
 				"bluecrystal",
 				"book",
 				"Flashing",
-				"blesimplebombhint",
+				"bluesimplebombhint",
 				"bluecrystalhint",
 				"bookhint",
 				"bluecrush",
