@@ -523,7 +523,7 @@ public class BoosterSupport : MonoBehaviour
 
         Slot slot = pressedChip.parentSlot.slot;
 
-        Chip sideChip = slot[side].GetChip();
+        Chip sideChip = slot[side] ? slot[side].GetChip() : null;
 
         if (!sideChip)
             yield break;

@@ -66,7 +66,7 @@ public class ColorMixEffect : BombMixEffect {
 				// The list entry is replaced by the new powerup, so the loop below detonates the
 				// bomb, not the old chip.
 				target[i] = FieldAssistant.main.AddPowerup (x, y, targetBomb);
-				Lightning.CreateLightning (3, transform, target [i].transform, Chip.colors [i]);
+				Lightning.CreateLightning (3, transform, target [i].transform, Chip.colors [target [i].id]);
 				yield return new WaitForSeconds (0.1f);
 			}
 		}

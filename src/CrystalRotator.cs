@@ -3,8 +3,8 @@ using UnityEngine;
 public class CrystalRotator : MonoBehaviour
 {
 
-    private float signX;
-    private float signY;
+    private float signX = 1f;
+    private float signY = 1f;
     private float speed = 10f;
 
     // Use this for initialization

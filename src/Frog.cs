@@ -20,6 +20,9 @@ public class Frog : MovementEnemy
     /// </summary>
     public override void Active()
     {
+        if (!chip.parentSlot)
+            return;
+
         Slot slot = chip.parentSlot.slot;
 
         Side side = Side.Null;
@@ -31,9 +34,6 @@ public class Frog : MovementEnemy
         }
         else
         {
-            if (!chip.parentSlot)
-                return;
-
             Chip nearPowerup = SessionAssistant.main.FindNearestPowerup(chip.parentSlot.slot, out side);
             if (nearPowerup)
             {

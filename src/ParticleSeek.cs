@@ -73,14 +73,15 @@ public class ParticleSeek : MonoBehaviour
     }
 
     /// <summary>
-    /// Any collision grants the power-up to the slot stored by ShotObject, if one was set, and then
-    /// stops emission.
+    /// The first collision grants the power-up to the slot stored by ShotObject, if one was set;
+    /// every collision stops emission.
     /// </summary>
     void OnParticleCollision(GameObject other)
     {
         if (slot)
         {
             FieldAssistant.main.AddPowerup(slot.x, slot.y, p);
+            slot = null;
         }
         ps.Stop();
     }
