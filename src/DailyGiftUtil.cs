@@ -20,8 +20,8 @@ public class DailyGiftUtil : MonoBehaviour
 
     private bool isPlaying = false;
     /// <summary>
-    /// True while no reward is pending. It is cleared during the reveal so that SelectItem and
-    /// PlayGift cannot grant a second reward.
+    /// True while no reward is pending. It is cleared as PlayGift or SelectItem starts so that
+    /// neither can grant a second reward before the reveal ends.
     /// </summary>
     private bool unableGift = true;
 
@@ -84,12 +84,12 @@ public class DailyGiftUtil : MonoBehaviour
 
     public void PlayGift()
     {
-        isPlaying = true;
-        // Re-initialising on each play records fresh start positions and a new shuffle.
-        Initialize();
-        
         if (DailyGift.main.canGift == "yes" && unableGift)
         {
+            isPlaying = true;
+            unableGift = false;
+            // Re-initialising on each play records fresh start positions and a new shuffle.
+            Initialize();
 			// A Gift booster is spent only if one is held. The free daily claim needs no booster.
 			if( FieldData.main.getBooster(ConstantObj.Gift) > 0){
 				FieldData.main.DecreaseBooster(new BoosterObj(ConstantObj.Gift,1));
@@ -104,6 +104,7 @@ public class DailyGiftUtil : MonoBehaviour
     {
         if (unableGift)
         {
+            unableGift = false;
             int rnd = SelectRandom();
             StartCoroutine(ShowUIReward(rnd));
         }
@@ -143,7 +144,7 @@ public class DailyGiftUtil : MonoBehaviour
     /// </summary>
     private int SelectRandom()
     {
-        int rnd = UnityEngine.Random.Range(0, 8);
+        int rnd = UnityEngine.Random.Range(0, 9);
         switch (rnd)
         {
             case 0:
@@ -262,7 +263,6 @@ public class DailyGiftUtil : MonoBehaviour
 
         items[rnd].GetComponent<_2dxFX_Shiny_Reflect>().enabled = true;
         items[rnd].GetComponent<Animation>().Play("highlightleft");
-        unableGift = false;
          yield return StartCoroutine(ShowUIReward(rnd));
     }
 
@@ -288,7 +288,7 @@ public class DailyGiftUtil : MonoBehaviour
     {
         int[] rnd = new int[9] { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
         for(int i = 0; i<9; i++){
-            int randomIndex = UnityEngine.Random.Range(0,8);
+            int randomIndex = UnityEngine.Random.Range(i,9);
             int tmp = rnd[i];
             rnd[i] = rnd[randomIndex];
             rnd[randomIndex] = tmp;

@@ -67,6 +67,39 @@ public class RewardsTests
 	}
 
 	[Fact]
+	public void AGiftPlayOrPickGivesOneCardThoughPressedAgain_ItCanPay1000_AndAPlayWhileWaitingLeavesCloseWorking()
+	{
+		TestGame.Start();
+		TestGame.Menu();
+		FieldData.main.AddBooster(new BoosterObj(ConstantObj.Gift, 2));
+		int coins = FieldData.main.coin, boosters = Boosters();
+		Commands.Click("Btn_DailyGift");
+		DailyGiftUtil gift = UnityEngine.Object.FindObjectOfType<DailyGiftUtil>();
+		Commands.Click("PlayGift");
+		Host.Run(1.2f);
+		Commands.Click("PlayGift");
+		Host.Run(3);
+		Assert.Equal(1, FieldData.main.getBooster(ConstantObj.Gift));
+		Assert.True(FieldData.main.coin > coins ^ Boosters() == boosters);
+
+		coins = FieldData.main.coin; boosters = Boosters();
+		UnityEngine.Random.InitState(8);   // the pick lands on the 1000 coins
+		gift.SelectItem();
+		Host.Run(0.5f);
+		gift.SelectItem();
+		gift.SelectItem();
+		Host.Run(2);
+		Assert.Equal(coins + 1000, FieldData.main.coin);
+		Assert.Equal(boosters, Boosters());
+
+		Commands.Click("PlayGift");   // the last Gift item: the wait begins
+		Host.Run(3);
+		gift.PlayGift();
+		Commands.Execute("key escape");
+		Assert.Equal("", UIServer.main.currentPage);
+	}
+
+	[Fact]
 	public void LuckyWheelFreeSpinThenVideoSpinThenCooldown_TimeAwayCountsOnceAndANewDayGivesTheFreeSpin()
 	{
 		string data = TestGame.Start();
