@@ -7,7 +7,7 @@ public class FreeCoinIAPUtils : MonoBehaviour {
     public GameObject warningObject;
     private bool hasfocus;
     /// <summary>
-    /// In minutes. It is replaced by ClassifyAssistant's timeToWatchFree unless that value is -1.
+    /// In minutes. It is replaced by ClassifyAssistant's timeToWatchFree unless that value is -1 or 0.
     /// </summary>
     public float MAX_TIME = 1440;
     private float timeToAdd;
@@ -59,7 +59,7 @@ public class FreeCoinIAPUtils : MonoBehaviour {
                 break;
         }
         yield return 0;
-        if(ClassifyAssistant.main.timeToWatchFree != -1)
+        if(ClassifyAssistant.main.timeToWatchFree > 0)
             MAX_TIME = ClassifyAssistant.main.timeToWatchFree;
         // A cooldown of 0 minutes means free coins are always available, so no countdown is
         // loaded.

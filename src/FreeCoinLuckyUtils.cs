@@ -73,9 +73,8 @@ public class FreeCoinLuckyUtils : MonoBehaviour
         }
         yield return 0;
 
-        // -1 keeps the current MAX_TIME; any other value, including a 0 left by the timeout,
-        // replaces it.
-        if (ClassifyAssistant.main.timeToWatchSpin != -1)
+        // -1, or a 0 left by the timeout, keeps the current MAX_TIME; any other value replaces it.
+        if (ClassifyAssistant.main.timeToWatchSpin > 0)
         {
             MAX_TIME = ClassifyAssistant.main.timeToWatchSpin;
         }

@@ -184,4 +184,29 @@ public class RewardsTests
 		Assert.True(GameObject.Find("FreeCoinPopup/WatchCoin").GetComponent<Button>().interactable);
 		TestGame.NoExceptions();
 	}
+
+	[Fact]
+	public void WithTheRemoteWaitTimesNotLoadedTheVideoSpinAndTheVideoCoinsStillWait()
+	{
+		TestGame.Start();
+		CC_Interface.Current.timeToWatchSpin = CC_Interface.Current.timeToWatchFree = 0;   // the remote config has not answered yet
+		TestGame.Menu();
+		Host.Run(5);
+		Commands.Click("Btn_Lucky");
+		Spin("Spin");
+		Commands.Click("Get");
+		Commands.Click("Btn_Lucky");
+		Spin("WatchSpin");
+		Host.Run(1);
+		Assert.Equal("no", FreeCoinLuckyUtils.main.canFreeLucky);
+		Assert.StartsWith("07:59:", TestGame.Text("LuckyWheel/Time"));
+
+		Commands.Click("Get");
+		Commands.Click("Btn_FreeCoin");
+		Commands.Click("WatchCoin");
+		Commands.Click("Notify/OK");
+		Host.Run(2);
+		Assert.Equal("no", FreeCoinIAPUtils.main.canFreeIAP);
+		Assert.StartsWith("23:59:5", TestGame.Text("WatchCoin/Time"));
+	}
 }
