@@ -72,9 +72,10 @@ public class DiscScript : MonoBehaviour
 
 			transform.eulerAngles -= eulerAngle*Time.deltaTime;
 
-			// Snaps to the cell angle once the remaining gap is smaller than one frame's step, so
-			// the inequality above fails and the tick branch runs.
-			if (Mathf.Abs(transform.eulerAngles.z - cellScript.transform.eulerAngles.z) < velocity*Time.deltaTime)
+			// Snaps to the cell angle once the remaining gap, taken the short way round so a step
+			// past 0 that wraps near 360 still counts, is smaller than one frame's step, so the
+			// inequality above fails and the tick branch runs.
+			if (Mathf.Abs((transform.eulerAngles.z - cellScript.transform.eulerAngles.z + 540f) % 360f - 180f) < velocity*Time.deltaTime)
 			{
 				zVector = transform.eulerAngles;
 				zVector.z = cellScript.transform.eulerAngles.z;
