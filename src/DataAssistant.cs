@@ -307,13 +307,13 @@ public class DataAssistant : MonoBehaviour {
 		} 
 		print("level:" + level);
 		int checkLevelNotInWorld = 0;
-		// When the next level is one of these values and maps to another world, no profile is
-		// loaded and levelProfile keeps the finished level.
-		if (level == 700)
+		// When the next level is the first of another world (as getWorldLevel gives them), no
+		// profile is loaded and levelProfile keeps the finished level.
+		if (level == 701)
 			checkLevelNotInWorld = 5;
-		else if (level == 430)
+		else if (level == 431)
 			checkLevelNotInWorld = 4;
-		else if (level == 265)
+		else if (level == 266)
 			checkLevelNotInWorld = 3;
 		else if (level == 106)
 			checkLevelNotInWorld = 2;

@@ -93,8 +93,8 @@ public class FieldLevel : MonoBehaviour
             }
         }
 
-        // These values are each entry in max_levels minus one, except the first, 105.
-        if (level == 700 || level == 429 || level == 264 || level == 105)
+        // These are the last levels of worlds 1 to 4, the counts at which UpdateWorld moves on.
+        if (level == 700 || level == 430 || level == 265 || level == 105)
         {
             LevelButtonMap.completeFlag = true;
         }

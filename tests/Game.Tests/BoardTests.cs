@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -289,6 +290,35 @@ public class BoardTests
 		}
 		TestGame.RunUntil(() => Commands.SceneName() == "Game" && Session != null && Session.isPlaying);
 		Assert.Equal((9, 25), (DataAssistant.main.levelProfile.level, Session.movesCount));
+		TestGame.NoExceptions();
+	}
+
+	/// <summary>
+	/// Issue 29, finds 4 and 65: world 2 ends at level 265 (world 3 starts at 266). Its last two
+	/// levels, saved as copies of level 1: level 264 won, for the first time or again on a later
+	/// run, Next plays 265, not the world's end or 264 again.
+	/// </summary>
+	[Theory]
+	[InlineData(263)]
+	[InlineData(264)]
+	public void NextOnAWorldsSecondLastLevelPlaysItsLastLevel(int completed)
+	{
+		string data = TestGame.Start(), assets = TestGame.Assets();
+		string Res(string path) => Path.Combine(assets, "Resources", path);
+		foreach (int n in new[] { 264, 265 }) {
+			File.WriteAllText(Res($"Map/M_2/{n}.txt"), File.ReadAllText(Res("Map/M_1/1.txt")).Replace("\"levelID\":1,\"level\":1,", $"\"levelID\":{n},\"level\":{n},"));
+			File.WriteAllText(Res($"Level/L_2/{n}.txt"), File.ReadAllText(Res("Level/L_2/106.txt")).Replace("\"level\":106", $"\"level\":{n}"));
+		}
+		TestGame.Restart(data, () => PlayerPrefs.SetString("GameLevel", TestGame.Progress(Enumerable.Repeat(1, completed).ToArray())), assets);
+		TestGame.PlayLevel(264);
+		TestGame.RunUntil(() => {
+			if (UIServer.main.winPopup.activeSelf) return true;
+			TestGame.Swap();
+			return false;
+		}, 300);
+		Commands.Click("WinPopup/Next");
+		TestGame.RunUntil(() => Commands.SceneName() == "Menu" || Commands.SceneName() == "Game" && Session != null && Session.isPlaying);
+		Assert.Equal(("Game", 265), (Commands.SceneName(), DataAssistant.main.levelProfile.level));
 		TestGame.NoExceptions();
 	}
 }

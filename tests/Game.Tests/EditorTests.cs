@@ -12,15 +12,7 @@ public class EditorTests
 	/// </summary>
 	static string Start(string scene)
 	{
-		string data = Path.Combine(Path.GetTempPath(), "match3-editor-" + Guid.NewGuid().ToString("N"));
-		foreach (string dir in new[] { "Resources", "StreamingAssets" }) {
-			string from = Path.Combine(AppContext.BaseDirectory, dir);
-			foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) {
-				string to = Path.Combine(data, dir, Path.GetRelativePath(from, f));
-				Directory.CreateDirectory(Path.GetDirectoryName(to));
-				File.Copy(f, to);
-			}
-		}
+		string data = TestGame.Assets();
 		Commands.Start(Path.Combine(data, "persistent"), scene, data);
 		return data;
 	}

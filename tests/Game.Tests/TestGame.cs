@@ -19,14 +19,29 @@ static class TestGame
 		return data;
 	}
 
-	/// <summary>A new run of the app on that data, with the game's statics as a run starts them (a retry leaves the map set to open the level popup).</summary>
-	static void Launch(string data)
+	/// <summary>A new run of the app on that data (and assets, a dataPath), with the game's statics as a run starts them (a retry leaves the map set to open the level popup).</summary>
+	static void Launch(string data, string assets = null)
 	{
 		LevelButtonMap.reachMapFlag = false;
 		LevelButtonMap.newFlag = false;
 		SupportDailyPack.flag = false;
 		FB_Controller.isGSPLoggedIn = false;
-		Commands.Start(data);
+		Commands.Start(data, "Main", assets);
+	}
+
+	/// <summary>A copy of the program's Resources and StreamingAssets, a dataPath whose levels a test may add to; returns its folder.</summary>
+	public static string Assets()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "match3-assets-" + Guid.NewGuid().ToString("N"));
+		foreach (string dir in new[] { "Resources", "StreamingAssets" }) {
+			string from = Path.Combine(AppContext.BaseDirectory, dir);
+			foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) {
+				string to = Path.Combine(data, dir, Path.GetRelativePath(from, f));
+				Directory.CreateDirectory(Path.GetDirectoryName(to));
+				File.Copy(f, to);
+			}
+		}
+		return data;
 	}
 
 	/// <summary>Runs frames until the condition holds; fails after that much game time.</summary>
@@ -77,13 +92,13 @@ static class TestGame
 		PlayerPrefs.SetString("TimeSpent_OnApplicationPause", DateTime.Now.AddMinutes(-minutesAgo).ToString());
 	}
 
-	/// <summary>Quits the player, lets change alter the saved profile (as time away would), and starts it again on the same data.</summary>
-	public static void Restart(string data, Action change = null)
+	/// <summary>Quits the player, lets change alter the saved profile (as time away would), and starts it again on the same data (over assets, if given).</summary>
+	public static void Restart(string data, Action change = null, string assets = null)
 	{
 		Host.Quit();
 		change?.Invoke();
 		PlayerPrefs.Save();
-		Launch(data);
+		Launch(data, assets);
 	}
 
 	/// <summary>The player comes back that much later: the times saved under keys move back, then Play to the map.</summary>
