@@ -127,6 +127,11 @@ public class FB_Controller : MonoBehaviour
 			if (FB.IsLoggedIn) {
 				Debug.Log ("It's is the halt!");
 				afterlogin ();
+			} else {
+				// A cancelled dialog gives no error and no login: it ends the waiting coroutines as
+				// a failure does.
+				PlayerPrefs.SetInt ("failedFB", 0);
+				ifailed = 0;
 			}
 		} else {
 			Debug.Log ("result: " + result);
@@ -418,7 +423,7 @@ public class FB_Controller : MonoBehaviour
 
 	public void Logout ()
 	{
-		PlayerPrefs.SetInt ("FBlogout", 0);
+		PlayerPrefs.SetInt ("FBlogout", 1);
 		FB.LogOut ();
 	}
 
