@@ -62,8 +62,11 @@ public class SettingGamePlay : MonoBehaviour {
             }
         }
         if (a) {
-            // Opening is refused after the game ends, but unable has already been set true above.
-            if (LoadingScene.CURRENT_SCENE == "Game" && ControlAssistant.main.endGame) return;
+            // Opening is refused after the game ends; the input lock set above is released again.
+            if (LoadingScene.CURRENT_SCENE == "Game" && ControlAssistant.main.endGame) {
+                FieldData.unable = false;
+                return;
+            }
             gameObject.SetActive(true);
             if (show != string.Empty)
                 currentClip = show;

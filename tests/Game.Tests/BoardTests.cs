@@ -272,6 +272,9 @@ public class BoardTests
 		Paint("2 4 3 4 5 4 6 4 4 3");
 		Commands.Execute("drag 4 3 4 4");
 		TestGame.RunUntil(() => GameObject.Find("RewardPopup"));
+		// Issue 29, find 18: the game has ended, so Settings opens nothing and leaves input unlocked.
+		Commands.Click("TopLayout/Setting");
+		Assert.Equal((false, false), (TestGame.Shown("SettingGamePlay"), FieldData.unable));
 		Commands.Click("RewardPopup/Get");
 		TestGame.RunUntil(() => UIServer.main.currentPage == "WinPopup");
 		Assert.Equal(Math.Max(wands, 0) + 1, FieldData.main.getBooster(ConstantObj.MagicWand));
