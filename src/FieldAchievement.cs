@@ -459,8 +459,8 @@ public class FieldAchievement : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Stars add up across calls. Only the highest tier reached on this call unlocks, so going from
-	/// 40 to 80 stars adds id 11 but not id 10.
+	/// Stars add up across calls. Every tier reached unlocks, so going from 40 to 80 stars adds
+	/// ids 11 and 10.
 	/// </summary>
 	public void UpdateStar(int star)
 	{
@@ -472,21 +472,24 @@ public class FieldAchievement : MonoBehaviour {
 				UIServer.main.ShowAchievement ("The stars collector  4", "Collected " + ACV_150_STAR + " stars");
 			}
 
-		} else if (acvStar >= ACV_120_STAR) {
+		}
+		if (acvStar >= ACV_120_STAR) {
 			if (!completes.Contains (ACV_ID_120_STAR)) {
 				CC_Interface.Current.unlock_achievement("starcollector3");
 				completes.Add (ACV_ID_120_STAR);
 				UIServer.main.ShowAchievement ("The stars collector 3 ", "Collected " + ACV_120_STAR + " stars");
 			}
 
-		} else if (acvStar >= ACV_75_STAR) {
+		}
+		if (acvStar >= ACV_75_STAR) {
 			if (!completes.Contains (ACV_ID_75_STAR)) {
 				CC_Interface.Current.unlock_achievement("starcollector2");
 				completes.Add (ACV_ID_75_STAR);
 				UIServer.main.ShowAchievement ("The stars collector 2 ", "Collected " + ACV_75_STAR + " stars");
 			}
 
-		} else if (acvStar >= ACV_45_STAR) {
+		}
+		if (acvStar >= ACV_45_STAR) {
 			if (!completes.Contains (ACV_ID_45_STAR)) {
 				CC_Interface.Current.unlock_achievement("starcollector1");
 				completes.Add (ACV_ID_45_STAR);

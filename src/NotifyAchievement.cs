@@ -84,7 +84,9 @@ public class NotifyAchievement : MonoBehaviour {
 		tittle.text = _tittle;
 		description.text = _description;
 		
-		// Goes back out through the hide clip 3 seconds later.
+		// Goes back out through the hide clip 3 seconds later; a notice still shown gives way to
+		// this one and its own 3 seconds.
+		StopAllCoroutines();
 		StartCoroutine(EnumSetActiveAlittle());
 		
 	}
