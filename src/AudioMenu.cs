@@ -63,13 +63,14 @@ public class AudioMenu : MonoBehaviour
 		}
 
 		music.clip = to;
+		delay = 0;
 
 		if (!music.isPlaying)
 		{
 			music.Play();
 		}
 
-		while (delay < 0)
+		while (delay < 1)
 		{
 			music.volume = delay * AssistantSetting.musicVolume;
 			delay += Time.unscaledDeltaTime;

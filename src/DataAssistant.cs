@@ -77,6 +77,7 @@ public class DataAssistant : MonoBehaviour {
 	public void LoadAllMapAsset()
 	{
 		LevelProfileMaps.Clear();
+		LevelInfoMaps.Clear();
 		// For example, world 2 reads Resources "Map/M_2" and "Level/L_2".
 		StartCoroutine(LoadFiles("Map/M_" + world.ToString(),"Level/L_" + world.ToString()));
 	}

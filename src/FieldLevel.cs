@@ -175,9 +175,9 @@ public class FieldLevel : MonoBehaviour
     {
         string s = "11";
         s = hackText.GetComponent<InputField>().text;
-        // On a failed parse, TryParse sets hackLv to 0, which clears all levels.
-        Int32.TryParse(s, out hackLv);
-        StartCoroutine(InitializeForCheat(hackLv));
+        // Text that is no number leaves the saved levels as they are.
+        if (Int32.TryParse(s, out hackLv))
+            StartCoroutine(InitializeForCheat(hackLv));
         hackText.SetActive(false);
     }
 

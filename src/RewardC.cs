@@ -58,6 +58,8 @@ public class RewardC : MonoBehaviour
     public void SetActive(bool a)
     {
 		if (!a) {
+			// Icons still to be revealed stay hidden.
+			StopAllCoroutines();
 			for (int i = 0; i < boosterObjects.Length; i++) {
 				boosterObjects [i].SetActive (false);
 			}

@@ -187,15 +187,15 @@ public class ShowReward : MonoBehaviour {
 
 	void Update() {
 		
-		if(currentClip == string.Empty) {
-			return;
-		}
-
-		// Escape applies only in "Game" to the object named "RewardPopup". Because it sits after
-		// the clip test, it works only while a clip is running.
+		// Escape applies only in "Game" to the object named "RewardPopup". Because it sits before
+		// the clip test, it works also once the show clip has ended.
 		if (Input.GetKeyDown (KeyCode.Escape) && LoadingScene.CURRENT_SCENE == "Game" && gameObject.name == "RewardPopup") {
 
 			Close_Popup();
+		}
+
+		if(currentClip == string.Empty) {
+			return;
 		}
 		
 		// Unscaled time keeps the clip moving while Time.timeScale is 0. Each step is capped at
