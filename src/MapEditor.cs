@@ -188,7 +188,7 @@ public class MapEditor : MonoBehaviour
         if (GUILayout.Button("Load", GUILayout.Width(60)))
         {
             LoadMap(int.Parse(stringLevel));
-            Debug.LogWarning("Count map: " + LevelProfileMaps[0].firstStarScore);
+            Debug.LogWarning("Count map: " + LevelProfileMaps.Count);
         }
         if (GUILayout.Button("Load All", GUILayout.Width(60)))
         {
@@ -196,9 +196,8 @@ public class MapEditor : MonoBehaviour
         }
         GUILayout.Label("Level: ");
         stringLevel = GUILayout.TextField(stringLevel);
-        // The level field is parsed on every GUI pass, so non-numeric text in it throws each
-        // frame.
-        level = int.Parse(stringLevel);
+        // The level field is parsed on every GUI pass; while it is empty or non-numeric, level is 0.
+        int.TryParse(stringLevel, out level);
         GUILayout.Label("World:");
         world = GUILayout.TextField(world);
         GUILayout.EndHorizontal();
@@ -542,27 +541,34 @@ public class MapEditor : MonoBehaviour
     #region Load
     /// <summary>
     /// LoadMap reads from LevelProfileMaps, which only Load All fills. LoadMapAsset returns null
-    /// when no profile has this level number.
+    /// when no profile has this level number, and then nothing is loaded.
     /// </summary>
     private void LoadMap(int level)
     {
         LevelProfile lv = LoadMapAsset(level);
-        this.slots = lv.slot;
-        this.chips = lv.chip;
-        this.blocks = lv.block;
-        this.webs = lv.web;
-        this.ices = lv.Ices;
-        this._powerup = lv.powerup;
-        this.bats = lv.bat;
-        this.fixedBottles = lv.fixedBottle;
-        this.enemys = lv.enemy;
-        this.bottles = lv.bottle;
+        if (lv == null)
+        {
+            return;
+        }
+        // The editor works on copies, so edits and Reset leave the loaded profile as it was read.
+        this.slots = (int[])lv.slot.Clone();
+        this.chips = (int[])lv.chip.Clone();
+        this.blocks = (int[])lv.block.Clone();
+        this.webs = (int[])lv.web.Clone();
+        this.ices = (int[])lv.Ices.Clone();
+        this._powerup = (int[])lv.powerup.Clone();
+        this.bats = (bool[])lv.bat.Clone();
+        this.fixedBottles = (bool[])lv.fixedBottle.Clone();
+        this.enemys = (int[])lv.enemy.Clone();
+        this.bottles = (int[])lv.bottle.Clone();
 
         // Move and Timer are set from the saved game mode so that the two OnGUI toggles start in a
         // consistent either-or state.
         this.edit_Move = lv.gameMode == GameMode.Move ? true : false;
         this.edit_Timer = lv.gameMode == GameMode.Timer ? true : false;
 
+        // The previous level's target is cleared first, so only the loaded one stays set.
+        edit_scoreTarget = edit_webTarget = edit_iceTarget = edit_EnemyTarget = edit_missionTarget = edit_collectionTarget = false;
         switch (lv.target)
         {
             case FieldTarget.Score:
@@ -615,15 +621,27 @@ public class MapEditor : MonoBehaviour
             this.strCrystal = l.crystalball.ToString();
             this.strFire = l.fireball.ToString();
             this.strBook = l.book.ToString();
-            // This is a new list, so later ghost edits change the editor's list rather than the
-            // loaded LevelInfo.
+            // These are new lists, so later ghost and blast edits change the editor's lists rather
+            // than the loaded LevelInfo.
             this.ghost = new List<int>(l.ghost);    
+            this.blast = new List<int>(l.blast);
             
             strmin = l.min.ToString();
             strmax = l.max.ToString();
             strprobabilityBlast = l.probabilityBlast.ToString();
+            strNarrowLimit = l.narrowLimit.ToString();
+            strEggTurn = l.eggturn.ToString();
         }
 
+        // The previous level's items go at once: Destroy waits for the frame's end, and
+        // GenerateItem would reuse them until then.
+        foreach (GameObject go in SlotList.Values)
+        {
+            while (go.transform.childCount > 0)
+            {
+                DestroyImmediate(go.transform.GetChild(0).gameObject);
+            }
+        }
         // Rebuilds every slot sprite and item from the arrays that were just loaded.
         GenerateItem();
     }

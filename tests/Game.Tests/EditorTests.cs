@@ -44,13 +44,41 @@ public class EditorTests
 		Assert.IsType<Spider>(FieldAssistant.main.GetSlot(4, 4).GetChip().GetComponent<Pet>());
 	}
 
-	/// <summary>Issue 19, slip 1: world 2's level 106 loaded and saved unchanged keeps its collection goal.</summary>
+	/// <summary>
+	/// Issue 19, slip 1: world 2's level 106 loaded and saved unchanged keeps its collection goal; its
+	/// info (no blasts, narrow limit and egg turn 0) replaces what the editor held before the load.
+	/// </summary>
 	[Fact]
 	public void ACollectionLevelLoadedAndSavedUnchangedKeepsItsGoal()
 	{
 		string data = Start("MapEditor");
+		string info = Path.Combine(data, "Resources", "Level", "L_2", "106.txt");
+		string shipped = File.ReadAllText(info);
+		Run("field Narrow Limit:", "type 3", "field Turn out Egg:", "type 2", "gui Blast", "tap 4 4", "gui Blast");
 		Run("gui World:", "type 2", "gui Load All", "wait 1", "gui Level:", "type 106", "gui Load", "gui Save");
 		Assert.Contains("\"target\":5", File.ReadAllText(Path.Combine(data, "Resources", "Map", "M_2", "106.txt")));
+		Assert.Equal(shipped, File.ReadAllText(info));
+		TestGame.NoExceptions();
+	}
+
+	/// <summary>
+	/// Load before Load All and an emptied level field leave the editor working; a level loaded over
+	/// another shows and saves only its own board and goal, and Reset leaves the loaded levels as read.
+	/// </summary>
+	[Fact]
+	public void LoadingALevelReplacesTheBoardAndGoalTheEditorHeld()
+	{
+		string data = Start("MapEditor");
+		Run("gui Load", "gui Level:", "type");
+		Assert.Contains("button Save", GUILayout.lastPass);
+		Run("type 4", "gui Load All", "wait 1", "gui Load", "gui Level:", "type 3", "gui Load", "gui Save");
+		string level3 = Path.Combine(data, "Resources", "Map", "M_1", "3.txt");
+		Assert.Contains("\"target\":3", File.ReadAllText(level3));
+		Assert.DoesNotContain("cell 2,8", EditorScene.Show());
+		string saved = File.ReadAllText(level3);
+		Run("gui Reset ", "gui Load", "gui Save");
+		Assert.Contains("cell 0,4: normal Block(0)", EditorScene.Show());
+		Assert.Equal(saved, File.ReadAllText(level3));
 		TestGame.NoExceptions();
 	}
 
