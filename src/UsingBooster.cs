@@ -61,8 +61,8 @@ public class UsingBooster : MonoBehaviour
 
 
     /// <summary>
-    /// Keyed by slot object name, so each slot is held once. objectNames keeps the order of adds
-    /// and records repeated adds of the same name as well.
+    /// Keyed by slot object name, so each slot is held once. objectNames keeps the order of adds,
+    /// each name once.
     /// </summary>
     private Dictionary<string, GameObject> objectSelected;
     private List<string> objectNames;
@@ -161,32 +161,32 @@ public class UsingBooster : MonoBehaviour
                         }
                     }
                 }
-                // These conversions need a chip under the pointer; pressedChip is dereferenced
-                // without a null check.
-                if (edit_FireBall)
+                // These conversions need a chip under the pointer, so a slot without one is left as
+                // it is.
+                if (edit_FireBall && chip)
                 {
                     ChangeChipByFireBall(chip);
                 }
-                if (edit_CrystalBall)
+                if (edit_CrystalBall && chip)
                 {
                     ChangeChipByCrystalBall(chip);
                 }
-                if (edit_MagicBook)
+                if (edit_MagicBook && chip)
                 {
                     ChangeChipByBookBomb(chip);
                 }
             }
             else if (edit_Enemy)
             {
-                if (edit_Spider)
+                if (edit_Spider && chip)
                 {
                     ChangeChipBySpider(chip);
                 }
-                if (edit_Frog)
+                if (edit_Frog && chip)
                 {
                     ChangeChipByFrog(chip);
                 }
-                if (edit_Penguine)
+                if (edit_Penguine && chip)
                 {
                     ChangeChipByPenguine(chip);
                 }
@@ -257,6 +257,7 @@ public class UsingBooster : MonoBehaviour
         {
             ControlAssistant.main.useBooster = false;
             Canvas.SetActive(true);
+            edit_None = true;
         }
         // Each toggle is drawn as on only while the others are off, and later toggles read the
         // values just set above them. Picking one switches the rest off within a frame. Clicking
@@ -270,8 +271,8 @@ public class UsingBooster : MonoBehaviour
         GUILayout.EndHorizontal();
         if (edit_Booster)
         {
-            // In Booster or Enemy mode this sets useBooster back to true on every pass, so "Exit
-            // Edit" only holds while None is selected.
+            // In Booster or Enemy mode this sets useBooster back to true on every pass; "Exit
+            // Edit" selects None, so it holds.
             ControlAssistant.main.useBooster = true;
             // Clearing the other mode's tools keeps Update from running a stale tool after a mode
             // switch.
@@ -435,21 +436,21 @@ public class UsingBooster : MonoBehaviour
     }
 
     /// <summary>
-    /// Tiles are cleared one by one, 0.1 s apart, so eight tiles take about 0.8 s. Each entry
-    /// leaves the dictionary before its slot is crushed.
+    /// Tiles are cleared one by one, 0.1 s apart, so eight tiles take about 0.8 s. The eight leave
+    /// the selection first, so a press during the clear starts a new one and these are still crushed.
     /// </summary>
     private IEnumerator ClearChipByWand()
     {
-        for (int i = 0; i < MAX_WAND; i++)
-        {
-            GameObject o = objectSelected[objectNames[i]];
-            objectSelected.Remove(o.name);
-            DeleteChipChangeEffect(o);
-            yield return new WaitForSeconds(0.1f);
-        }
+        List<GameObject> wand = objectNames.Select(name => objectSelected[name]).ToList();
         // Resets the selection so the next drag starts empty.
         objectSelected.Clear();
         objectNames.Clear();
+        for (int i = 0; i < MAX_WAND; i++)
+        {
+            GameObject o = wand[i];
+            DeleteChipChangeEffect(o);
+            yield return new WaitForSeconds(0.1f);
+        }
         m_lastSelected = null;
         yield return null;
     }
@@ -539,15 +540,14 @@ public class UsingBooster : MonoBehaviour
 
 
     /// <summary>
-    /// The name is recorded and tinted red even when already selected; only the dictionary rejects
-    /// the duplicate.
+    /// The tile is tinted red even when already selected; its name is recorded only once.
     /// </summary>
     private void AddChip(GameObject go)
     {
-        objectNames.Add(go.name);
         go.GetComponent<SpriteRenderer>().color = Color.red;
         if (objectSelected.ContainsKey(go.name))
             return;
+        objectNames.Add(go.name);
         objectSelected.Add(go.name, go);
 
 

@@ -101,6 +101,44 @@ public class EditorTests
 		}
 	}
 
+	/// <summary>Holds the pointer down over these board cells in turn, a frame each, and lets go on the last.</summary>
+	static void Stroke(params (int x, int y)[] cells)
+	{
+		foreach ((int x, int y) in cells) {
+			Host.SetMouse(Camera.main.WorldToScreenPoint(FieldAssistant.main.GetSlot(x, y).transform.position), true);
+			Host.Frame();
+		}
+		Host.SetMouse(Camera.main.WorldToScreenPoint(FieldAssistant.main.GetSlot(cells[^1].x, cells[^1].y).transform.position), false);
+		Host.Frame();
+	}
+
+	/// <summary>
+	/// The wand clears its eight tiles when the drag passes back over one of them and when a tap comes
+	/// while it clears; the bombs and enemies leave a cell without a chip (a block) as it is.
+	/// </summary>
+	[Fact]
+	public void BoardEditorWandClearsEightTilesAndToolsPassOverABlock()
+	{
+		GameScene.boardEditor = true;
+		try {
+			TestGame.Start();
+			TestGame.PlayLevel(3);
+			Run("gui Edit Booster", "gui Magic Wand");
+			Chip[] top = Enumerable.Range(0, 8).Select(x => FieldAssistant.main.GetSlot(x, 8).GetChip()).ToArray();
+			Stroke((0, 8), (1, 8), (0, 8), (1, 8), (2, 8), (3, 8), (4, 8), (5, 8), (6, 8), (7, 8));
+			Run("wait 1");
+			Assert.All(top, c => Assert.False(c));
+			Chip[] next = Enumerable.Range(0, 8).Select(x => FieldAssistant.main.GetSlot(x, 7).GetChip()).ToArray();
+			Run("drag 0 7 7 7", "wait 0.2", "tap 4 4", "wait 1");
+			Assert.All(next, c => Assert.False(c));
+			Run("gui Fire Ball", "tap 0 4", "gui Crystal Ball", "tap 0 4", "gui Magic Book", "tap 0 4", "gui Edit Enemy", "tap 0 4");
+			Assert.True(FieldAssistant.main.GetSlot(0, 4).GetBlock());
+			TestGame.NoExceptions();
+		} finally {
+			GameScene.boardEditor = false;
+		}
+	}
+
 	/// <summary>
 	/// With levels 1 and 2 won the map opens level 3 and no further; the cheat's 5 levels (issue 16:
 	/// the count of completed levels follows them) show their high score and open level 6.
