@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Refills lives one at a time every 900 seconds up to a cap of 5, carrying elapsed time across
@@ -111,7 +112,7 @@ public class LivesUtil : MonoBehaviour {
 		min_=float.TryParse (temp[1], out min_)?min_:0;
 		float to_Min=min_*60;
 		
-		sec_=float.TryParse (temp[2], out sec_)?sec_:0;
+		sec_=float.TryParse (temp[2], NumberStyles.Float, CultureInfo.InvariantCulture, out sec_)?sec_:0;
 		
 		Debug.Log(to_HrMin+":"+to_Min+":"+sec_);
 		
@@ -161,6 +162,7 @@ public class LivesUtil : MonoBehaviour {
 			CalculateTimeDifference ();
 			isPause=false;
 			TimeLeft=900-timeToAdd;
+			StopCoroutine("LiveSession");
 			StartCoroutine("LiveSession");
 
 		}

@@ -161,9 +161,20 @@ public class LosingAndLivesTests
 		Assert.Equal("3", TestGame.Text("Canvas/Menu/Btn_Lives/Count"));
 		Assert.StartsWith("09:5", TestGame.Text("Canvas/Menu/Btn_Lives/Time"));
 
+		// Focus coming back on the map leaves one countdown running.
+		LivesUtil.main.SendMessage("OnApplicationFocus", true);
+		Host.Frame();
+		int left = TestGame.Seconds(TestGame.Text("Canvas/Menu/Btn_Lives/Time"));
+		Host.Run(10);
+		Assert.InRange(left - TestGame.Seconds(TestGame.Text("Canvas/Menu/Btn_Lives/Time")), 9, 11);
+
 		TestGame.ReturnLater(data, TimeSpan.FromHours(2), "TimeSpent_OnApplicationPause");
 		Assert.Equal("5", TestGame.Text("Canvas/Menu/Btn_Lives/Count"));
 		Assert.Equal("MAX", TestGame.Text("Canvas/Menu/Btn_Lives/Time"));
+
+		// Where a dot groups thousands, 20 minutes away still give one life.
+		TestGame.InLocale("de-DE", () => StartWithLives(2, 20));
+		Assert.Equal("3", TestGame.Text("Canvas/Menu/Btn_Lives/Count"));
 		TestGame.NoExceptions();
 	}
 

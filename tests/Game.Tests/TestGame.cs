@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -118,6 +119,17 @@ static class TestGame
 		Assert.Equal("ShopPanel", UIServer.main.currentPage);
 		Assert.Equal(coins, FieldData.main.coin);
 	}
+
+	/// <summary>Runs the steps on a phone set to that locale (its number and date formats).</summary>
+	public static void InLocale(string culture, Action steps)
+	{
+		CultureInfo before = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo(culture);
+		try { steps(); } finally { CultureInfo.CurrentCulture = before; }
+	}
+
+	/// <summary>The seconds a timer text shows ("mm:ss" or "hh:mm:ss").</summary>
+	public static int Seconds(string time) => (int)TimeSpan.Parse(time.Length > 5 ? time : "0:" + time, CultureInfo.InvariantCulture).TotalSeconds;
 
 	public static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
 
