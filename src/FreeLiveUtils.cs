@@ -36,8 +36,8 @@ public class FreeLiveUtils : MonoBehaviour
     }
 
     /// <summary>
-    /// Compares against the last saved time, which quitPressed moves forward on every save, so the
-    /// day counts from the last quit and not from when the life was taken.
+    /// Compares against the time the life was taken, so the day counts from then and not from the
+    /// last quit.
     /// </summary>
     void CalculateTimeDifference()
     {
@@ -57,7 +57,7 @@ public class FreeLiveUtils : MonoBehaviour
 
     public void quitPressed()
     {
-        if (canFreeLive == "no")
+        if (canFreeLive == "no" && !PlayerPrefs.HasKey("TimeSpent_FreeLive"))
         {
             PlayerPrefs.SetString("TimeSpent_FreeLive", UnbiasedTime.Instance.Now().ToString());
         }

@@ -196,7 +196,12 @@ public class LivesReward : MonoBehaviour
         }
         if (PlayerPrefs.HasKey("TimeSpent_LimitLive"))
         {
+            StopCoroutine("LimitLivesSession");
             CalculateTimeDifference();
+            if (freelive == 0)
+            {
+                return;
+            }
             isPause = false;
 			TimeLeft = (MAX_LIMIT*60f) - timeToAdd;
             if (time_text)

@@ -155,6 +155,33 @@ public class LosingAndLivesTests
 	}
 
 	[Fact]
+	public void UnlimitedLivesTickOnceASecond_AfterFocusAndAfterARewardThatRanOutWhilePaused()
+	{
+		string data = TestGame.Start();
+		TestGame.Menu();
+		NotificationCenter.DefaultCenter.PostNotification(null, "RewardLimitLives");
+		TestGame.Restart(data);
+		TestGame.Menu();
+		LivesReward reward = GameObject.Find("LivesReward").GetComponent<LivesReward>();
+		reward.SendMessage("OnApplicationFocus", true);
+		Host.Frame();
+		int left = TestGame.Seconds(TestGame.Text("UnlimitedLives/Time"));
+		Host.Run(10);
+		Assert.InRange(left - TestGame.Seconds(TestGame.Text("UnlimitedLives/Time")), 9, 11);
+
+		reward.SendMessage("OnApplicationPause", true);
+		PlayerPrefs.SetString("TimeSpent_LimitLive", DateTime.Now.AddHours(-3).ToString());
+		reward.SendMessage("OnApplicationFocus", true);
+		Assert.False(GameObject.Find("UnlimitedLives"));
+		NotificationCenter.DefaultCenter.PostNotification(null, "RewardLimitLives");
+		Host.Frame();
+		left = TestGame.Seconds(TestGame.Text("UnlimitedLives/Time"));
+		Host.Run(10);
+		Assert.InRange(left - TestGame.Seconds(TestGame.Text("UnlimitedLives/Time")), 9, 11);
+		TestGame.NoExceptions();
+	}
+
+	[Fact]
 	public void ALifeComesBackEach15MinutesAway_UpTo5()
 	{
 		string data = StartWithLives(2, 20);
@@ -193,7 +220,11 @@ public class LosingAndLivesTests
 		Commands.Click("Btn_Lives");
 		Assert.False(GameObject.Find("WatchLive"));
 
-		TestGame.ReturnLater(data, TimeSpan.FromHours(25), "TimeSpent_FreeLive");
+		// The day counts from the video, not from the last quit.
+		TestGame.ReturnLater(data, TimeSpan.FromHours(13), "TimeSpent_FreeLive");
+		Commands.Click("Btn_Lives");
+		Assert.False(GameObject.Find("WatchLive"));
+		TestGame.ReturnLater(data, TimeSpan.FromHours(12), "TimeSpent_FreeLive");
 		Commands.Click("Btn_Lives");
 		Assert.True(GameObject.Find("WatchLive"));
 		TestGame.NoExceptions();
