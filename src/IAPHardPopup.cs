@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
+using System.Globalization;
 
 public class IAPHardPopup : MonoBehaviour
 {
@@ -72,6 +73,7 @@ public class IAPHardPopup : MonoBehaviour
     }
 	
 	void CloseTime(){
+		TimeLeft = 3600;
 		PlayerPrefs.SetFloat("YTimeToAdd", 0);
         PlayerPrefs.SetString("TimeSpent_Y", UnbiasedTime.Instance.Now().ToString());
 		Cancel_Click ();
@@ -100,7 +102,9 @@ public class IAPHardPopup : MonoBehaviour
 		// When no stored offset exists, CalculateTimeDifference still reads YTimeToAdd, which then
 		// reads as 0.
 		TimeLeft = 3600 - timeToAdd;
-		StartCoroutine("YSession");
+		if (gameObject.activeInHierarchy) {
+			StartCoroutine("YSession");
+		}
     }
 
     void CalculateTimeDifference()
@@ -128,7 +132,7 @@ public class IAPHardPopup : MonoBehaviour
         Debug.Log("minsInSec----------> " + minsInSec);
 
         // Fractional seconds such as "05.1234567" parse as a float, so the sum may hold fractions.
-        float secsInSec = float.TryParse(tempTimeDifferenceArr[2], out secsInSec) ? secsInSec : 0f;
+        float secsInSec = float.TryParse(tempTimeDifferenceArr[2], NumberStyles.Float, CultureInfo.InvariantCulture, out secsInSec) ? secsInSec : 0f;
 
         Debug.Log("secsInSec----------> " + tempTimeDifferenceArr[2]);
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
+using System.Globalization;
 
 public class IAPMasterPopup : MonoBehaviour
 {
@@ -25,6 +26,7 @@ public class IAPMasterPopup : MonoBehaviour
 	bool hasfocus;
 
 	void OnEnable(){
+		timeObject.SetActive(true);
 		timeText = timeObject.GetComponentInChildren<Text>();
 		LoadData();
 	}
@@ -102,7 +104,7 @@ public class IAPMasterPopup : MonoBehaviour
 		float minsInSec = float.TryParse(tempTimeDifferenceArr[1], out minsInSec) ? minsInSec : 0f;
 		minsInSec = minsInSec * MAX_X;
 		
-		float secsInSec = float.TryParse(tempTimeDifferenceArr[2], out secsInSec) ? secsInSec : 0f;
+		float secsInSec = float.TryParse(tempTimeDifferenceArr[2], NumberStyles.Float, CultureInfo.InvariantCulture, out secsInSec) ? secsInSec : 0f;
 		
 		totalDifferenceInSeconds = hoursInSec + minsInSec + secsInSec;
 		
@@ -211,6 +213,7 @@ public class IAPMasterPopup : MonoBehaviour
 		}
 	}
 	void CloseTime(){
+		TimeLeft = 3600;
 		PlayerPrefs.SetFloat("ZTimeToAdd", 0);
 		PlayerPrefs.SetString("TimeSpent_Z", UnbiasedTime.Instance.Now().ToString());
 		// On expiry only the timer object hides; the popup stays open.

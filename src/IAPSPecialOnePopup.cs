@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -40,6 +41,7 @@ public class IAPSPecialOnePopup : MonoBehaviour
 
     void OnEnable()
     {
+        timeObject.SetActive(true);
         LoadData();
     }
 
@@ -102,6 +104,7 @@ public class IAPSPecialOnePopup : MonoBehaviour
 
     void CloseTime()
     {
+        TimeLeft = 3600;
         PlayerPrefs.SetFloat("XTimeToAdd", 0);
         // Saved with the current culture's DateTime format. Convert.ToDateTime reads it back with
         // the same culture, so both must run under one culture.
@@ -182,9 +185,9 @@ public class IAPSPecialOnePopup : MonoBehaviour
         Debug.Log("minsInSec----------> " + minsInSec);
 
         float secsInSec;
-        if (float.TryParse(subDiff[2], out secsInSec))
+        if (float.TryParse(subDiff[2], NumberStyles.Float, CultureInfo.InvariantCulture, out secsInSec))
         {
-            secsInSec = float.Parse(subDiff[2]);
+            secsInSec = float.Parse(subDiff[2], CultureInfo.InvariantCulture);
         }
         else
         {

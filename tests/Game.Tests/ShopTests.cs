@@ -254,11 +254,36 @@ public class ShopTests
 		Assert.Equal("2", TestGame.Text("Wizard_4/Number/Text"));
 	}
 
-	/// <summary>Issue 13 slip 10: an offer shown a second time goes on counting down.</summary>
+	[Fact]
+	public void HardOfferWhoseHourRanOutComesBackWithAFreshHour()
+	{
+		Fresh();
+		IAPSpecialOne.number = 2;
+		TestGame.PlayLevel(5);
+		DataAssistant.main.levelProfile.level = 31;
+		PlayerPrefs.SetFloat("YTimeToAdd", 3590);    // an earlier showing left it 10 seconds
+		PlayerPrefs.SetString("TimeSpent_Y", DateTime.Now.ToString());
+		Lose();
+		TestGame.RunUntil(() => GameObject.Find("IAPHardPopup"), 3);
+		TestGame.RunUntil(() => !GameObject.Find("IAPHardPopup"), 10);    // it closes as the hour runs out
+		Commands.Click("LosePopup/Retry");
+		TestGame.RunUntil(() => SessionAssistant.main && SessionAssistant.main.isPlaying && SessionAssistant.main.timeLeft == 90);
+		IAPSpecialOne.number = 2;    // a retry counts on to the junior offer
+		DataAssistant.main.levelProfile.level = 31;
+		Lose();
+		TestGame.RunUntil(() => GameObject.Find("IAPHardPopup"), 3);
+		Host.Frame();
+		Assert.StartsWith("00:59:5", TestGame.Text("IAPHardPopup/Time"));
+		TestGame.NoExceptions();
+	}
+
+	/// <summary>Issue 13 slip 10: an offer shown a second time goes on counting down, where a dot groups thousands too.</summary>
 	[Theory]
-	[InlineData("Btn_Junior", "IAPSpecialPopup")]
-	[InlineData("Btn_Master", "IAPMasterPopup")]
-	public void OfferShownAgainGoesOnCountingDown(string button, string popup)
+	[InlineData("Btn_Junior", "IAPSpecialPopup", "en-US")]
+	[InlineData("Btn_Master", "IAPMasterPopup", "en-US")]
+	[InlineData("Btn_Junior", "IAPSpecialPopup", "de-DE")]
+	[InlineData("Btn_Master", "IAPMasterPopup", "de-DE")]
+	public void OfferShownAgainGoesOnCountingDown(string button, string popup, string locale) => TestGame.InLocale(locale, () =>
 	{
 		TestGame.Start();
 		Menu();
@@ -271,6 +296,24 @@ public class ShopTests
 		Assert.StartsWith("00:59:5", time);
 		Host.Run(1.5f);
 		Assert.NotEqual(time, TestGame.Text(popup + "/Time"));
+	});
+
+	/// <summary>An offer whose hour ran out while shown starts a fresh hour the next time.</summary>
+	[Theory]
+	[InlineData("Btn_Junior", "IAPSpecialPopup", "X")]
+	[InlineData("Btn_Master", "IAPMasterPopup", "Z")]
+	public void OfferWhoseHourRanOutShowsAFreshHourNextTime(string button, string popup, string keys)
+	{
+		TestGame.Start();
+		Menu();
+		PlayerPrefs.SetFloat(keys + "TimeToAdd", 3598);    // an earlier showing left it 2 seconds
+		PlayerPrefs.SetString("TimeSpent_" + keys, DateTime.Now.ToString());
+		Commands.Click(button);
+		Host.Run(3);
+		Assert.False(TestGame.Shown(popup + "/Time"));
+		Commands.Click(popup + "/Close");
+		Commands.Click(button);
+		Assert.StartsWith("00:59:5", TestGame.Text(popup + "/Time"));
 	}
 
 	// Job 16: the daily pack bought by subscription.
