@@ -84,7 +84,7 @@ public class BookBomb : MonoBehaviour {
         Debug.Log("Delete Book bomb-2");
         chip.PlayAnimation("bookopen", false);
         AudioAssistant.Shot("Thunders");
-        chip.parentSlot.slot.SetScore(500, 1);
+        chip.parentSlot.slot.SetScore(ScoreConstant.BookDeadScore, 1);
         // Only when books are a level goal. An item flies off leftward if the book sits at x above
         // 4; for example, x=6 gives -1 and x=3 gives 1.
         if(FieldAssistant.main.levelInfo.CheckChipById(ItemType.Book)) {
@@ -157,7 +157,7 @@ public class BookBomb : MonoBehaviour {
         AudioAssistant.Shot("Thunders");
         // The score multiplier is capped at 2; for example, amountScore 5 gives 2.
         int amount = Mathf.Min(SessionAssistant.main.amountScore, 2);
-        chip.parentSlot.slot.SetScore(500, amount);
+        chip.parentSlot.slot.SetScore(ScoreConstant.BookDeadScore, amount);
         if(FieldAssistant.main.levelInfo.CheckChipById(ItemType.Book)) {
             GameObject mItem = ContainAssistant.main.GetItem("item");
             mItem.transform.position = transform.position;

@@ -46,7 +46,7 @@ public class BookBookMixEffect : BombMixEffect {
             
                 SessionAssistant.main.ShowEmotional ("BLACK HOLE");
 
-				chip.parentSlot.slot.SetScore (6000, 1);
+				chip.parentSlot.slot.SetScore (ScoreConstant.BookBookMixScore, 1);
 
 				var light = ContainAssistant.main.GetItem("BlackHole");
                 light.transform.position = transform.position;

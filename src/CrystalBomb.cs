@@ -201,7 +201,7 @@ public class CrystalBomb : MonoBehaviour {
 		
 		// The score multiplier is capped at 2.
 		int amount = Mathf.Min(SessionAssistant.main.amountScore, 2);
-		chip.parentSlot.slot.SetScore( 200, amount); 
+		chip.parentSlot.slot.SetScore( ScoreConstant.CrystalDeadScore, amount); 
 		
 
 		

@@ -22,7 +22,7 @@ public class CrystalBookMixEffect : BombMixEffect
 		while(chip.parentSlot == null)
 			yield return 0;
 		transform.position = chip.parentSlot.transform.position;
-		chip.parentSlot.slot.SetScore(2700);
+		chip.parentSlot.slot.SetScore(ScoreConstant.CrystalBookMixScore);
 		if(FieldAssistant.main.levelInfo.CheckChipById(ItemType.Book))
 		{
 			GameObject fly = ContainAssistant.main.GetItem("item");

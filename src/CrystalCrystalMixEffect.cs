@@ -24,7 +24,7 @@ public class CrystalCrystalMixEffect : BombMixEffect
 		while(chip.parentSlot == null)
 			yield return 0;
 		transform.position = chip.parentSlot.transform.position;
-		chip.parentSlot.slot.SetScore(2400);
+		chip.parentSlot.slot.SetScore(ScoreConstant.CrystalCrystalMixScore);
 		if(FieldAssistant.main.levelInfo.CheckChipById(ItemType.Crystal))
 		{
 			GameObject fly = ContainAssistant.main.GetItem("item");

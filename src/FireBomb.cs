@@ -98,7 +98,7 @@ public class FireBomb : MonoBehaviour {
 		
 		// The score multiplier is capped at 2.
 		int amount = Mathf.Min(SessionAssistant.main.amountScore, 2);
-		chip.parentSlot.slot.SetScore( 200, amount); 
+		chip.parentSlot.slot.SetScore( ScoreConstant.FireDeadScore, amount); 
 		GetComponent<Animation>().Play("SimpleBump");
 		if(FieldAssistant.main.levelInfo.CheckChipById(ItemType.Fire)){
 			GameObject itemPrefab;

@@ -22,7 +22,7 @@ public class FireBookMixEffect : BombMixEffect
         while (chip.parentSlot == null)
             yield return 0;
         transform.position = chip.parentSlot.transform.position;
-        chip.parentSlot.slot.SetScore(2700, 1);
+        chip.parentSlot.slot.SetScore(ScoreConstant.FireBookMixScore, 1);
         while (!SessionAssistant.main.CanIWait())
             yield return 0;
         // Balanced by the decrement near the end, before ResetMatching.

@@ -20,7 +20,7 @@ public class FireCrystalMixEffect : BombMixEffect
         while (chip.parentSlot == null)
             yield return 0;
         transform.position = chip.parentSlot.transform.position;
-        chip.parentSlot.slot.SetScore(1900, 1);
+        chip.parentSlot.slot.SetScore(ScoreConstant.FireCrystalMixScore, 1);
 
         if (FieldAssistant.main.levelInfo.CheckChipById(ItemType.Fire))
         {

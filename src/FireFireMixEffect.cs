@@ -23,7 +23,7 @@ public class FireFireMixEffect : BombMixEffect
         while (chip.parentSlot == null)
             yield return 0;
         transform.position = chip.parentSlot.transform.position;
-        chip.parentSlot.slot.SetScore(1400, 1);
+        chip.parentSlot.slot.SetScore(ScoreConstant.FireFireMixScore, 1);
         while (!SessionAssistant.main.CanIMatch())
             yield return 0;
         SessionAssistant.main.matching++;
