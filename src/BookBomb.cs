@@ -93,8 +93,6 @@ public class BookBomb : MonoBehaviour {
             int iDirection = chip.parentSlot.slot.x > 4 ? -1 : 1;
             FieldAssistant.main.KillAnItem(ItemType.Book, mItem, iDirection);
         }
-        int gw = FieldAssistant.main.field.width;
-        int gh = FieldAssistant.main.field.height;
         int sx = chip.parentSlot.slot.x;
         int sy = chip.parentSlot.slot.y;
         FieldAssistant.main.GhostCrush(sx, sy);
@@ -164,8 +162,6 @@ public class BookBomb : MonoBehaviour {
             int iDirection = chip.parentSlot.slot.x > 4 ? -1 : 1;
             FieldAssistant.main.KillAnItem(ItemType.Book, mItem, iDirection);
         }
-        int gw = FieldAssistant.main.field.width;
-        int gh = FieldAssistant.main.field.height;
         int sx = chip.parentSlot.slot.x;
         int sy = chip.parentSlot.slot.y;
         FieldAssistant.main.EnemyCrush(sx,sy,true);
