@@ -365,7 +365,7 @@ public class Field
 
         if (isTutorial)
         {
-            int[,] test = DFS.SwapArray(result);
+            DFS.SwapArray(result);
         }
 
         
