@@ -48,28 +48,28 @@ public class BookBookMixEffect : BombMixEffect {
 
 				chip.parentSlot.slot.SetScore (ScoreConstant.BookBookMixScore, 1);
 
-				var light = ContainAssistant.main.GetItem("BlackHole");
-                light.transform.position = transform.position;
-                Destroy(light, 5f);
+				var blackHole = ContainAssistant.main.GetItem("BlackHole");
+                blackHole.transform.position = transform.position;
+                Destroy(blackHole, 5f);
 				AudioAssistant.Shot ("BlackHole");
 
 
 		// The Book item launches twice, 0.3 s apart. Slots with x above 4 use direction -1 and the
 		// rest use 1.
 		if(FieldAssistant.main.levelInfo.CheckChipById(ItemType.Book)){
-			var hande = ContainAssistant.main.GetItem("item");
-			hande.transform.position = transform.position;
+			var item = ContainAssistant.main.GetItem("item");
+			item.transform.position = transform.position;
 			int dir = chip.parentSlot.slot.x > 4 ? -1 : 1;
-			FieldAssistant.main.KillAnItem(ItemType.Book, hande, dir);
+			FieldAssistant.main.KillAnItem(ItemType.Book, item, dir);
 		}                
 
 		yield return new WaitForSeconds (0.3f);
 
 		if(FieldAssistant.main.levelInfo.CheckChipById(ItemType.Book)){
-			var hande = ContainAssistant.main.GetItem("item");
-			hande.transform.position = transform.position;
+			var item = ContainAssistant.main.GetItem("item");
+			item.transform.position = transform.position;
 			int dir = chip.parentSlot.slot.x > 4 ? -1 : 1;
-				FieldAssistant.main.KillAnItem(ItemType.Book, hande, dir);
+				FieldAssistant.main.KillAnItem(ItemType.Book, item, dir);
 				
 		}
 
@@ -82,11 +82,11 @@ public class BookBookMixEffect : BombMixEffect {
 				
 		// Every slot is hit once. A ghost in a slot takes the hit instead of the blocks and chip
 		// there.
-		foreach (KeyValuePair<string, Slot> key in target)
+		foreach (KeyValuePair<string, Slot> pair in target)
 		{
-		    if (key.Value)
+		    if (pair.Value)
 		    {
-		        CrushSlot(key.Value);
+		        CrushSlot(pair.Value);
 
 		    }
 		}
