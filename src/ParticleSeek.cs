@@ -8,7 +8,7 @@ public class ParticleSeek : MonoBehaviour
     public float force = 10.0f;
 
     private Slot slot;
-    private Powerup p;
+    private Powerup powerup;
 
     private ParticleSystem ps;
 
@@ -25,15 +25,15 @@ public class ParticleSeek : MonoBehaviour
 
         // The buffer is sized to the current live count, so GetParticles fills it exactly for this
         // frame.
-        ParticleSystem.Particle[] p = new ParticleSystem.Particle[ps.particleCount];
+        ParticleSystem.Particle[] particles = new ParticleSystem.Particle[ps.particleCount];
 
-        int l = p.Length;
+        int count = particles.Length;
 
-        ps.GetParticles(p);
+        ps.GetParticles(particles);
 
-        for (int i = 0; i < l; i++)
+        for (int i = 0; i < count; i++)
         {
-            ParticleSystem.Particle _p = p[i];
+            ParticleSystem.Particle particle = particles[i];
 
             Vector3 particlePosition;
 
@@ -41,35 +41,35 @@ public class ParticleSeek : MonoBehaviour
             // into world space before being compared with target.position.
             if (ps.main.simulationSpace == ParticleSystemSimulationSpace.Local)
             {
-                particlePosition = transform.TransformPoint(_p.position);
+                particlePosition = transform.TransformPoint(particle.position);
             }
             else if (ps.main.simulationSpace == ParticleSystemSimulationSpace.Custom)
             {
-                particlePosition = ps.main.customSimulationSpace.TransformPoint(_p.position);
+                particlePosition = ps.main.customSimulationSpace.TransformPoint(particle.position);
             }
             else
             {
-                particlePosition = _p.position;
+                particlePosition = particle.position;
             }
 
             // Only the direction is used, so the pull has the same strength at any distance; it
             // adds to velocity every frame.
-            Vector3 dist = (target.position - particlePosition).normalized;
+            Vector3 direction = (target.position - particlePosition).normalized;
 
-            Vector3 seek = dist * force * Time.deltaTime;
+            Vector3 seek = direction * force * Time.deltaTime;
 
-            _p.velocity += seek;
+            particle.velocity += seek;
 
-            p[i] = _p;
+            particles[i] = particle;
         }
 
-        ps.SetParticles(p, p.Length);
+        ps.SetParticles(particles, particles.Length);
     }
 
     public void ShotObject(Hashtable hash)
     {
         slot = hash["slot"] as Slot;
-        p = (Powerup)hash["powerup"];
+        powerup = (Powerup)hash["powerup"];
     }
 
     /// <summary>
@@ -80,7 +80,7 @@ public class ParticleSeek : MonoBehaviour
     {
         if (slot)
         {
-            FieldAssistant.main.AddPowerup(slot.x, slot.y, p);
+            FieldAssistant.main.AddPowerup(slot.x, slot.y, powerup);
             slot = null;
         }
         ps.Stop();
