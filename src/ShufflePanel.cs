@@ -12,14 +12,14 @@ public class ShufflePanel : MonoBehaviour {
 	
     string currentClip = String.Empty;
 
-    public void SetActive(bool a)
+    public void SetActive(bool active)
     {
-        if (gameObject.activeSelf == a)
+        if (gameObject.activeSelf == active)
             return;
 		
         currentClip = String.Empty;
 		
-        if (!a)
+        if (!active)
         {
             if (hide != String.Empty)
             {
@@ -33,7 +33,7 @@ public class ShufflePanel : MonoBehaviour {
             }
         }
 		
-        if (a)
+        if (active)
         {
             gameObject.SetActive(true);
             if (show != String.Empty)
