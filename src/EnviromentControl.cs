@@ -7,8 +7,8 @@ public class EnviromentControl : MonoBehaviour
     void Start ()
     {
         // The integer range gives 0, 1 or 2, so rain starts one time in three.
-        int whatIsIt = Random.Range(0, 3);
-        if (whatIsIt == 2)
+        int roll = Random.Range(0, 3);
+        if (roll == 2)
         {
             print("rain");
             SendMessage("play");
