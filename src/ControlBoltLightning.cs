@@ -30,30 +30,30 @@ public class ControlBoltLightning : MonoBehaviour
         // Sorting by x makes the points run left to right across the board. Every chip needs a
         // parentSlot.
         list = allChips.ConvertAll(c => c.parentSlot.slot.gameObject).OrderBy(g => g.transform.position.x).ToList<GameObject>();
-        List<GameObject> dulListToList = new List<GameObject>();
-        dulListToList.AddRange(list);
+        List<GameObject> points = new List<GameObject>();
+        points.AddRange(list);
         // The point list is passed three times over: 4 tiles give 12 points.
-        dulListToList.AddRange(list);
-        dulListToList.AddRange(list);
-        Debug.Log("duplicate: " + dulListToList.Count);
-        splineScript.PopulateParameters(dulListToList);
+        points.AddRange(list);
+        points.AddRange(list);
+        Debug.Log("duplicate: " + points.Count);
+        splineScript.PopulateParameters(points);
 
         splineScript.ManualMode = false;
     }
 
-    public void ControlLightningBook(Chip[] allChips1, Chip[] allChips2)
+    public void ControlLightningBook(Chip[] allChips, Chip[] allIceChips)
     {
         List<GameObject> list = new List<GameObject>();
-        List<Chip> unityList = new List<Chip>();
-        unityList.AddRange(allChips1);
-        unityList.AddRange(allChips2);
-        list = unityList.ConvertAll(c => c.parentSlot.slot.gameObject).OrderBy(g => g.transform.position.x).ToList<GameObject>();
-        List<GameObject> dulListToList = new List<GameObject>();
-        dulListToList.AddRange(list);
-        dulListToList.AddRange(list);
-        dulListToList.AddRange(list);
-        Debug.Log("duplicate: " + dulListToList.Count);
-        splineScript.PopulateParameters(dulListToList);
+        List<Chip> chips = new List<Chip>();
+        chips.AddRange(allChips);
+        chips.AddRange(allIceChips);
+        list = chips.ConvertAll(c => c.parentSlot.slot.gameObject).OrderBy(g => g.transform.position.x).ToList<GameObject>();
+        List<GameObject> points = new List<GameObject>();
+        points.AddRange(list);
+        points.AddRange(list);
+        points.AddRange(list);
+        Debug.Log("duplicate: " + points.Count);
+        splineScript.PopulateParameters(points);
         splineScript.ManualMode = false;
     }
 
@@ -62,12 +62,12 @@ public class ControlBoltLightning : MonoBehaviour
         List<GameObject> list = new List<GameObject>();
         list = allChips.ConvertAll(c => c.parentSlot.slot.gameObject).OrderBy(g => g.transform.position.x).ToList<GameObject>();
         list.Add(go);
-        List<GameObject> dulListToList = new List<GameObject>();
-        dulListToList.AddRange(list);
-        dulListToList.AddRange(list);
+        List<GameObject> points = new List<GameObject>();
+        points.AddRange(list);
+        points.AddRange(list);
         // Two calls in a row; the doubled list is passed last.
         splineScript.PopulateParameters(list);
-        splineScript.PopulateParameters(dulListToList);
+        splineScript.PopulateParameters(points);
         splineScript.ManualMode = false;
     }
 
@@ -77,11 +77,11 @@ public class ControlBoltLightning : MonoBehaviour
         listMade = list.ConvertAll(c => c.gameObject).OrderBy(g => g.transform.position.x).ToList<GameObject>();
         // The target object is appended after sorting, so it is always the last point.
         listMade.Add(go);
-        List<GameObject> dulListToList = new List<GameObject>();
-        dulListToList.AddRange(listMade);
-        dulListToList.AddRange(listMade);
-        Debug.Log("duplicate: " + dulListToList.Count);
-        splineScript.PopulateParameters(dulListToList);
+        List<GameObject> points = new List<GameObject>();
+        points.AddRange(listMade);
+        points.AddRange(listMade);
+        Debug.Log("duplicate: " + points.Count);
+        splineScript.PopulateParameters(points);
         splineScript.ManualMode = false;
     }
 
