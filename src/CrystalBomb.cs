@@ -85,13 +85,13 @@ public class CrystalBomb : MonoBehaviour {
 		matching = true;
 		GetComponent<Animation>().Play("Minimizing");
 		if(FieldAssistant.main.levelInfo.CheckChipById(ItemType.Crystal)){
-			GameObject itemPrefab;
-			itemPrefab = ContainAssistant.main.GetItem("item");
-			itemPrefab.transform.position = transform.position;
+			GameObject item;
+			item = ContainAssistant.main.GetItem("item");
+			item.transform.position = transform.position;
 			// Items fly mirrored from columns right of 4. For example, x = 5 gives -1 and x = 4
 			// gives 1.
 			int flipX = ((chip.parentSlot.slot.x>4) ? -1 : 1);
-			FieldAssistant.main.KillAnItem(ItemType.Crystal, itemPrefab, flipX);
+			FieldAssistant.main.KillAnItem(ItemType.Crystal, item, flipX);
 		}
 		yield return new WaitForSeconds(5.0f);
 		matching = false;
@@ -177,19 +177,19 @@ public class CrystalBomb : MonoBehaviour {
 		
 		
 		if(FieldAssistant.main.levelInfo.CheckChipById(ItemType.Crystal)){
-			GameObject itemPrefab;
-			itemPrefab = ContainAssistant.main.GetItem("item");
-			itemPrefab.transform.position = transform.position;
+			GameObject item;
+			item = ContainAssistant.main.GetItem("item");
+			item.transform.position = transform.position;
 			int flipX = ((chip.parentSlot.slot.x>4) ? -1 : 1);
-			FieldAssistant.main.KillAnItem(ItemType.Crystal, itemPrefab, flipX);
+			FieldAssistant.main.KillAnItem(ItemType.Crystal, item, flipX);
 		}
 		
 		if(FieldAssistant.main.levelInfo.CheckChipById(chip.itemType)){
-			GameObject itemPrefab;
-			itemPrefab = ContainAssistant.main.GetItem("item");
-			itemPrefab.transform.position = transform.position;
+			GameObject item;
+			item = ContainAssistant.main.GetItem("item");
+			item.transform.position = transform.position;
 			int flipX = ((chip.parentSlot.slot.x>4) ? -1 : 1);
-			FieldAssistant.main.KillAnItem(chip.itemType, itemPrefab, flipX);
+			FieldAssistant.main.KillAnItem(chip.itemType, item, flipX);
 		}
 		GameObject bump;
 		bump = ContainAssistant.main.GetItem("CrystalBump");

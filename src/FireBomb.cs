@@ -71,11 +71,11 @@ public class FireBomb : MonoBehaviour {
 		matching = true;
 		GetComponent<Animation>().Play("Minimizing");
 		if(FieldAssistant.main.levelInfo.CheckChipById(ItemType.Fire)){
-			GameObject itemPrefab;
-			itemPrefab = ContainAssistant.main.GetItem("item");
-			itemPrefab.transform.position = transform.position;
+			GameObject item;
+			item = ContainAssistant.main.GetItem("item");
+			item.transform.position = transform.position;
 			int flipX = ((chip.parentSlot.slot.x>4) ? -1 : 1);
-			FieldAssistant.main.KillAnItem(ItemType.Fire, itemPrefab, flipX);
+			FieldAssistant.main.KillAnItem(ItemType.Fire, item, flipX);
 		}
 		
 		yield return new WaitForSeconds(5.0f);
@@ -101,19 +101,19 @@ public class FireBomb : MonoBehaviour {
 		chip.parentSlot.slot.SetScore( ScoreConstant.FireDeadScore, amount); 
 		GetComponent<Animation>().Play("SimpleBump");
 		if(FieldAssistant.main.levelInfo.CheckChipById(ItemType.Fire)){
-			GameObject itemPrefab;
-			itemPrefab = ContainAssistant.main.GetItem("item");
-			itemPrefab.transform.position = transform.position;
+			GameObject item;
+			item = ContainAssistant.main.GetItem("item");
+			item.transform.position = transform.position;
 			int flipX = ((chip.parentSlot.slot.x>4) ? -1 : 1);
-			FieldAssistant.main.KillAnItem(ItemType.Fire, itemPrefab, flipX);
+			FieldAssistant.main.KillAnItem(ItemType.Fire, item, flipX);
 		}
 		
 		if(FieldAssistant.main.levelInfo.CheckChipById(chip.itemType)){
-			GameObject itemPrefab;
-			itemPrefab = ContainAssistant.main.GetItem("item");
-			itemPrefab.transform.position = transform.position;
+			GameObject item;
+			item = ContainAssistant.main.GetItem("item");
+			item.transform.position = transform.position;
 			int flipX = ((chip.parentSlot.slot.x>4) ? -1 : 1);
-			FieldAssistant.main.KillAnItem(chip.itemType, itemPrefab, flipX);
+			FieldAssistant.main.KillAnItem(chip.itemType, item, flipX);
 		}
 		yield return new WaitForSeconds(0.1f);
 		
