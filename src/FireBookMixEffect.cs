@@ -33,11 +33,11 @@ public class FireBookMixEffect : BombMixEffect
 
         if (FieldAssistant.main.levelInfo.CheckChipById(ItemType.Book))
         {
-            GameObject effect = ContainAssistant.main.GetItem("item");
-            effect.transform.position = transform.position;
+            GameObject item = ContainAssistant.main.GetItem("item");
+            item.transform.position = transform.position;
             // Slots with x above 4 get -1 and the rest get 1, so x=6 gives -1 and x=2 gives 1.
             int xSigned = chip.parentSlot.slot.x > 4 ? -1 : 1;
-            FieldAssistant.main.KillAnItem(ItemType.Book, effect, xSigned);
+            FieldAssistant.main.KillAnItem(ItemType.Book, item, xSigned);
         }
         AudioAssistant.Shot("BookBombCrush");
         int sx = chip.parentSlot.slot.x;
@@ -65,10 +65,10 @@ public class FireBookMixEffect : BombMixEffect
 
         if (FieldAssistant.main.levelInfo.CheckChipById((ItemType)id))
         {
-            GameObject effect = ContainAssistant.main.GetItem("item");
-            effect.transform.position = transform.position;
+            GameObject item = ContainAssistant.main.GetItem("item");
+            item.transform.position = transform.position;
             int xSigned = chip.parentSlot.slot.x > 4 ? -1 : 1;
-            FieldAssistant.main.KillAnItem((ItemType)id, effect, xSigned);
+            FieldAssistant.main.KillAnItem((ItemType)id, item, xSigned);
         }
 
         SessionAssistant.main.eventCount++;

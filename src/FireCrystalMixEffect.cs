@@ -24,10 +24,10 @@ public class FireCrystalMixEffect : BombMixEffect
 
         if (FieldAssistant.main.levelInfo.CheckChipById(ItemType.Fire))
         {
-            GameObject effect = ContainAssistant.main.GetItem("item");
-            effect.transform.position = transform.position;
+            GameObject item = ContainAssistant.main.GetItem("item");
+            item.transform.position = transform.position;
             int xSigned = chip.parentSlot.slot.x > 4 ? -1 : 1;
-            FieldAssistant.main.KillAnItem(ItemType.Fire, effect, xSigned);
+            FieldAssistant.main.KillAnItem(ItemType.Fire, item, xSigned);
         }
         // Holds the effect until matching is allowed. The matching counter is raised only after
         // that.
@@ -42,10 +42,10 @@ public class FireCrystalMixEffect : BombMixEffect
 
         if (FieldAssistant.main.levelInfo.CheckChipById(ItemType.Crystal))
         {
-            GameObject effect = ContainAssistant.main.GetItem("item");
-            effect.transform.position = transform.position;
+            GameObject item = ContainAssistant.main.GetItem("item");
+            item.transform.position = transform.position;
             int xSigned = chip.parentSlot.slot.x > 4 ? -1 : 1;
-            FieldAssistant.main.KillAnItem(ItemType.Crystal, effect, xSigned);
+            FieldAssistant.main.KillAnItem(ItemType.Crystal, item, xSigned);
         }
 
 

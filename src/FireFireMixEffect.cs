@@ -31,20 +31,20 @@ public class FireFireMixEffect : BombMixEffect
         sx = chip.parentSlot.slot.x; sy = chip.parentSlot.slot.y;
         if (FieldAssistant.main.levelInfo.CheckChipById(ItemType.Fire))
         {
-            GameObject effect = ContainAssistant.main.GetItem("item");
-            effect.transform.position = transform.position;
+            GameObject item = ContainAssistant.main.GetItem("item");
+            item.transform.position = transform.position;
             int xSigned = chip.parentSlot.slot.x > 4 ? -1 : 1;
-            FieldAssistant.main.KillAnItem(ItemType.Fire, effect, xSigned);
+            FieldAssistant.main.KillAnItem(ItemType.Fire, item, xSigned);
         }
         yield return new WaitForSeconds(0.1f);
         SessionAssistant.main.ShowEmotional("Flaming Cross");
         SessionAssistant.main.eventCount++;
         if (FieldAssistant.main.levelInfo.CheckChipById(ItemType.Fire))
         {
-            GameObject effect = ContainAssistant.main.GetItem("item");
-            effect.transform.position = transform.position;
+            GameObject item = ContainAssistant.main.GetItem("item");
+            item.transform.position = transform.position;
             int xSigned = chip.parentSlot.slot.x > 4 ? -1 : 1;
-            FieldAssistant.main.KillAnItem(ItemType.Fire, effect, xSigned);
+            FieldAssistant.main.KillAnItem(ItemType.Fire, item, xSigned);
         }
         FieldAssistant.main.EnemyCrush(sx, sy, true);
         FieldAssistant.main.BlockCrush(sx, sy, true);
