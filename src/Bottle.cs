@@ -91,7 +91,7 @@ public class Bottle: MonoBehaviour
 
 	IEnumerator DestroyBottleFunction(){
 		Vector3 pos = chip.transform.position;
-		chip.parentSlot.slot.SetScore (1000,1);
+		chip.parentSlot.slot.SetScore (ScoreConstant.MissionScore,1);
 		SessionAssistant.main.mission--;
 		Debug.Log ("Receiver destroyBottle");
 		matching = true;

@@ -240,7 +240,7 @@ public class Ice : MonoBehaviour
 
             Vector3 goldVector = slot.transform.position + new Vector3(+0.3f, 0, 0);
             
-            slot.ChargeScore(12, 1);
+            slot.ChargeScore(ScoreConstant.IceScore, 1);
             slot.gravity     = true;
                         
             // On an ice goal the sprite is lifted to the UI layer and handed to the goal display

@@ -81,7 +81,7 @@ public class MovementEnemy : Enemy {
 
             FieldAssistant.main.field.enemy[chip.parentSlot.slot.x, chip.parentSlot.slot.y] = 0;
 			// A kill is worth 1000 points with a multiplier of 1.
-			chip.parentSlot.slot.SetScore( 1000, 1);
+			chip.parentSlot.slot.SetScore( ScoreConstant.EnemyScore, 1);
             PlayAnimation("death", 1, 1);
             
             matching = true;

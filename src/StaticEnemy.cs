@@ -55,7 +55,7 @@ public class StaticEnemy : Enemy {
 			SessionAssistant.main.tomb--;
 			
 			
-			slot.SetScore( 1000, 1);
+			slot.SetScore( ScoreConstant.EnemyScore, 1);
 			// Clears the enemy grid cell at the assigned slot's coordinates.
 			FieldAssistant.main.field.enemy[slot.x, slot.y] = 0;
 			

@@ -73,7 +73,7 @@ public class Web : MonoBehaviour {
         if(level == 0) {
             FieldAchievement.main.UpdateDestroyedWeb();
             Vector3 v2d = slot.transform.position + new Vector3(0.3f, 0f, 0f);
-            slot.ChargeScore(20,1);
+            slot.ChargeScore(ScoreConstant.WebScore,1);
             if (DataAssistant.main.levelProfile.target == FieldTarget.Web) {
                 sr.sprite = replaceSprite;
                 sr.sortingLayerName = "UI";
