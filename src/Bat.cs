@@ -63,10 +63,10 @@ public class Bat : MonoBehaviour {
 				// it finds an occupied cell that is not the bat's own.
 				int x1 = Random.Range(0,8);
 				int y1 = Random.Range(0,8);
-				int l = x1 * 18 + y1;
+				int cell = x1 * 18 + y1;
 				Slot mSlot = FieldAssistant.main.GetSlot(x1,y1);	
 				int self = slot.x * 18 + slot.y;
-				if (mSlot && self != l && mSlot.GetChip())
+				if (mSlot && self != cell && mSlot.GetChip())
 				{
 					slots.Add(mSlot);
 					index++;
@@ -76,9 +76,9 @@ public class Bat : MonoBehaviour {
 		for (int i = 0; i < 3; i++) {
 			// Named "5" so that BirdFlyFollowPath.SetPath finds it by name, which puts the target
 			// cell in that bird's route.
-			GameObject mGame = new GameObject("5");
-            mGame.transform.SetParent(parent[i].transform, true);
-            mGame.transform.position = slots[i].transform.position;
+			GameObject waypoint = new GameObject("5");
+            waypoint.transform.SetParent(parent[i].transform, true);
+            waypoint.transform.position = slots[i].transform.position;
 			childBat[i].SetActive(true);
 			childBat[i].GetComponent<BirdFlyFollowPath>().Tween();
 		}
