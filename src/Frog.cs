@@ -170,10 +170,10 @@ public class Frog : MovementEnemy
 
         // Cells are encoded as x * 9 + y, so (3, 4) becomes 31; the returned step is decoded with
         // / 9 and % 9. A step of -1 means no move.
-        var des = powerup.parentSlot.slot.x * 9 + powerup.parentSlot.slot.y;
-        var s = slot.x * 9 + slot.y;
+        var destination = powerup.parentSlot.slot.x * 9 + powerup.parentSlot.slot.y;
+        var source = slot.x * 9 + slot.y;
 
-        int step = FieldAssistant.main.DijkstraNew(s, des);
+        int step = FieldAssistant.main.DijkstraNew(source, destination);
 
         Debug.Log("Step: " + step);
         if (step == -1)
