@@ -7,9 +7,9 @@ public class StarUI : MonoBehaviour
 
     public Sprite starSprite;
 
-    bool check1 = false;
-    bool check2 = false;
-    bool check3 = false;
+    bool firstStarShown = false;
+    bool secondStarShown = false;
+    bool thirdStarShown = false;
     private List<Image> images;
 
     // Use this for initialization
@@ -26,10 +26,10 @@ public class StarUI : MonoBehaviour
     {
         // Scores must strictly exceed each threshold; reaching the exact threshold score does not
         // light that star.
-        if (SessionAssistant.main.score > DataAssistant.main.levelProfile.firstStarScore && !check1) {
+        if (SessionAssistant.main.score > DataAssistant.main.levelProfile.firstStarScore && !firstStarShown) {
             // Each flag latches, so sound and effect fire once per star per scene load even though
             // Update checks every frame.
-            check1 = true;
+            firstStarShown = true;
             // Start fills images from the children in order, so child 0, 1 and 2 are stars one,
             // two and three.
             if(images[0])
@@ -41,8 +41,8 @@ public class StarUI : MonoBehaviour
             effect.transform.position = images [0].transform.position;
         }
 
-        if (SessionAssistant.main.score > DataAssistant.main.levelProfile.secondStarScore && !check2) {
-            check2 = true;
+        if (SessionAssistant.main.score > DataAssistant.main.levelProfile.secondStarScore && !secondStarShown) {
+            secondStarShown = true;
 			if(images[1])
             images [1].sprite = starSprite;
             AudioAssistant.Shot("star2");
@@ -51,8 +51,8 @@ public class StarUI : MonoBehaviour
             effect.transform.position = images [1].transform.position;
         }
 
-        if (SessionAssistant.main.score > DataAssistant.main.levelProfile.thirdStarScore && !check3) {
-            check3 = true;
+        if (SessionAssistant.main.score > DataAssistant.main.levelProfile.thirdStarScore && !thirdStarShown) {
+            thirdStarShown = true;
 			if(images[2])
             images [2].sprite = starSprite;
             AudioAssistant.Shot("star3");
