@@ -11,10 +11,10 @@ public class ModeMask : MonoBehaviour {
 	/// <summary>
 	/// Shows or hides every direct child; the mask object itself stays active.
 	/// </summary>
-	void SetVisible(bool v){
+	void SetVisible(bool visible){
 		
 		foreach(Transform child in transform){
-			child.gameObject.SetActive(v);
+			child.gameObject.SetActive(visible);
 		}
 		
 	}
