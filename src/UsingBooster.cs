@@ -572,7 +572,7 @@ public class UsingBooster : MonoBehaviour
 /// </summary>
 public class DFS
 {
-    private static bool[,] c = new bool[81, 81];
+    private static bool[,] linked = new bool[81, 81];
     private static int[] Res = new int[81];
     private static int[] Trace = new int[81];
     private static bool[] Free = new bool[81];
@@ -583,23 +583,23 @@ public class DFS
 
     public static int[,] SwapArray(int[,] arr)
     {
-        int[] numArr = new int[81];
+        int[] flat = new int[81];
         for (int i = 0; i < 9; i++)
         {
             for (int j = 0; j < 9; j++)
             {
                 // Row-major flattening: cell (i, j) goes to index i*9+j, e.g. (2,3) -> 21.
-                numArr[(i * 9) + j] = arr[i, j];
+                flat[(i * 9) + j] = arr[i, j];
             }
         }
         for (int n = 0; n < 81; n++)
         {
-            Res[n] = numArr[n];
+            Res[n] = flat[n];
         }
         for (int k = 0; k < 81; k++)
         {
             // Zero means "to be generated"; nonzero cells are kept as given.
-            if (numArr[k] == 0)
+            if (flat[k] == 0)
             {
                 Free[k] = true;
             }
@@ -610,59 +610,59 @@ public class DFS
         }
         for (int m = 0; m < 81; m++)
         {
-            for (int num9 = 0; num9 < 81; num9++)
+            for (int n = 0; n < 81; n++)
             {
-                c[m, num9] = false;
+                linked[m, n] = false;
             }
         }
         // Links each flat index to the cells one row above and below and one index to either side,
         // where the index stays within 0..80.
-        for (int i2 = 0; i2 < 81; i2++)
+        for (int cell = 0; cell < 81; cell++)
         {
-            int num12 = i2 / 9;
-            int num13 = i2 % 9;
-            int num14 = ((num12 + 1) * 9) + num13;
-            int num15 = ((num12 - 1) * 9) + num13;
-            int num16 = (num12 * 9) + num13 + 1;
-            int num17 = (num12 * 9) + num13 - 1;
-            if ((num15 >= 0) && (num15 < 81))
+            int row = cell / 9;
+            int column = cell % 9;
+            int below = ((row + 1) * 9) + column;
+            int above = ((row - 1) * 9) + column;
+            int right = (row * 9) + column + 1;
+            int left = (row * 9) + column - 1;
+            if ((above >= 0) && (above < 81))
             {
-                c[i2, num15] = true;
+                linked[cell, above] = true;
             }
-            if ((num14 >= 0) && (num14 < 81))
+            if ((below >= 0) && (below < 81))
             {
-                c[i2, num14] = true;
+                linked[cell, below] = true;
             }
-            if ((num16 >= 0) && (num16 < 81))
+            if ((right >= 0) && (right < 81))
             {
-                c[i2, num16] = true;
+                linked[cell, right] = true;
             }
-            if ((num17 >= 0) && (num17 < 81))
+            if ((left >= 0) && (left < 81))
             {
-                c[i2, num17] = true;
+                linked[cell, left] = true;
             }
         }
         // The fill starts from the first given cell. If every cell is zero it starts at 0 with
         // value 0.
         int index = 0;
-        for (int i3 = 0; i3 < 81; i3++)
+        for (int cell = 0; cell < 81; cell++)
         {
-            if (numArr[i3] > 0)
+            if (flat[cell] > 0)
             {
-                index = i3;
+                index = cell;
                 break;
             }
         }
         DepthFirstSearch(index);
-        int[,] numArray2 = new int[9, 9];
-        for (int i4 = 0; i4 < 9; i4++)
+        int[,] result = new int[9, 9];
+        for (int i = 0; i < 9; i++)
         {
-            for (int i5 = 0; i5 < 9; i5++)
+            for (int j = 0; j < 9; j++)
             {
-                numArray2[i4, i5] = Res[(i4 * 9) + i5];
+                result[i, j] = Res[(i * 9) + j];
             }
         }
-        return numArray2;
+        return result;
     }
 
     /// <summary>
@@ -674,7 +674,7 @@ public class DFS
         Free[u] = false;
         for (int i = 0; i < 81; i++)
         {
-            if (Free[i] && c[u, i])
+            if (Free[i] && linked[u, i])
             {
                 Res[i] = genOtherNumber(Res[u]);
                 DepthFirstSearch(i);
@@ -684,28 +684,28 @@ public class DFS
 
     private static int genOtherNumber(int u)
     {
-        int num4;
-        int[] numArray = new int[] { 0, 1, 2, 3, 4, 5 };
+        int result;
+        int[] numbers = new int[] { 0, 1, 2, 3, 4, 5 };
         // The integer Random.Range excludes its maximum, so index is 0..4 and the value 5 is never
         // drawn.
-        int index = UnityEngine.Random.Range(0, numArray.Length - 1);
-        int num2 = 0;
-        num4 = numArray[index];
+        int index = UnityEngine.Random.Range(0, numbers.Length - 1);
+        int tries = 0;
+        result = numbers[index];
         // Up to 20 redraws to avoid u. If every draw equals u, the first draw is returned
         // unchanged.
-        for (; num2 < 20; num2++)
+        for (; tries < 20; tries++)
         {
-            if (numArray[index] == u)
+            if (numbers[index] == u)
             {
-                index = UnityEngine.Random.Range(0, numArray.Length - 1);
+                index = UnityEngine.Random.Range(0, numbers.Length - 1);
             }
             else
             {
-                num4 = numArray[index];
+                result = numbers[index];
                 break;
             }
         }
-        return num4;
+        return result;
     }
 }
 
