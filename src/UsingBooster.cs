@@ -116,8 +116,6 @@ public class UsingBooster : MonoBehaviour
 
             Debug.Log(hit.transform.name);
             Chip chip = hit.transform.GetComponent<Chip>();
-            // Local shadowing of the width field; not used further.
-            Vector2 width = Input.mousePosition;
             if (edit_Booster)
             {
                 if (edit_MagicBroom)
@@ -447,8 +445,7 @@ public class UsingBooster : MonoBehaviour
         objectNames.Clear();
         for (int i = 0; i < MAX_WAND; i++)
         {
-            GameObject o = wand[i];
-            DeleteChipChangeEffect(o);
+            DeleteChipChangeEffect(wand[i]);
             yield return new WaitForSeconds(0.1f);
         }
         m_lastSelected = null;
