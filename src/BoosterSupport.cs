@@ -53,8 +53,8 @@ public class BoosterSupport : MonoBehaviour
         }
     }
 
-    int _count = 0;
-    int count_ = 0;
+    int animatePolls = 0;
+    int waitPolls = 0;
 
     void Awake()
     {
@@ -791,9 +791,9 @@ public class BoosterSupport : MonoBehaviour
             // Slot names are parsed as "<prefix>_<col>x<row>". A name without one '_' followed by
             // two 'x'-separated integers makes the split or int.Parse throw.
             string lastName = objectNames[objectNames.Count - 1];
-            string lastName2 = lastName.Split('_')[1];
+            string lastCoords = lastName.Split('_')[1];
             string currentName = go.name.Split('_')[1];
-            var last = lastName2.Split('x').Select(int.Parse).ToArray();
+            var last = lastCoords.Split('x').Select(int.Parse).ToArray();
             var current = currentName.Split('x').Select(int.Parse).ToArray();
             // Only cells within one step on both axes, diagonals included, may extend the chain.
             // For example, last "_2x3" and current "_4x3" give a column gap of 2, so the whole
@@ -1027,18 +1027,18 @@ public class BoosterSupport : MonoBehaviour
 
         // The board gets at most 30 polls of 0.1 s (about 3 s) to settle. After a timeout the
         // session counters are forced to zero so play can continue.
-        _count = 0;
+        animatePolls = 0;
         while (!SessionAssistant.main.CanIAnimate())
         {
-            _count++;
-            if (_count >= 30)
+            animatePolls++;
+            if (animatePolls >= 30)
             {
                 break;
             }
             yield return new WaitForSeconds(0.1f);
         }
 
-        if (_count >= 30)
+        if (animatePolls >= 30)
         {
             print("Gravity: " + SessionAssistant.main.gravity);
             if (SessionAssistant.main.gravity != 0)
@@ -1050,29 +1050,29 @@ public class BoosterSupport : MonoBehaviour
             {
                 SessionAssistant.main.matching = 0;
             }
-            _count = 0;
+            animatePolls = 0;
         }
 
         // The same 3 s cap applies here, but only gravity is forced to zero on timeout.
-        count_ = 0;
+        waitPolls = 0;
         while (!SessionAssistant.main.CanIWait())
         {
-            count_++;
-            if (count_ >= 30)
+            waitPolls++;
+            if (waitPolls >= 30)
             {
                 break;
             }
             yield return new WaitForSeconds(0.1f);
         }
 
-        if (count_ >= 30)
+        if (waitPolls >= 30)
         {
             print("Gravity: " + SessionAssistant.main.gravity);
             if (SessionAssistant.main.gravity != 0)
             {
                 SessionAssistant.main.gravity = 0;
             }
-            count_ = 0;
+            waitPolls = 0;
         }
 
         print("Matching: " + SessionAssistant.main.matching + ":" + SessionAssistant.main.gravity + ":" + SessionAssistant.main.animate);
