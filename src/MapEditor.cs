@@ -815,17 +815,17 @@ public class MapEditor : MonoBehaviour
     #endregion
 
     #region Load&Get
-    private void LoadAllMapAsset(string path1, string path2)
+    private void LoadAllMapAsset(string mapPath, string infoPath)
     {
-        StartCoroutine(LoadFiles(path1, path2));        
+        StartCoroutine(LoadFiles(mapPath, infoPath));        
     }
     /// <summary>
     /// Loads every map, then every info file, one file per frame. Each asset name must be an
     /// integer, because int.Parse is used for the numeric sort and throws on any other name.
     /// </summary>
-    private IEnumerator LoadFiles(string path1, string path2)
+    private IEnumerator LoadFiles(string mapPath, string infoPath)
     {
-        TextAsset[] files = Resources.LoadAll<TextAsset>(path1);
+        TextAsset[] files = Resources.LoadAll<TextAsset>(mapPath);
         List<TextAsset> assetList = new List<TextAsset>(files);
         assetList = assetList.OrderBy(asset => int.Parse(asset.name)).ToList();
         for (int i = 0; i < assetList.Count; i++)
@@ -844,7 +844,7 @@ public class MapEditor : MonoBehaviour
         {
             yield break;
         }
-        TextAsset[] infoFiles = Resources.LoadAll<TextAsset>(path2);
+        TextAsset[] infoFiles = Resources.LoadAll<TextAsset>(infoPath);
         List<TextAsset> infoAssetList = new List<TextAsset>(infoFiles);
         infoAssetList = infoAssetList.OrderBy(asset => int.Parse(asset.name)).ToList();
         for (int i = 0; i < infoAssetList.Count; i++)
