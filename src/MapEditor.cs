@@ -861,14 +861,12 @@ public class MapEditor : MonoBehaviour
     
     private LevelProfile LoadMapAsset(int level)
     {
-        LevelProfile _lv = LevelProfileMaps.Where(lv => lv.level == level).FirstOrDefault();
-        return _lv;
+        return LevelProfileMaps.Where(lv => lv.level == level).FirstOrDefault();
     }
 
     private LevelInfo LoadInfoAsset(int level)
     {
-        LevelInfo _lv = LevelInfoMaps.Where(lv => lv.level == level).FirstOrDefault();
-        return _lv;
+        return LevelInfoMaps.Where(lv => lv.level == level).FirstOrDefault();
     }
 
     /// <summary>
@@ -1213,7 +1211,6 @@ public class MapEditor : MonoBehaviour
         {
             if (bottles[i] > 0)
             {
-                int index = (i);
                 GetNewMission(i);
             }
         }        
@@ -1229,17 +1226,15 @@ public class MapEditor : MonoBehaviour
         {
             for (int j = 0; j < MAX_HEIGHT; j++)
             {
-                int _x = i;
-                int _y = j;
                 Vector3 tilePos = new Vector3();
                 // Rows run downward and columns run rightward, 0.8 units apart. For row 2, column
                 // 3 the name is "21" and the local position is (2.4, -1.6).
-                tilePos.y = -slotoffset * (_x);
-                tilePos.x = slotoffset * (_y);
+                tilePos.y = -slotoffset * i;
+                tilePos.x = slotoffset * j;
                 GameObject go = ContainItemMap.main.GetItem("Slot");
                 go.transform.SetParent(parentItems, false);
                 go.transform.localPosition = tilePos;
-                go.name = ((MAX_WIDTH * _x) + _y).ToString();
+                go.name = ((MAX_WIDTH * i) + j).ToString();
                 // Dictionary.Add throws on a duplicate key, so this method can run only once per
                 // component lifetime.
                 SlotList.Add(go.name, go);
