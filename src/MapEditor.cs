@@ -416,8 +416,8 @@ public class MapEditor : MonoBehaviour
         // MAX_WIDTH and the row is index / MAX_HEIGHT, so 21 gives column 3, row 2. This works
         // because width and height are both 9.
         int index = int.Parse(go.name);
-        int i = index % MAX_WIDTH;
-        int j = index / MAX_HEIGHT;
+        int column = index % MAX_WIDTH;
+        int row = index / MAX_HEIGHT;
         // Clear mode takes priority over every other tool and wipes the whole slot.
         if (edit_Clear)
         {
