@@ -45,14 +45,14 @@ public class SettingGamePlay : MonoBehaviour {
         controlCamera = Camera.main;
 	}
 
-    public void SetActive(bool a) {
-        FieldData.unable = a;
+    public void SetActive(bool visible) {
+        FieldData.unable = visible;
 
         // FieldData.unable is set before this early return, so a repeated call still updates the
         // input lock.
-        if (gameObject.activeSelf == a) return;
+        if (gameObject.activeSelf == visible) return;
         currentClip = string.Empty;
-        if (!a) {
+        if (!visible) {
             if (hide != string.Empty)
                 currentClip = hide;
             else {
@@ -61,7 +61,7 @@ public class SettingGamePlay : MonoBehaviour {
                 return;
             }
         }
-        if (a) {
+        if (visible) {
             // Opening is refused after the game ends; the input lock set above is released again.
             if (LoadingScene.CURRENT_SCENE == "Game" && ControlAssistant.main.endGame) {
                 FieldData.unable = false;
