@@ -42,11 +42,11 @@ public class RewardTimeAdsButton : UnityAdsButton
 
     private void ShowUIReward()
     {
-        int numberMoveExtra = ClassifyAssistant.main.LOSE_TIME;
-        string name = "" + numberMoveExtra;
+        int numberTimeExtra = ClassifyAssistant.main.LOSE_TIME;
+        string name = "" + numberTimeExtra;
         int reward = 0;
         // Adds LOSE_TIME to the time limit and shows reward slot 1.
-        SessionAssistant.main.AddExtraTimesAds(numberMoveExtra);
+        SessionAssistant.main.AddExtraTimesAds(numberTimeExtra);
         showReward.SetActiveALittleBitExtra(1, name);
     }
 }
