@@ -44,7 +44,6 @@ public class RewardMoveAdsButton : UnityAdsButton
         // The number of extra moves comes from the lose classification updated in Start.
         int numberMoveExtra = ClassifyAssistant.main.LOSE_MOVE;
         string name = "" + numberMoveExtra;
-        int reward = 0;
         SessionAssistant.main.AddExtraMovesAds(numberMoveExtra);
         showReward.SetActiveALittleBitExtra(0, name);
         Debug.Log("Show reward1");

@@ -39,10 +39,6 @@ public class RewardSpecialAdsButton : UnityAdsButton
 
 	private void ShowUIReward ()
 	{
-		int addTimeCut = 5;
-		int reward = 1;
-		string name = "" + reward;
-
 		showreward.SetActiveALittleBit ();
 	}
 

@@ -44,7 +44,6 @@ public class RewardTimeAdsButton : UnityAdsButton
     {
         int numberTimeExtra = ClassifyAssistant.main.LOSE_TIME;
         string name = "" + numberTimeExtra;
-        int reward = 0;
         // Adds LOSE_TIME to the time limit and shows reward slot 1.
         SessionAssistant.main.AddExtraTimesAds(numberTimeExtra);
         showReward.SetActiveALittleBitExtra(1, name);
