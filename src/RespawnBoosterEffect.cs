@@ -6,8 +6,8 @@ public class RespawnBoosterEffect : MonoBehaviour
     public GameObject core;
     public GameObject heart;
     private Vector3 targetPosition;
-    private Slot s;
-    private Powerup p;
+    private Slot targetSlot;
+    private Powerup targetPowerup;
 
     float lobHeight = 4f;
     float lobTime = 0.5f;
@@ -25,8 +25,8 @@ public class RespawnBoosterEffect : MonoBehaviour
     public void Move(Slot slot, Powerup powerup)
     {
         targetPosition = slot.transform.position;
-        s = slot;
-        p = powerup;
+        targetSlot = slot;
+        targetPowerup = powerup;
         iTween.MoveTo(gameObject, iTween.Hash("position", targetPosition, "time", lobTime, "easeType", iTween.EaseType.linear, "onComplete", "CleanUp"));
     }
 
@@ -34,7 +34,7 @@ public class RespawnBoosterEffect : MonoBehaviour
     {
         Debug.LogWarning("CleanUp");
         heart.GetComponent<ParticleSystem>().Play();
-        FieldAssistant.main.AddPowerup(s.x, s.y, p);
+        FieldAssistant.main.AddPowerup(targetSlot.x, targetSlot.y, targetPowerup);
         // The delay lets the heart particles play before the object is removed.
         Destroy(gameObject, 1f);
     }
