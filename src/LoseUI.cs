@@ -8,8 +8,8 @@ public class LoseUI : MonoBehaviour {
     public GameObject missionObject;
     public GameObject collectObject;
 
-	int MAX, score,AMOUNT, base_number;
-	float time_out, time_wait;
+	int MAX, score,firstStarScore, base_number;
+	float shownTime, time_wait;
 	Text scoreObject;
 	bool updateScore, isPlaying;
 
@@ -34,7 +34,7 @@ public class LoseUI : MonoBehaviour {
 		MAX = SessionAssistant.main.score;
 		score = MAX / 3;
 
-		AMOUNT = DataAssistant.main.levelProfile.firstStarScore;
+		firstStarScore = DataAssistant.main.levelProfile.firstStarScore;
 		
 		base_number = MAX / 50;
 		updateScore = false;
@@ -48,7 +48,7 @@ public class LoseUI : MonoBehaviour {
 			time_wait = 4.5f;
 		}
 		
-		time_out = Time.time;
+		shownTime = Time.time;
 		
 		switch (target) {
 		case FieldTarget.Web:
@@ -73,7 +73,7 @@ public class LoseUI : MonoBehaviour {
 		print ("isPlaying: " + isPlaying);
 		
 		if (!isPlaying) {
-			scoreObject.text = MAX + "/" + AMOUNT.ToString ();
+			scoreObject.text = MAX + "/" + firstStarScore.ToString ();
 		}
 	}
 
@@ -82,7 +82,7 @@ public class LoseUI : MonoBehaviour {
         MAX = SessionAssistant.main.score;
         score = MAX / 3;
         
-        AMOUNT = DataAssistant.main.levelProfile.firstStarScore;
+        firstStarScore = DataAssistant.main.levelProfile.firstStarScore;
 
         base_number = MAX / 50;
         updateScore = false;
@@ -96,18 +96,18 @@ public class LoseUI : MonoBehaviour {
             time_wait = 4.5f;
         }
 
-        time_out = Time.time;
+        shownTime = Time.time;
 
         if (!isPlaying)
         {
-            scoreObject.text = MAX + "/" + AMOUNT.ToString();
+            scoreObject.text = MAX + "/" + firstStarScore.ToString();
         }
     }
     void OnEnable(){
     }
 
 	void Update(){
-		if (isPlaying && time_out + time_wait < Time.time && !updateScore) {
+		if (isPlaying && shownTime + time_wait < Time.time && !updateScore) {
 
 			if(score < MAX){
 				score += base_number;
@@ -120,7 +120,7 @@ public class LoseUI : MonoBehaviour {
 				updateScore = true;
 			}
 			
-			scoreObject.text = score + "/" + AMOUNT.ToString ();
+			scoreObject.text = score + "/" + firstStarScore.ToString ();
 		}
 	}
 }
