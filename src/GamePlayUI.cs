@@ -60,10 +60,9 @@ public class GamePlayUI : MonoBehaviour {
 			GameObject go = boosters[i];
 			int type = int.Parse(go.name.Split('_')[1]);
 
-			BoosterObj tmp = new BoosterObj(type, 1);
 			// Contains is given a new BoosterObj with count 1, so it matches an owned booster only
 			// if BoosterObj equality ignores the count.
-			if (FieldData.main.boosters.Contains(tmp)) {
+			if (FieldData.main.boosters.Contains(new BoosterObj(type, 1))) {
 				numberBoosterObjects[i].SetActive(true);
 				int number = FieldData.main.boosters.Find(delegate(BoosterObj b){return b.id == type;}).number;
 				numberBoosterObjects[i].transform.Find("Text").GetComponent<Text>().text = number.ToString();
@@ -227,8 +226,7 @@ public class GamePlayUI : MonoBehaviour {
 	/// shows its name, text and sprite.
 	/// </summary>
 	public void OnClick_Booster(int type){
-		BoosterObj tmp = new BoosterObj(type, 1);
-		if(!FieldData.main.boosters.Contains(tmp))
+		if(!FieldData.main.boosters.Contains(new BoosterObj(type, 1)))
 		{
 			switch (type) {
 			case 4:
