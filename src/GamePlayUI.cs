@@ -85,9 +85,9 @@ public class GamePlayUI : MonoBehaviour {
 		}
 
 		// Add throws if Initialize runs twice, because these keys already exist.
-		boosterStrings.Add (2, "Use the Free Move to move an \n  item freely, even without a match!");
-		boosterStrings.Add (3, "Use the Magic Wand to select 8 \n connecting items to destroy them");
-		boosterStrings.Add (10, "Use the Broom to weep out an item \n from the game!");
+		boosterStrings.Add (ConstantObj.FreeMove, "Use the Free Move to move an \n  item freely, even without a match!");
+		boosterStrings.Add (ConstantObj.MagicWand, "Use the Magic Wand to select 8 \n connecting items to destroy them");
+		boosterStrings.Add (ConstantObj.MagicBroom, "Use the Broom to weep out an item \n from the game!");
 	}
 
 	void InitializeTarget(string strTarget){
@@ -272,7 +272,7 @@ public class GamePlayUI : MonoBehaviour {
 				data.Add("1", "Magic Wand");
 				// Each notify sprite is fixed by index: 0 is the wand, 1 free move and 2 the
 				// broom.
-				data.Add("2", boosterStrings[3]);
+				data.Add("2", boosterStrings[ConstantObj.MagicWand]);
 				data.Add("4", boosterSprites[0]);
 
 				this.notifyBooster.SetActive(data);
@@ -282,7 +282,7 @@ public class GamePlayUI : MonoBehaviour {
 				BoosterSupport.main.Active_FreeMove ();
 
 				data.Add("1", "Free Move");
-				data.Add("2", boosterStrings[2]);
+				data.Add("2", boosterStrings[ConstantObj.FreeMove]);
 				data.Add("4", boosterSprites[1]);
 
 				this.notifyBooster.SetActive(data);
@@ -294,7 +294,7 @@ public class GamePlayUI : MonoBehaviour {
 				BoosterSupport.main.Active_MagicBroom ();
 
 				data.Add("1", "Magic Broom");
-				data.Add("2", boosterStrings[10]);
+				data.Add("2", boosterStrings[ConstantObj.MagicBroom]);
 				data.Add("4", boosterSprites[2]);
 
 				this.notifyBooster.SetActive(data);
