@@ -91,17 +91,17 @@ public class ContainAssistant : MonoBehaviour {
 	/// prefab.
 	/// </summary>
 	public T GetItem<T>(string key) where T : Component {
-		return (T)Instantiate(content[key]).GetComponent<T>();
+		return Instantiate(content[key]).GetComponent<T>();
 	}
 
 	public GameObject GetItem(string key) {
-		return Instantiate(content[key]) as GameObject;
+		return Instantiate(content[key]);
 	}
 
 	public T GetItem<T>(string key, Vector3 position) where T : Component {
 		zObj=GetItem(key);
 		zObj.transform.position=position;
-		return (T)zObj.GetComponent<T>();
+		return zObj.GetComponent<T>();
 	}
 
 	public GameObject GetItem(string key, Vector3 position) {
