@@ -37,7 +37,7 @@ public class FieldData : MonoBehaviour
     {
         // Keeps the first instance. A duplicate destroys itself but still runs the rest of Awake,
         // including LoadData and SaveGameData.
-        if ((bool)main)
+        if (main)
         {
             DestroyImmediate(this.gameObject);
         }

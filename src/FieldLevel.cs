@@ -34,7 +34,7 @@ public class FieldLevel : MonoBehaviour
 
     private void Awake()
     {
-        if ((bool)main)
+        if (main)
         {
             DestroyImmediate(this.gameObject);
         }
