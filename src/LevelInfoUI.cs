@@ -25,7 +25,7 @@ public class LevelInfoUI : MonoBehaviour {
     private List<int> m_hardLevelList = new List<int>{17, 19, 34, 43, 44, 65, 68, 73, 81, 92, 97, 100, 109, 116, 121, 129, 135, 146, 148, 159, 162, 163, 212, 226, 242};
 	private List<int> m_supperhardLevelList = new List<int>{31, 38, 41, 60, 75, 78, 88, 90, 101, 104, 105, 110, 115, 120, 125, 127, 136, 139, 157, 225 , 238};
 
-	private bool check = false;
+	private bool batTutorial = false;
 	private int lv;
 	// Use this for initialization
 	void OnEnable(){
@@ -96,16 +96,16 @@ public class LevelInfoUI : MonoBehaviour {
 		target.GetComponent<Image>().sprite = targetSprites[intTarget];
 
 		// Turn On Lock Boster
-		check = false;
+		batTutorial = false;
 		// On tutorial level 10, when the bat booster is owned, it is pre-selected even if boosters
 		// are locked, and the method returns early, so the later selections and the start sound
 		// are skipped.
-		bool Cond1 = FieldData.main.isTutorial ();
-        bool Cond2 = DataAssistant.main.levelProfile.level == 10 ? true : false;
-		bool Cond3 = FieldData.main.getBooster (ConstantObj.MagicBat) != -1 ? true : false;
-		check = Cond1 && Cond2 && Cond3;
+		bool isTutorialLevel = FieldData.main.isTutorial ();
+        bool isLevelTen = DataAssistant.main.levelProfile.level == 10 ? true : false;
+		bool ownsBat = FieldData.main.getBooster (ConstantObj.MagicBat) != -1 ? true : false;
+		batTutorial = isTutorialLevel && isLevelTen && ownsBat;
 		
-		if (check) {
+		if (batTutorial) {
 			this.addObjects[2].SetActive(false);
 			this.numberObjects[2].SetActive(true);
 			this.boosterMasks[2].SetActive (false);
@@ -172,7 +172,7 @@ public class LevelInfoUI : MonoBehaviour {
 	public void OnClick_Booster(GameObject obj){
 		// A locked level still lets through the N_6 slot while the level 10 tutorial condition
 		// holds.
-		if (DataAssistant.main.levelProfile.addBooster || (check && obj.name == "N_6")) {
+		if (DataAssistant.main.levelProfile.addBooster || (batTutorial && obj.name == "N_6")) {
 			UIServer.main.OnClick_Booster(obj);
 			return;
 		}
@@ -188,24 +188,24 @@ public class LevelInfoUI : MonoBehaviour {
 	public void UpdateInfo(Notification receivedData){
 		// The notification must carry the booster id as a boxed int under key "0", or the cast
 		// throws.
-		int a = (int)receivedData.data ["0"];
+		int boosterId = (int)receivedData.data ["0"];
 		if (DataAssistant.main.levelProfile.addBooster)
         {
-			if(a == 1){
+			if(boosterId == 1){
 				addObjects[0].SetActive(false);
 				numberObjects[0].SetActive(true);
 				numberObjects[0].GetComponent<NumberUI>().Show();
 				DataAssistant.main.boosters[1] = true;
 			}
 			
-			if(a == 5){
+			if(boosterId == 5){
 				addObjects[1].SetActive(false);
 				numberObjects[1].SetActive(true);
 				numberObjects[1].GetComponent<NumberUI>().Show();
 				DataAssistant.main.boosters[5] = true;
 			}
 
-			if(a == 6){
+			if(boosterId == 6){
 				addObjects[2].SetActive(false);
 				numberObjects[2].SetActive(true);
 				numberObjects[2].GetComponent<NumberUI>().Show();
