@@ -64,9 +64,9 @@ public class DataAssistant : MonoBehaviour {
 	public void Initialize()
 	{
 		boosters.Clear();
-		boosters.Add (1, false);
-		boosters.Add (5, false);
-		boosters.Add (6, false);
+		boosters.Add (ConstantObj.MagicBook, false);
+		boosters.Add (ConstantObj.MagicCombo, false);
+		boosters.Add (ConstantObj.MagicBat, false);
 	}
 
 	// Update is called once per frame

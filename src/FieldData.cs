@@ -146,7 +146,7 @@ public class FieldData : MonoBehaviour
             boosters.Add(booster);
         }
 
-        if(booster.id == 1 || booster.id == 5 || booster.id == 6)
+        if(booster.id == ConstantObj.MagicBook || booster.id == ConstantObj.MagicCombo || booster.id == ConstantObj.MagicBat)
         {
             Hashtable arg = new Hashtable();
             arg.Add("0", booster.id);

@@ -110,7 +110,7 @@ public class LevelInfoUI : MonoBehaviour {
 			this.numberObjects[2].SetActive(true);
 			this.boosterMasks[2].SetActive (false);
 			this.numberObjects[2].GetComponent<NumberUI>().Show();
-			DataAssistant.main.boosters[6] = true;
+			DataAssistant.main.boosters[ConstantObj.MagicBat] = true;
 			return;
 		}
 
@@ -121,21 +121,21 @@ public class LevelInfoUI : MonoBehaviour {
 				addObjects[0].SetActive(false);
 				numberObjects[0].SetActive(true);
 				numberObjects[0].GetComponent<NumberUI>().Show();
-				DataAssistant.main.boosters[1] = true;
+				DataAssistant.main.boosters[ConstantObj.MagicBook] = true;
 			}
 
 			if(FieldData.main.boosters.Contains(new BoosterObj(ConstantObj.MagicCombo, 1)) && PlayerPrefs.GetInt("N5", 0) == 1){
 				addObjects[1].SetActive(false);
 				numberObjects[1].SetActive(true);
 				numberObjects[1].GetComponent<NumberUI>().Show();
-				DataAssistant.main.boosters[5] = true;
+				DataAssistant.main.boosters[ConstantObj.MagicCombo] = true;
 			}
 
 			if(FieldData.main.boosters.Contains(new BoosterObj(ConstantObj.MagicBat, 1)) && PlayerPrefs.GetInt("N6", 0) == 1){
 				addObjects[2].SetActive(false);
 				numberObjects[2].SetActive(true);
 				numberObjects[2].GetComponent<NumberUI>().Show();
-				DataAssistant.main.boosters[6] = true;
+				DataAssistant.main.boosters[ConstantObj.MagicBat] = true;
 			}
 		}
 
@@ -191,25 +191,25 @@ public class LevelInfoUI : MonoBehaviour {
 		int boosterId = (int)receivedData.data ["0"];
 		if (DataAssistant.main.levelProfile.addBooster)
         {
-			if(boosterId == 1){
+			if(boosterId == ConstantObj.MagicBook){
 				addObjects[0].SetActive(false);
 				numberObjects[0].SetActive(true);
 				numberObjects[0].GetComponent<NumberUI>().Show();
-				DataAssistant.main.boosters[1] = true;
+				DataAssistant.main.boosters[ConstantObj.MagicBook] = true;
 			}
 			
-			if(boosterId == 5){
+			if(boosterId == ConstantObj.MagicCombo){
 				addObjects[1].SetActive(false);
 				numberObjects[1].SetActive(true);
 				numberObjects[1].GetComponent<NumberUI>().Show();
-				DataAssistant.main.boosters[5] = true;
+				DataAssistant.main.boosters[ConstantObj.MagicCombo] = true;
 			}
 
-			if(boosterId == 6){
+			if(boosterId == ConstantObj.MagicBat){
 				addObjects[2].SetActive(false);
 				numberObjects[2].SetActive(true);
 				numberObjects[2].GetComponent<NumberUI>().Show();
-				DataAssistant.main.boosters[6] = true;
+				DataAssistant.main.boosters[ConstantObj.MagicBat] = true;
 			}
 		}
 	}
