@@ -67,7 +67,7 @@ public class LevelButtonMap : MonoBehaviour, IMapProgressManager
 		Debug.Log(string.Format("Level {0} reached.", e.Number));
 
         // Level 255 only shows the coming-soon banner and sets no level profile.
-        if (e.Number == 255) {
+        if (e.Number == LIMIT_LEVEL) {
             StartCoroutine(ShowComingSoon());
             return;
         }
