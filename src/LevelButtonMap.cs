@@ -165,8 +165,7 @@ public class LevelButtonMap : MonoBehaviour, IMapProgressManager
                 LevelsMap.GoToLevel(DataAssistant.main.levelProfile.level);
             } else {
                 LevelsMap._instance.Reset();
-                int _level = 1;
-                UIServer.main.ShowLevelPopup(_level);
+                UIServer.main.ShowLevelPopup(1);
                 reachMapFlag = false;
             }
         } else if (worldMapFlag) {
