@@ -53,7 +53,7 @@ public class LoadingScene : MonoBehaviour
 
     IEnumerator WaitForLoading() {
         // Starts one async load; the coroutine ends on the next frame and keeps no handle.
-        AsyncOperation AO = SceneManager.LoadSceneAsync(CURRENT_SCENE);
+        SceneManager.LoadSceneAsync(CURRENT_SCENE);
         yield return null;
     }
 }
