@@ -82,15 +82,15 @@ public class DataAssistant : MonoBehaviour {
 		StartCoroutine(LoadFiles("Map/M_" + world.ToString(),"Level/L_" + world.ToString()));
 	}
 
-	IEnumerator LoadFiles(string path1,string path2)
+	IEnumerator LoadFiles(string mapPath,string infoPath)
 	{
-		TextAsset[] textAssets = Resources.LoadAll<TextAsset> (path1);
-		List<TextAsset> textAssetList1 = new List<TextAsset> (textAssets);
+		TextAsset[] textAssets = Resources.LoadAll<TextAsset> (mapPath);
+		List<TextAsset> mapAssetList = new List<TextAsset> (textAssets);
 		// Sorting is numeric so "10" follows "9". Every asset name must parse as an int or
 		// int.Parse throws.
-		textAssetList1 = textAssetList1.OrderBy (asset => int.Parse (asset.name)).ToList ();
-		for (int i = 0; i < textAssetList1.Count; i++) {
-			string jsonString = textAssetList1 [i].text;
+		mapAssetList = mapAssetList.OrderBy (asset => int.Parse (asset.name)).ToList ();
+		for (int i = 0; i < mapAssetList.Count; i++) {
+			string jsonString = mapAssetList [i].text;
 			OnePF.JSON js = new OnePF.JSON ();
 			js.serialized = jsonString;
 			LevelProfile lv = (LevelProfile)js.ToJSON ("Map");
@@ -106,7 +106,7 @@ public class DataAssistant : MonoBehaviour {
 			yield break;
 		}
 
-		TextAsset[] infoAssets = Resources.LoadAll<TextAsset> (path2);
+		TextAsset[] infoAssets = Resources.LoadAll<TextAsset> (infoPath);
 		List<TextAsset> infoAssetList = new List<TextAsset>(infoAssets);
 		infoAssetList = infoAssetList.OrderBy(asset=>int.Parse(asset.name)).ToList ();
 		for(int i = 0; i < infoAssetList.Count; i++) {
