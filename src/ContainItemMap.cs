@@ -25,8 +25,8 @@ public class ContainItemMap : MonoBehaviour
         content.Clear();
         // Add throws on a duplicate name, so all prefabs here, including the five below, need
         // distinct names.
-        foreach (var key in items)
-            content.Add(key.name, key);
+        foreach (var prefab in items)
+            content.Add(prefab.name, prefab);
 
         content.Add(chipSimplePref.name, chipSimplePref);
         content.Add(bookBombPref.name, bookBombPref);
