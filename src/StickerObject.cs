@@ -8,10 +8,10 @@ public class StickerObject : MonoBehaviour {
 	private float forwardSpeed = -0.1f;        // Forward speed.
 	private float circleSize = 4f;            // Size of circle.
 	/// <summary>
-	/// Despite its name, this shrinks the radius by 0.5 per second. For example, SetSpiral(8) gives
+	/// This shrinks the radius by 0.5 per second. For example, SetSpiral(8) gives
 	/// a radius of 4, and motion stops after 8 s.
 	/// </summary>
-	private float circleGrowSpeed = .5f;      // Amount to shrink per second.
+	private float circleShrinkSpeed = .5f;      // Amount to shrink per second.
 
 	void Awake(){
 		xPos = circleSize;
@@ -29,7 +29,7 @@ public class StickerObject : MonoBehaviour {
 		zPos += forwardSpeed * Time.deltaTime;
 		
 		// Shrink circle
-		circleSize -= circleGrowSpeed * Time.deltaTime;
+		circleSize -= circleShrinkSpeed * Time.deltaTime;
 
 		transform.position = new Vector3( xPos, yPos, zPos );
 	}
