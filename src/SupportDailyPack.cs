@@ -8,7 +8,7 @@ public class SupportDailyPack : MonoBehaviour {
 	public const float MAX_TIME_GIFT = 1440f; //convert the daily gift timer reset from 1 days to 1.440 minutes
 	
 	public static SupportDailyPack main = null;
-	public static bool flag = new bool ();
+	public static bool dailyPopupShown = false;
 	public const int PRIZE = 300;
 
 	public string canRewardDaily = "no";
@@ -98,9 +98,9 @@ public class SupportDailyPack : MonoBehaviour {
 			}
 			// The static flag keeps the gift popup to one showing per run of the app, even when
 			// LoadData runs again on a new instance.
-			if (canSubGift == "yes" && !flag) {
+			if (canSubGift == "yes" && !dailyPopupShown) {
 				UIServer.main.ShowPage ("DailyPopup");
-				flag = true;
+				dailyPopupShown = true;
 			}
 		}
 	}

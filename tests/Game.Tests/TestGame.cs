@@ -25,7 +25,7 @@ static class TestGame
 	{
 		LevelButtonMap.reachMapFlag = false;
 		LevelButtonMap.newFlag = false;
-		SupportDailyPack.flag = false;
+		SupportDailyPack.dailyPopupShown = false;
 		FB_Controller.isGSPLoggedIn = false;
 		Commands.Start(data, "Main", assets);
 	}
