@@ -38,7 +38,7 @@ public class IAPHardPopup : MonoBehaviour
 	void Update(){
 	}
 
-	IEnumerator YSession()
+	IEnumerator HardOfferSession()
     {
 		// The placeholder shows "01:59:59" until the first tick, even though the countdown is one
 		// hour.
@@ -82,7 +82,7 @@ public class IAPHardPopup : MonoBehaviour
     public void quitPressed()
     {
 		isPause = true;
-		StopCoroutine("YSession");
+		StopCoroutine("HardOfferSession");
 		// Stores the seconds already used (3600 minus the time left) with a timestamp, so the
 		// countdown survives a pause or restart.
 		TimeDifference = 3600 - TimeLeft;
@@ -103,7 +103,7 @@ public class IAPHardPopup : MonoBehaviour
 		// reads as 0.
 		TimeLeft = 3600 - timeToAdd;
 		if (gameObject.activeInHierarchy) {
-			StartCoroutine("YSession");
+			StartCoroutine("HardOfferSession");
 		}
     }
 
@@ -189,7 +189,7 @@ public class IAPHardPopup : MonoBehaviour
 
 			isPause = false;
 			TimeLeft = 3600 - timeToAdd;
-			StartCoroutine("YSession");
+			StartCoroutine("HardOfferSession");
 		}
     }
 	

@@ -57,10 +57,10 @@ public class IAPMasterPopup : MonoBehaviour
 		isPause = false;
 		CalculateTimeDifference();
 		TimeLeft = 3600 - timeToAdd;
-		StartCoroutine("XSession");
+		StartCoroutine("MasterOfferSession");
 	}
 	
-	IEnumerator XSession()
+	IEnumerator MasterOfferSession()
 	{
 		timeText.text = "01:59:59";
 		if(isPause){
@@ -182,7 +182,7 @@ public class IAPMasterPopup : MonoBehaviour
 			
 			isPause = false;
 			TimeLeft = 3600 - timeToAdd;
-			StartCoroutine("XSession");
+			StartCoroutine("MasterOfferSession");
 		}
 	}
 	
@@ -223,7 +223,7 @@ public class IAPMasterPopup : MonoBehaviour
 	public void quitPressed()
 	{
 		isPause = true;
-		StopCoroutine("XSession");
+		StopCoroutine("MasterOfferSession");
 		// If the coroutine never ran, TimeLeft is 0 and this saves 3600, which makes the next load
 		// expire at once.
 		TimeDifference = 3600 - TimeLeft;

@@ -60,7 +60,7 @@ public class IAPSPecialOnePopup : MonoBehaviour
 
     }
 
-    IEnumerator XSession()
+    IEnumerator SpecialOfferSession()
     {
         timeText.text = "01:59:59";
         if (isPause)
@@ -115,7 +115,7 @@ public class IAPSPecialOnePopup : MonoBehaviour
     public void quitPressed()
     {
         isPause = true;
-        StopCoroutine("XSession");
+        StopCoroutine("SpecialOfferSession");
         // Stores elapsed seconds, not remaining ones. The next load adds the wall-clock gap to
         // this. For example, 1500 s left saves 2100.
         TimeDifference = 3600 - TimeLeft;
@@ -137,9 +137,9 @@ public class IAPSPecialOnePopup : MonoBehaviour
         // Remaining time is the hour minus the time already used. For example, 2100 s used leaves
         // 1500 s.
         TimeLeft = 3600 - timeToAdd;
-        // Started by name so that StopCoroutine("XSession") can stop it, since the string form
+        // Started by name so that StopCoroutine("SpecialOfferSession") can stop it, since the string form
         // only stops coroutines started by string.
-        StartCoroutine("XSession");
+        StartCoroutine("SpecialOfferSession");
     }
 
     private void CalculateTimeDifference()
@@ -291,7 +291,7 @@ public class IAPSPecialOnePopup : MonoBehaviour
             CalculateTimeDifference();
             isPause = false;
             TimeLeft = 3600 - timeToAdd;
-            StartCoroutine("XSession");
+            StartCoroutine("SpecialOfferSession");
 
         }
 
