@@ -76,18 +76,18 @@ public class NotifyUI : MonoBehaviour {
 		
 		
 	}
-	public void SetActive(bool a) {
+	public void SetActive(bool active) {
 
 
 
 		
-		if (gameObject.activeSelf == a) {
+		if (gameObject.activeSelf == active) {
 			return;
 		}
 		
 		currentClip = string.Empty;
 		
-		if(!a) {
+		if(!active) {
 
 			
 			if(hide != string.Empty) {
@@ -104,7 +104,7 @@ public class NotifyUI : MonoBehaviour {
 			
 		}
 		
-		if(a) {
+		if(active) {
 			
 			gameObject.SetActive(true);
 			AudioAssistant.Shot ("open_popup");

@@ -43,16 +43,16 @@ public class ShowPurchase : MonoBehaviour {
 		id_ = id;
 	}
 
-	public void SetActive(bool a) {
+	public void SetActive(bool active) {
 		
 		
-		if (gameObject.activeSelf == a) {
+		if (gameObject.activeSelf == active) {
 			return;
 		}
 		
 		currentClip = string.Empty;
 		
-		if(!a) {
+		if(!active) {
 			
 			if(hide != string.Empty) {
 				currentClip = hide;
@@ -63,7 +63,7 @@ public class ShowPurchase : MonoBehaviour {
 			
 		}
 		
-		if(a) {
+		if(active) {
 			
 			gameObject.SetActive(true);
 
