@@ -1390,10 +1390,10 @@ public class UIServer : MonoBehaviour
     public void Close_OnClickBuyExtra()
     {
         Debug.Log("user_type:" + ClassifyAssistant.main.user_type + ":" + FieldData.Number_Flag);
-        int tempNumber = ClassifyAssistant.main.LoseTimesToWatchVideo;
+        int loseTimesToWatchVideo = ClassifyAssistant.main.LoseTimesToWatchVideo;
         // The video offer shows only when the lose count has reached the classify threshold, video
         // is enabled (LOSE_VIDEO != 0), and the video limit is not yet used up.
-        if (FieldData.Number_Flag >= tempNumber && ClassifyAssistant.main.LOSE_VIDEO != 0 && ClassifyAssistant.main.LOSE_VIDEO > FieldData.Limit_Flag)
+        if (FieldData.Number_Flag >= loseTimesToWatchVideo && ClassifyAssistant.main.LOSE_VIDEO != 0 && ClassifyAssistant.main.LOSE_VIDEO > FieldData.Limit_Flag)
         {
             // A second cancel in the same instance skips the video and closes the offer.
             if (isVideoShow)
@@ -1455,8 +1455,8 @@ public class UIServer : MonoBehaviour
         // The booster id is the part after the first '_' in the button name, e.g. "Booster_3"
         // gives 3. A name with no '_' throws IndexOutOfRange, and a non-number throws
         // FormatException.
-        int tempNumber = int.Parse(obj.name.Split(new char[] {'_'})[1]);
-        BoosterObj tempBooster = new BoosterObj(tempNumber, 1);
+        int boosterId = int.Parse(obj.name.Split(new char[] {'_'})[1]);
+        BoosterObj tempBooster = new BoosterObj(boosterId, 1);
         // Contains relies on BoosterObj equality; whether the count of 1 takes part is decided in
         // BoosterObj.
         if (FieldData.main.boosters.Contains(tempBooster))
@@ -1464,14 +1464,13 @@ public class UIServer : MonoBehaviour
             obj.transform.GetComponent<NumberUI>().Show();
             // Toggles the booster's selection for the next level and stores it as "N"+id with 1 or
             // 0.
-            DataAssistant.main.boosters[tempNumber] = !DataAssistant.main.boosters[tempNumber];
-            int temp = DataAssistant.main.boosters[tempNumber] ? 1 : 0;
-            PlayerPrefs.SetInt("N" + tempNumber, temp);
+            DataAssistant.main.boosters[boosterId] = !DataAssistant.main.boosters[boosterId];
+            PlayerPrefs.SetInt("N" + boosterId, DataAssistant.main.boosters[boosterId] ? 1 : 0);
         }
         else
         {
             AudioAssistant.Shot("open_popup");
-            ShowUniquePage(shopNames[tempNumber]);
+            ShowUniquePage(shopNames[boosterId]);
         }
     }
     
