@@ -15,13 +15,13 @@ public class ShowPurchase : MonoBehaviour {
 
 	private Dictionary<int,string> messages = new Dictionary<int, string>{
 
-		{3 , "updateWand"	  },
-		{10, "updateBroom"	  },
-		{2 , "updateFreeMove" },
-		{4 , "updateWizard"	  },
-		{1 , "updateBook"	  },
-		{5 , "updateCombo"	  },
-		{6 , "updateBat"	  },
+		{ConstantObj.MagicWand, "updateWand"	  },
+		{ConstantObj.MagicBroom, "updateBroom"	  },
+		{ConstantObj.FreeMove, "updateFreeMove" },
+		{ConstantObj.MagicWizard, "updateWizard"	  },
+		{ConstantObj.MagicBook, "updateBook"	  },
+		{ConstantObj.MagicCombo, "updateCombo"	  },
+		{ConstantObj.MagicBat, "updateBat"	  },
 
 	};
 

@@ -35,13 +35,13 @@ public class UIControl : MonoBehaviour
 
 	//MessageDatabase part
 	private readonly Dictionary<int,string> messages = new Dictionary<int,string>{
-        {3,"updateWand"},
-        {10,"updateBroom"},
-        {2,"updateFreeMove"},
-        {4,"updateWizard"},
-        {1,"updateBook"},
-        {5,"updateCombo"},
-        {6,"updateBat"},
+        {ConstantObj.MagicWand,"updateWand"},
+        {ConstantObj.MagicBroom,"updateBroom"},
+        {ConstantObj.FreeMove,"updateFreeMove"},
+        {ConstantObj.MagicWizard,"updateWizard"},
+        {ConstantObj.MagicBook,"updateBook"},
+        {ConstantObj.MagicCombo,"updateCombo"},
+        {ConstantObj.MagicBat,"updateBat"},
     };
 
     Dictionary<string, GameObject> shopObjectDictionary = new Dictionary<string, GameObject>();
@@ -168,7 +168,7 @@ public class UIControl : MonoBehaviour
 
 
                 // For types 1, 5 and 6 this flag is set under keys "N1", "N5" and "N6".
-                if (type == 1 || type == 5 || type == 6)
+                if (type == ConstantObj.MagicBook || type == ConstantObj.MagicCombo || type == ConstantObj.MagicBat)
                 {
                     PlayerPrefs.SetInt("N" + type.ToString(), 1);
                 }
@@ -176,18 +176,18 @@ public class UIControl : MonoBehaviour
 				Hashtable hash = new Hashtable ();
 				hash.Add ("1", number);
 				NotificationCenter.DefaultCenter.PostNotification (new Notification (this, messages [type], hash));
-			} else if (type == 11) {
+			} else if (type == ConstantObj.ExtraMove) {
 
                 if (LoadingScene.CURRENT_SCENE == "Game")
                 {
-                    SessionAssistant.main.AddExtraMoves(new BoosterObj(11, item.number));
+                    SessionAssistant.main.AddExtraMoves(new BoosterObj(ConstantObj.ExtraMove, item.number));
                 }
-			} else if (type == 7) {
+			} else if (type == ConstantObj.Hourglass) {
 
 
                 if (LoadingScene.CURRENT_SCENE == "Game")
                 {
-                    SessionAssistant.main.AddExtraTime(new BoosterObj(7, item.number));
+                    SessionAssistant.main.AddExtraTime(new BoosterObj(ConstantObj.Hourglass, item.number));
                 }
 			} else if (type == ConstantObj.Live) {
 

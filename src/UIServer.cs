@@ -28,13 +28,13 @@ public class UIServer : MonoBehaviour
     /// </summary>
     private Dictionary<int, string> shopNames = new Dictionary<int, string>()
     {
-        {1, "MagicBookPopup" },
-        {5, "MagicComboPopup" },
-        {6, "MagicBatPopup" },
-        {2, "MagicFreeMovePopup" },
-        {4, "MagicWizardPopup" },
-        {3, "MagicWandPopup" },
-        {7, "HourglassPopup" }
+        {ConstantObj.MagicBook, "MagicBookPopup" },
+        {ConstantObj.MagicCombo, "MagicComboPopup" },
+        {ConstantObj.MagicBat, "MagicBatPopup" },
+        {ConstantObj.FreeMove, "MagicFreeMovePopup" },
+        {ConstantObj.MagicWizard, "MagicWizardPopup" },
+        {ConstantObj.MagicWand, "MagicWandPopup" },
+        {ConstantObj.Hourglass, "HourglassPopup" }
     };
 
     /// <summary>
@@ -1479,7 +1479,7 @@ public class UIServer : MonoBehaviour
         // The button suffix is the number of extra moves asked for. Booster id 11 holds extra
         // moves, and the owned count must be at least that, otherwise the buy popup opens.
         int tempExtra = int.Parse(obj.name.Split(new char[] { '_' })[1]);
-        BoosterObj tempBooster = new BoosterObj(11, tempExtra);
+        BoosterObj tempBooster = new BoosterObj(ConstantObj.ExtraMove, tempExtra);
         if (FieldData.main.boosters.Contains(tempBooster))
         {
             if (tempExtra <= FieldData.main.boosters.Find(x => x.id == tempBooster.id).number)
@@ -1503,7 +1503,7 @@ public class UIServer : MonoBehaviour
         int tempExtra = int.Parse(obj.name.Split(new char[] { '_' })[1]);
         // Booster id 7 holds extra time. Same rule as moves, and a shortfall opens the hourglass
         // shop.
-        BoosterObj tempBooster = new BoosterObj(7, tempExtra);
+        BoosterObj tempBooster = new BoosterObj(ConstantObj.Hourglass, tempExtra);
         Debug.Log(FieldData.main.boosters.Contains(tempBooster) + " : Contain");
         if (FieldData.main.boosters.Contains(tempBooster))
         {
