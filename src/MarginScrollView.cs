@@ -2,11 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class MarginScrollView : MonoBehaviour {
-	public MarginScrollView()
-	{
-		
-	}
-	
 	private void OnEnable()
 	{
 		this.Margin();
