@@ -24,7 +24,7 @@ public class FreeCoinUI : MonoBehaviour
     public void OnClick_Watch()
     {
         // Blocks the wheel page until FreeCoinLuckyUtils has finished loading its timer.
-        if ((bool)FreeCoinLuckyUtils.main && FreeCoinLuckyUtils.main.unable)
+        if (FreeCoinLuckyUtils.main && FreeCoinLuckyUtils.main.unable)
         {
             return;
         }
