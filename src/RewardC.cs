@@ -55,9 +55,9 @@ public class RewardC : MonoBehaviour
 	}
 
 
-    public void SetActive(bool a)
+    public void SetActive(bool active)
     {
-		if (!a) {
+		if (!active) {
 			// Icons still to be revealed stay hidden.
 			StopAllCoroutines();
 			for (int i = 0; i < boosterObjects.Length; i++) {
@@ -66,12 +66,12 @@ public class RewardC : MonoBehaviour
 		} 
 
         // The booster icons are hidden first, even when the popup is already closed.
-        if (gameObject.activeSelf == a)
+        if (gameObject.activeSelf == active)
         {
             return;
         }
         currentClip = string.Empty;
-        if (!a)
+        if (!active)
         {
             if (hide != string.Empty)
             {
@@ -85,7 +85,7 @@ public class RewardC : MonoBehaviour
             }
         }
 
-        if (a)
+        if (active)
         {
             gameObject.SetActive(true);
             AudioAssistant.Shot("junior_success");

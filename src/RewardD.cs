@@ -9,15 +9,15 @@ public class RewardD : MonoBehaviour
     /// <summary>
     /// Same show and hide flow as RewardC.SetActive, without the booster icons.
     /// </summary>
-    public void SetActive(bool a)
+    public void SetActive(bool active)
     {
 
-        if (gameObject.activeSelf == a)
+        if (gameObject.activeSelf == active)
         {
             return;
         }
         currentClip = string.Empty;
-        if (!a)
+        if (!active)
         {
             if (hide != string.Empty)
             {
@@ -31,7 +31,7 @@ public class RewardD : MonoBehaviour
             }
         }
 
-        if (a)
+        if (active)
         {
             gameObject.SetActive(true);
             AudioAssistant.Shot("junior_success");

@@ -59,16 +59,16 @@ public class ShowReward : MonoBehaviour {
 		
 	}
 
-	public void SetActive(bool a) {
+	public void SetActive(bool active) {
 		
 		
-		if (gameObject.activeSelf == a) {
+		if (gameObject.activeSelf == active) {
 			return;
 		}
 		
 		currentClip = string.Empty;
 		
-		if(!a) {
+		if(!active) {
 			
 			if(hide != string.Empty) {
 				currentClip = hide;
@@ -79,7 +79,7 @@ public class ShowReward : MonoBehaviour {
 			
 		}
 		
-		if(a) {
+		if(active) {
 			
 			gameObject.SetActive(true);
 			

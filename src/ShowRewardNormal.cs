@@ -47,18 +47,18 @@ public class ShowRewardNormal : MonoBehaviour
         }
     }
 
-    public void SetActive(bool a)
+    public void SetActive(bool active)
     {
         Debug.Log("SetActive1");
 
         // Asking for the state it already has does nothing, so a running clip is not restarted.
-        if (gameObject.activeSelf == a)
+        if (gameObject.activeSelf == active)
             return;
 
         Debug.Log("SetActive!");
         currentClip = String.Empty;
 
-        if (!a)
+        if (!active)
         {
                 Debug.Log("SetActive2");
             if (hide != String.Empty)
@@ -73,7 +73,7 @@ public class ShowRewardNormal : MonoBehaviour
             }
         }
 
-        if (a)
+        if (active)
         {
             gameObject.SetActive(true);
             if (show != String.Empty)
