@@ -150,14 +150,14 @@ public class ShowReward : MonoBehaviour {
 
 	}
 	
-	public void SetActiveAlongTime(int ID,int index,int numberstr) {
+	public void SetActiveAlongTime(int ID,int index,int number) {
 		
 		
 		SetActive(true);
-		SetSprite(index, numberstr.ToString());
+		SetSprite(index, number.ToString());
 		
 		id_ = ID;
-		number_ = numberstr;
+		number_ = number;
 		indexSprite_ = index;
 		
 	}
