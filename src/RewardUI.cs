@@ -29,23 +29,23 @@ public class RewardUI : MonoBehaviour
         ShowUIReward(booster.id,booster.number);    		
     }
 
-    public void RewardBoosters(BoosterObj[] indexes,int type_reward){         
-        for (int i = 0; i < indexes.Length; i++) {             
-             FieldData.main.AddBooster (indexes[i]);  
+    public void RewardBoosters(BoosterObj[] boosters,int type_reward){         
+        for (int i = 0; i < boosters.Length; i++) {             
+             FieldData.main.AddBooster (boosters[i]);  
             Hashtable hash_ = new Hashtable ();
             // Looked up after AddBooster, so the posted number is the new total; a booster missing
             // from the list would make Find return null and throw.
-            int number = FieldData.main.boosters.Find (b => b.id == indexes[i].id).number;
+            int number = FieldData.main.boosters.Find (b => b.id == boosters[i].id).number;
             hash_.Add ("1", number);
-            if (messages.ContainsKey(indexes[i].id)) {
-                NotificationCenter.DefaultCenter.PostNotification (new Notification (this, messages[indexes[i].id], hash_));
+            if (messages.ContainsKey(boosters[i].id)) {
+                NotificationCenter.DefaultCenter.PostNotification (new Notification (this, messages[boosters[i].id], hash_));
             }
         }   
-            ShowUIRewardMultiBooster(indexes,type_reward);    
+            ShowUIRewardMultiBooster(boosters,type_reward);    
     }
 
-	private void ShowUIRewardMultiBooster(BoosterObj[] indexes,int type_reward){
-		object_reward.SetActive(indexes,type_reward);
+	private void ShowUIRewardMultiBooster(BoosterObj[] boosters,int type_reward){
+		object_reward.SetActive(boosters,type_reward);
 	}
 
 	private void ShowUIReward(int index, int number) {
