@@ -187,9 +187,9 @@ public class DailyGiftUtil : MonoBehaviour
         NotificationCenter.DefaultCenter.PostNotification(new Notification(this, "ChangeCoinValue"));
     }
 
-    private void RewardBooster(int rnd)
+    private void RewardBooster(int boosterId)
     {
-		FieldData.main.AddBooster(new BoosterObj(rnd,1));
+		FieldData.main.AddBooster(new BoosterObj(boosterId,1));
 		FieldData.main.SaveGameData();
     }
 
