@@ -136,15 +136,15 @@ public class DiscScript : MonoBehaviour
     public void StopWheel()
     {
         velocity = 0;
-        int rnd = 0;
+        int slot = 0;
         // Converts the cell index to a reward slot. With 8 cells, Index 3 gives 8-4 = 4, and Index
         // 7 gives 0.
         int index = (Index + 1) % cellCount;
         if (index != 0)
-            rnd = cellCount - index;
+            slot = cellCount - index;
         Debug.LogWarning(Index + ": position");
         isPlaying = false;
-        SendMessage("Reward",rnd);
+        SendMessage("Reward",slot);
     }
 
     public void CloseWheel()
