@@ -23,7 +23,7 @@ public class DiscScript : MonoBehaviour
 	private Vector3 zVector = Vector3.zero;
 	public int cellCount = 8;
 	private Quaternion lastRotation;
-	private GameObject cellScript;
+	private GameObject targetCell;
 	private List<GameObject> cells;
 	public GameObject ticker;
 	public GameObject parentObject;
@@ -37,12 +37,12 @@ public class DiscScript : MonoBehaviour
 		
 		for(int i = 0; i < cellCount; i++)
 		{
-			GameObject lbl = new GameObject(i.ToString());
-            lbl.transform.parent = parentObject.transform;
+			GameObject cell = new GameObject(i.ToString());
+            cell.transform.parent = parentObject.transform;
             // Cells sit at 360*i/cellCount degrees using integer division. With 8 cells that is 0,
             // 45, …, 315.
-            lbl.transform.eulerAngles = new Vector3(0, 0, 360 * i / cellCount);
-			cells.Add(lbl);
+            cell.transform.eulerAngles = new Vector3(0, 0, 360 * i / cellCount);
+			cells.Add(cell);
 		}
 	}
 	
@@ -60,7 +60,7 @@ public class DiscScript : MonoBehaviour
 		}
 		
 		eulerAngle.z = 0;
-		if (cellScript && this.transform.eulerAngles != cellScript.transform.eulerAngles && velocity > 0) 
+		if (targetCell && this.transform.eulerAngles != targetCell.transform.eulerAngles && velocity > 0) 
 		{
             if (!rot)
                 rot = true;
@@ -75,10 +75,10 @@ public class DiscScript : MonoBehaviour
 			// Snaps to the cell angle once the remaining gap, taken the short way round so a step
 			// past 0 that wraps near 360 still counts, is smaller than one frame's step, so the
 			// inequality above fails and the tick branch runs.
-			if (Mathf.Abs((transform.eulerAngles.z - cellScript.transform.eulerAngles.z + 540f) % 360f - 180f) < velocity*Time.deltaTime)
+			if (Mathf.Abs((transform.eulerAngles.z - targetCell.transform.eulerAngles.z + 540f) % 360f - 180f) < velocity*Time.deltaTime)
 			{
 				zVector = transform.eulerAngles;
-				zVector.z = cellScript.transform.eulerAngles.z;
+				zVector.z = targetCell.transform.eulerAngles.z;
 				transform.eulerAngles = zVector;
 			}
 		} 
@@ -116,7 +116,7 @@ public class DiscScript : MonoBehaviour
 			iTween.PunchRotation(ticker, iTween.Hash("z", amount_punch, "time", time_punch));
             AudioAssistant.Shot("Ka-Ching");
             Index = GetNextIndex();
-			cellScript = cells[Index];
+			targetCell = cells[Index];
 		}
 	}
 
@@ -165,7 +165,7 @@ public class DiscScript : MonoBehaviour
         this.transform.eulerAngles = Vector3.zero;
         // Starts at the last cell because the first backward step from angle 0 reaches 315° (cell
         // 7 of 8).
-        cellScript = cells[cellCount - 1];
+        targetCell = cells[cellCount - 1];
         Index = cellCount - 1;
         rot = true;
     }
