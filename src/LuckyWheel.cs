@@ -20,7 +20,7 @@ public class LuckyWheel : MonoBehaviour
 	/// <summary>
 	/// True only for a spin paid with coins, so the result handlers leave free-spin state alone.
 	/// </summary>
-	private bool flag_none = false;
+	private bool spinForCoins = false;
 	// Use this for initialization
 
 	void OnEnable ()
@@ -58,7 +58,7 @@ public class LuckyWheel : MonoBehaviour
 		if (FieldData.main.coin < CC_Interface.Current.LuckyWheel_CoinAmount) {
 			UIServer.main.ShowCoinShopPopup ();    
 		} else {
-			flag_none = true;   
+			spinForCoins = true;   
 			isPlaying = true;
 			PlayAnimationAround ("run"); 
 			discScript.SpinWheel ();   
@@ -200,7 +200,7 @@ public class LuckyWheel : MonoBehaviour
 			
 		// A nonzero spin means another free turn was pending, so it is consumed here and the free
 		// wheel stays active.
-		if (!flag_none) {
+		if (!spinForCoins) {
 			if (FreeCoinLuckyUtils.main.spin == 0)
 				FreeCoinLuckyUtils.main.DeActiveLucky ();
 			else {
@@ -219,7 +219,7 @@ public class LuckyWheel : MonoBehaviour
 		UIServer.main.ShowNotify (hash);
 		UnityEngine.Object.FindObjectOfType<LuckyWheelUtils> ().Initialize ();  
 		// Reset last so a later coin-paid spin must set it again.
-		flag_none = false;
+		spinForCoins = false;
 	}
 
 
@@ -230,7 +230,7 @@ public class LuckyWheel : MonoBehaviour
 		Reset ();
 		Debug.Log ("Spin" + FreeCoinLuckyUtils.main.spin);
 
-		if (!flag_none) {
+		if (!spinForCoins) {
 			if (FreeCoinLuckyUtils.main.spin == 0)
 				FreeCoinLuckyUtils.main.DeActiveLucky ();
 			else {
@@ -238,7 +238,7 @@ public class LuckyWheel : MonoBehaviour
 				FreeCoinLuckyUtils.main.ActiveFreeLucky ();
 			}
 		}
-		flag_none = false;
+		spinForCoins = false;
 		UIServer.main.ShowUniquePage ("RewardLucky");           
 		UnityEngine.Object.FindObjectOfType<SetRewardUI> ().SetReward (coin_.ToString ());  
 		// isPlaying clears only after the reward page is shown, so Close stays blocked until then.
