@@ -39,9 +39,8 @@ public class LuckyWheelUtils : MonoBehaviour
 			if (discScript.isPlaying) {
 				return;
 			}
-			int spinWheel = FreeCoinLuckyUtils.main.spin;
 			// spin == 1 means a paid spin is waiting, so only Play is shown.
-			if (spinWheel == 1) {
+			if (FreeCoinLuckyUtils.main.spin == 1) {
 					playObject.SetActive (true);
 					playObject.GetComponent<Button>().interactable = true;
 					playObject.GetComponentInChildren<Text>(true).color = Color.white;
