@@ -19,17 +19,17 @@ public class LuckyCountDownTime : MonoBehaviour {
 	}
 	private string ToTimerFormat(float t)
 	{
-		int m = (int)t;
+		int seconds = (int)t;
 
 		string tm = string.Empty;
 
 		// Example: 3725 seconds gives 1 hour, 2 minutes, 5 seconds and displays as "01:02:05";
 		// hours over 99 print in full.
-		hour_ = Mathf.FloorToInt (m / 3600);
+		hour_ = Mathf.FloorToInt (seconds / 3600);
 
-		min_ = Mathf.FloorToInt(m % 3600 / 60);
+		min_ = Mathf.FloorToInt(seconds % 3600 / 60);
 
-		sec_ = Mathf.FloorToInt(m % 3600 % 60);
+		sec_ = Mathf.FloorToInt(seconds % 3600 % 60);
 
 		tm += hour_.ToString();
 		if(tm.Length < 2)
