@@ -24,7 +24,7 @@ public class DailyGift : MonoBehaviour
     /// Set when the app is paused, so that the focus event that follows can tell a resume from a
     /// plain refocus.
     /// </summary>
-    private bool hasfocus = false;
+    private bool wasPaused = false;
     private Text timeText;
     private float timeToAdd;
     private DateTime currentDate;
@@ -203,7 +203,7 @@ public class DailyGift : MonoBehaviour
     /// </summary>
     public void ResumeGame()
     {
-        hasfocus = false;
+        wasPaused = false;
         Debug.LogWarning("Resume game");
         if (canGift == "yes")
             return;
@@ -301,13 +301,13 @@ public class DailyGift : MonoBehaviour
 
     /// <summary>
     /// Only the pausing edge is handled here. Resuming is driven from OnApplicationFocus through
-    /// hasfocus.
+    /// wasPaused.
     /// </summary>
     void OnApplicationPause(bool pauseStatus)
     {
         if (pauseStatus)
         {
-            hasfocus = true;
+            wasPaused = true;
             pauseGame();
         }
     }
@@ -318,7 +318,7 @@ public class DailyGift : MonoBehaviour
     /// </summary>
     void OnApplicationFocus(bool focus)
     {
-        if (focus && !hasfocus)
+        if (focus && !wasPaused)
         {
             if(DataAssistant.overview)
             {
@@ -327,9 +327,9 @@ public class DailyGift : MonoBehaviour
 
             }
         }
-        if (hasfocus && focus)
+        if (wasPaused && focus)
             ResumeGame();
-        if (!focus && !hasfocus)
+        if (!focus && !wasPaused)
         {
             Debug.Log("unfocus");
             quitPressed();

@@ -5,7 +5,7 @@ public class FreeCoinIAPUtils : MonoBehaviour {
     public static FreeCoinIAPUtils main;
     public string canFreeIAP = "yes";
     public GameObject warningObject;
-    private bool hasfocus;
+    private bool wasPaused;
     /// <summary>
     /// In minutes. It is replaced by ClassifyAssistant's timeToWatchFree unless that value is -1 or 0.
     /// </summary>
@@ -190,7 +190,7 @@ public class FreeCoinIAPUtils : MonoBehaviour {
 
     public void ResumeGame()
     {
-        hasfocus = false;
+        wasPaused = false;
         if (canFreeIAP == "yes")
             return;
 
@@ -278,7 +278,7 @@ public class FreeCoinIAPUtils : MonoBehaviour {
     void OnApplicationPause(bool pauseStatus)
     {
 	    if(pauseStatus){
-            hasfocus = true;
+            wasPaused = true;
 		    pauseGame();
 
         }
@@ -290,7 +290,7 @@ public class FreeCoinIAPUtils : MonoBehaviour {
     /// </summary>
     void OnApplicationFocus(bool focus)
     {
-	    if (focus && !hasfocus)
+	    if (focus && !wasPaused)
 	    {
             if(DataAssistant.overview)
             {
@@ -299,9 +299,9 @@ public class FreeCoinIAPUtils : MonoBehaviour {
 
             }
 	    }
-	    if (hasfocus && focus)
+	    if (wasPaused && focus)
 		ResumeGame();
-        if (!focus && !hasfocus)
+        if (!focus && !wasPaused)
         {
             quitPressed();
     	}

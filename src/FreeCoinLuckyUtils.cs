@@ -17,7 +17,7 @@ public class FreeCoinLuckyUtils : MonoBehaviour
     public static FreeCoinLuckyUtils main;
     public int spin = 1;
     public string canFreeLucky = "yes";
-    bool hasfocus;
+    bool wasPaused;
 
     float timeToAdd = 0;
     DateTime currentDate;
@@ -293,7 +293,7 @@ public class FreeCoinLuckyUtils : MonoBehaviour
 
     public void ResumeGame()
     {
-        hasfocus = false;
+        wasPaused = false;
         if (canFreeLucky == "yes")
         {
             return;
@@ -452,18 +452,18 @@ public class FreeCoinLuckyUtils : MonoBehaviour
     {
         if (pauseStatus)
         {
-            hasfocus = true;
+            wasPaused = true;
             pauseGame();
         }
     }
 
     /// <summary>
-    /// hasfocus is set by OnApplicationPause, so a pause followed by focus always resumes; losing
+    /// wasPaused is set by OnApplicationPause, so a pause followed by focus always resumes; losing
     /// focus without a pause saves the state.
     /// </summary>
     void OnApplicationFocus(bool focus)
     {
-        if (focus && !hasfocus)
+        if (focus && !wasPaused)
         {
             if (DataAssistant.overview)
             {
@@ -472,12 +472,12 @@ public class FreeCoinLuckyUtils : MonoBehaviour
             }
         }
 
-        if (hasfocus && focus)
+        if (wasPaused && focus)
         {
             ResumeGame();
         }
 
-        if (!focus && !hasfocus)
+        if (!focus && !wasPaused)
             quitPressed();
     }
 }

@@ -28,7 +28,7 @@ public class LivesUtil : MonoBehaviour {
 	float differencePlusRemainingTime;
 	float totalDifferenceInSeconds;
 
-	bool hasfocus=false;
+	bool wasPaused=false;
 	void Awake(){
 		main=this;
 		if(!PlayerPrefs.HasKey("LifeCounter"))
@@ -152,7 +152,7 @@ public class LivesUtil : MonoBehaviour {
 		}
 	}
 	public void ResumeGame(){
-		hasfocus = false;
+		wasPaused = false;
 		LifeCounter=PlayerPrefs.GetInt("LifeCounter",5);
 		if (LifeCounter >= 5) {
 			return;
@@ -195,26 +195,26 @@ public class LivesUtil : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// hasfocus marks that a real pause happened, so the next focus gain resumes the countdown.
+	/// wasPaused marks that a real pause happened, so the next focus gain resumes the countdown.
 	/// </summary>
 	void OnApplicationPause(bool pauseStatus)
 	{
 		if (pauseStatus) {
-			hasfocus = true;
+			wasPaused = true;
 			pauseGame ();
 		}
 	}
 	void OnApplicationFocus(bool focus)
 	{
-		if (focus && !hasfocus && DataAssistant.overview) {
+		if (focus && !wasPaused && DataAssistant.overview) {
 			ResumeGame ();
 			print("overview");
 		}
-		if (hasfocus && focus) {
+		if (wasPaused && focus) {
 			ResumeGame ();
 		}
 		// Losing focus without a pause is also saved, so time spent away is counted on return.
-		if (!focus && !hasfocus) {
+		if (!focus && !wasPaused) {
 			quitPressed();
 		}
 	}
