@@ -155,15 +155,13 @@ public class FreeCoinIAPUtils : MonoBehaviour {
 
         TimeSpan Difference = currentDate.Subtract(oldDate);
         string timeString = Difference.ToString();
-        string[] tempTime = timeString.Split(":"[0]);
-        float tempTimeVariable;
-        tempTimeVariable = float.TryParse(tempTime[0], out tempTimeVariable) ? tempTimeVariable : 0.0f;
-        float hourToSeconds = tempTimeVariable * 60 * 60;
-        float tempTimeVariable1;
-        tempTimeVariable1 = float.TryParse(tempTime[1], out tempTimeVariable1) ? tempTimeVariable1 : 0.0f;
-        float minToSeconds = tempTimeVariable1 * 60;
-        float tempTimeVariable2;
-        tempTimeVariable2 = float.TryParse(tempTime[2], out tempTimeVariable2) ? tempTimeVariable2 : 0.0f;
+        string[] timeParts = timeString.Split(":"[0]);
+        float hours;
+        hours = float.TryParse(timeParts[0], out hours) ? hours : 0.0f;
+        float minutes;
+        minutes = float.TryParse(timeParts[1], out minutes) ? minutes : 0.0f;
+        float seconds;
+        seconds = float.TryParse(timeParts[2], out seconds) ? seconds : 0.0f;
 
         totalDifferenceInSeconds = (float)Difference.TotalSeconds;
 
