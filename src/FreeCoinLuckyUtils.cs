@@ -224,18 +224,16 @@ public class FreeCoinLuckyUtils : MonoBehaviour
 
         // TimeSpan text is "[d.]hh:mm:ss[.fffffff]"; past one day the first part is "d.hh", which
         // fails to parse and counts as 0.
-        string[] tempTime = diff.Split(':');
+        string[] timeParts = diff.Split(':');
 
-        float tempDifHour;
-        tempDifHour = float.TryParse(tempTime[0], out tempDifHour) ? tempDifHour : 0f;
-        float toSecoundsCoverted = tempDifHour * 3600;
+        float hours;
+        hours = float.TryParse(timeParts[0], out hours) ? hours : 0f;
 
-        float tempDifMin;
-        tempDifMin = float.TryParse(tempTime[1], out tempDifMin) ? tempDifMin : 0f;
-        float minToSecond = tempDifMin * 60;
+        float minutes;
+        minutes = float.TryParse(timeParts[1], out minutes) ? minutes : 0f;
 
-        float tempDifSecound;
-        tempDifSecound = float.TryParse(tempTime[2], out tempDifSecound) ? tempDifSecound : 0f;
+        float seconds;
+        seconds = float.TryParse(timeParts[2], out seconds) ? seconds : 0f;
 
         totalDifferenceInSeconds = totalSeconds;
 
