@@ -99,24 +99,24 @@ public class LivesUtil : MonoBehaviour {
 		// When no pause time was saved, the default is now, which makes the offline gap zero.
 		DateTime oldDate=Convert.ToDateTime(PlayerPrefs.GetString("TimeSpent_OnApplicationPause",UnbiasedTime.Instance.Now().ToString()));
 		print("oldDate: "+oldDate);
-		TimeSpan ts=currentDate.Subtract(oldDate);
-		print("Difference: "+ts);
-		string currentDiff = ts.ToString();
+		TimeSpan elapsed=currentDate.Subtract(oldDate);
+		print("Difference: "+elapsed);
+		string currentDiff = elapsed.ToString();
 		// Minutes and seconds come from the "h:mm:ss" text of the TimeSpan while hours come from
 		// TotalHours, so whole days are folded into the hours.
-		string[] temp=currentDiff.Split(':');
+		string[] timeParts=currentDiff.Split(':');
 		float hour_,min_,sec_;
-		hour_=(float)Math.Truncate(ts.TotalHours);
-		float to_HrMin= hour_*60*60;
+		hour_=(float)Math.Truncate(elapsed.TotalHours);
+		float hoursInSeconds= hour_*60*60;
 		
-		min_=float.TryParse (temp[1], out min_)?min_:0;
-		float to_Min=min_*60;
+		min_=float.TryParse (timeParts[1], out min_)?min_:0;
+		float minutesInSeconds=min_*60;
 		
-		sec_=float.TryParse (temp[2], NumberStyles.Float, CultureInfo.InvariantCulture, out sec_)?sec_:0;
+		sec_=float.TryParse (timeParts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out sec_)?sec_:0;
 		
-		Debug.Log(to_HrMin+":"+to_Min+":"+sec_);
+		Debug.Log(hoursInSeconds+":"+minutesInSeconds+":"+sec_);
 		
-		totalDifferenceInSeconds=to_HrMin+to_Min+sec_;
+		totalDifferenceInSeconds=hoursInSeconds+minutesInSeconds+sec_;
 		differencePlusRemainingTime=PlayerPrefs.GetFloat("RunningGameTimeToAdd",0)+totalDifferenceInSeconds;	
 		Debug.Log("TIME TO ADD AFTER RESUME---------> " + timeToAdd);
 		if (LifeCounter < 5) {
