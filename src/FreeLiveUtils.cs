@@ -44,8 +44,6 @@ public class FreeLiveUtils : MonoBehaviour
         currentDate = UnbiasedTime.Instance.Now();
         oldDate = Convert.ToDateTime(PlayerPrefs.GetString("TimeSpent_FreeLive", UnbiasedTime.Instance.Now().ToString()));
 
-        TimeSpan difference = currentDate.Subtract(oldDate);
-        
         float total_days = ((float)(currentDate - oldDate).TotalDays);
         // Uses fractional days, so 23.9 hours is not enough.
         if (total_days >= 1)
