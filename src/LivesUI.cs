@@ -57,11 +57,11 @@ public class LivesUI : MonoBehaviour
     /// </summary>
     private string ToTimerFormat(float t)
     {
-        int tn = (int)t;
+        int seconds = (int)t;
         string formatedTime = string.Empty;
 
-        min_ = Mathf.FloorToInt(tn /60);
-        sec_ = Mathf.FloorToInt(tn % 60);
+        min_ = Mathf.FloorToInt(seconds /60);
+        sec_ = Mathf.FloorToInt(seconds % 60);
 
         formatedTime += (min_.ToString());
         if (formatedTime.Length < 2) formatedTime = "0" + formatedTime;
