@@ -94,30 +94,30 @@ public class DailyRewardUtil : MonoBehaviour
 	private string ToTimerFormat(float t){
 		int seconds = (int)(t);
 		
-		string temp = string.Empty;
+		string formattedTime = string.Empty;
 		
 		hour_ = Mathf.FloorToInt(seconds / 3600);
 		min_ = Mathf.FloorToInt((seconds % 3600)/60);
 		sec_ = Mathf.FloorToInt((seconds % 3600) % 60);
 		
-		temp += hour_.ToString();
-		if(temp.Length < 2)
-			temp = "0"+temp;
+		formattedTime += hour_.ToString();
+		if(formattedTime.Length < 2)
+			formattedTime = "0"+formattedTime;
 		
-		temp += ":";
+		formattedTime += ":";
 		
 		if(min_.ToString().Length < 2)
-			temp+="0";
+			formattedTime+="0";
 		
-		temp += min_.ToString();
+		formattedTime += min_.ToString();
 		
-		temp += ":";
+		formattedTime += ":";
 		
 		if(sec_.ToString().Length < 2)
-			temp+="0";
+			formattedTime+="0";
 		
-		temp += sec_.ToString();
+		formattedTime += sec_.ToString();
 		
-		return temp;
+		return formattedTime;
 	}
 }

@@ -90,30 +90,30 @@ public class FreeIAPUnityAdsButton : UnityAdsButton
     {
         int seconds = (int)(t);
 		
-        string temp = string.Empty;
+        string formattedTime = string.Empty;
 		
         hour = Mathf.FloorToInt(seconds / 3600);
         min = Mathf.FloorToInt((seconds % 3600) / 60);
         sec = Mathf.FloorToInt((seconds % 3600) % 60);
 		
-        temp += hour.ToString();
-        if (temp.Length < 2)
-            temp = "0" + temp;
+        formattedTime += hour.ToString();
+        if (formattedTime.Length < 2)
+            formattedTime = "0" + formattedTime;
 		
-        temp += ":";
+        formattedTime += ":";
 		
         if (min.ToString().Length < 2)
-            temp += "0";
+            formattedTime += "0";
 		
-        temp += min.ToString();
+        formattedTime += min.ToString();
 		
-        temp += ":";
+        formattedTime += ":";
 		
         if (sec.ToString().Length < 2)
-            temp += "0";
+            formattedTime += "0";
 		
-        temp += sec.ToString();
+        formattedTime += sec.ToString();
 		
-        return temp;
+        return formattedTime;
     }
 }
