@@ -157,13 +157,13 @@ public class FieldAchievement : MonoBehaviour {
 		} else {
 			var data = new OnePF.JSON();
 			data.serialized = save;
-			acvLevel = (int)data.ToInt("acvLevel");
-			acvSpin = (int)data.ToInt("acvSpin");
-			acvDestroyedWeb = (int)data.ToInt("acvDestroyedWeb");
-			acvDestroyedSpider = (int)data.ToInt("acvDestroyedSpider");
-			acvPoint = (int)data.ToInt("acvPoint");
-			acvStar = (int)data.ToInt("acvStar");
-			acvCreatedBook = (int)data.ToInt("acvCreatedBook");
+			acvLevel = data.ToInt("acvLevel");
+			acvSpin = data.ToInt("acvSpin");
+			acvDestroyedWeb = data.ToInt("acvDestroyedWeb");
+			acvDestroyedSpider = data.ToInt("acvDestroyedSpider");
+			acvPoint = data.ToInt("acvPoint");
+			acvStar = data.ToInt("acvStar");
+			acvCreatedBook = data.ToInt("acvCreatedBook");
 			achievements = new List<int>(data.ToArray<int>("achievements"));
 			completes = new List<int>(data.ToArray<int>("completes"));
 		}
