@@ -344,9 +344,9 @@ public class FieldAchievement : MonoBehaviour {
 
 		// Ids that are still unclaimed and already unlocked. When none are left, the badge is
 		// turned off.
-		var vtab = achievements.Where (c => completes.Contains (c)).ToArray ();
+		var claimable = achievements.Where (c => completes.Contains (c)).ToArray ();
 
-		if (vtab.Length == 0) {
+		if (claimable.Length == 0) {
 			if (signalAcv) {
 				signalAcv.SetActive (false);
 			}
