@@ -322,11 +322,11 @@ public class FB_Controller : MonoBehaviour
 			// Each entry must carry an "id" and a "picture" with "data", or the cast or lookup
 			// throws. Ids are appended to both lists without clearing them first.
 			foreach (System.Object ob in Friends) {
-				Dictionary<string, System.Object> Judge = (Dictionary<string, System.Object>)ob;
-				Dictionary<string, System.Object> Picture = (Dictionary<string, System.Object>)Judge ["picture"];
+				Dictionary<string, System.Object> friend = (Dictionary<string, System.Object>)ob;
+				Dictionary<string, System.Object> Picture = (Dictionary<string, System.Object>)friend ["picture"];
 				Dictionary<string, System.Object> PictureData = (Dictionary<string, System.Object>)Picture ["data"];
-				listIdFriends.Add (Judge ["id"].ToString ());
-				listIdchoose.Add (Judge ["id"].ToString ());
+				listIdFriends.Add (friend ["id"].ToString ());
+				listIdchoose.Add (friend ["id"].ToString ());
 				CountInvite++;
 			}
 		} else {
