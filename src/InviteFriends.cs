@@ -37,9 +37,7 @@ public class InviteFriends : MonoBehaviour
 	{
 		int index = 0;
 
-        List<object> friend = FB_Preference.Friends;
-        
-		foreach (object item in friend)
+		foreach (object item in FB_Preference.Friends)
 		{
 			// Each friend entry must have id, name and picture.data.url; a missing key throws and
 			// stops the loop.
