@@ -41,13 +41,13 @@ public class InviteFriends : MonoBehaviour
 		{
 			// Each friend entry must have id, name and picture.data.url; a missing key throws and
 			// stops the loop.
-			Dictionary<string, object> fdata = (Dictionary<string, object>)item;
-			Dictionary<string, object> fdata1 = (Dictionary<string, object>)fdata["picture"];
+			Dictionary<string, object> friend = (Dictionary<string, object>)item;
+			Dictionary<string, object> picture = (Dictionary<string, object>)friend["picture"];
             
-            Dictionary<string, object> fdata2 = (Dictionary<string, object>)fdata1["data"];
-			originalList.Add(fdata["id"].ToString());
+            Dictionary<string, object> pictureData = (Dictionary<string, object>)picture["data"];
+			originalList.Add(friend["id"].ToString());
 
-            CreateOBJ(fdata2["url"].ToString(), fdata["name"].ToString(), fdata["id"].ToString(), index);
+            CreateOBJ(pictureData["url"].ToString(), friend["name"].ToString(), friend["id"].ToString(), index);
             index++;
 		}
 
