@@ -26,17 +26,17 @@ public class NotifyAchievement : MonoBehaviour {
 	/// Does nothing if the object is already in the requested state. An empty clip name switches
 	/// the object at once, with no animation.
 	/// </summary>
-	public void SetActive(bool a) {
+	public void SetActive(bool active) {
 		
 		Debug.Log ("SetActive1");
-		if (gameObject.activeSelf == a) {
+		if (gameObject.activeSelf == active) {
 			return;
 		}
 		
 		Debug.Log ("SetActive!");
 		currentClip = string.Empty;
 		
-		if(!a) {
+		if(!active) {
 			
 			Debug.Log ("SetActive2");
 			if(hide != string.Empty) {
@@ -49,7 +49,7 @@ public class NotifyAchievement : MonoBehaviour {
 			
 		}
 		
-		if(a) {
+		if(active) {
 			
 			gameObject.SetActive(true);
 			
