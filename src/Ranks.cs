@@ -118,9 +118,9 @@ public class Ranks : MonoBehaviour {
     }
     public void CreateOBJRank(long rank, string name, long score, long level, string ID)
     {
-        GameObject a = Instantiate(prefFriends, parent.position, Quaternion.identity, parent);
-        a.name = name;
-        LoadInfo(rank, a, name, score, level, ID);
+        GameObject row = Instantiate(prefFriends, parent.position, Quaternion.identity, parent);
+        row.name = name;
+        LoadInfo(rank, row, name, score, level, ID);
     }
     void OnGetListFriends()
     {
